@@ -1,0 +1,7 @@
+namespace EltaNix.Multiplayer.DataObjects.Multiplayer
+{
+    public class GameResultArray
+    {
+        public GameResult[] Results { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Chicken.Score
+{
+    internal class ScoreSnapshot
+    {
+        public long Value;
+        public string Id;
+    }
+}

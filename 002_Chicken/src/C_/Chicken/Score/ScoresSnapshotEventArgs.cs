@@ -1,0 +1,10 @@
+using System;
+
+namespace Chicken.Score
+{
+    internal class ScoresSnapshotEventArgs : EventArgs
+    {
+        public bool Canceled;
+        public Exception Error;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+using Microsoft.Xna.Framework;
+
+namespace Chicken.Environment
+{
+	public struct LastSavedCheckpoint
+	{
+		public int ID;
+	}
+}

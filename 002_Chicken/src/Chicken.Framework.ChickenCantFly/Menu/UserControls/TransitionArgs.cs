@@ -1,0 +1,11 @@
+using System;
+
+namespace Chicken.UserControls
+{
+    internal class TransitionArgs : EventArgs
+    {
+        public int OldPage;
+        public int NewPage;
+        public TransitionDirection Direction;
+    }
+}

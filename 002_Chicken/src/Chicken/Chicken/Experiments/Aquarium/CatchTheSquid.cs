@@ -1,0 +1,86 @@
+using Jalnonor.Games.Common;
+using Jalnonor.Games.Common.Rendering;
+using Jalnonor.Games.Common.Rendering.Animations;
+using Chicken.Environment.ChunkConfigs;
+using Chicken.Factory;
+using Microsoft.Xna.Framework;
+using Jalnonor.Games.Common.Input;
+using Chicken.Textures;
+using Chicken.Obstacles.Aquarium;
+using Chicken.Obstacles;
+using Chicken.SpecialEffects;
+using Chicken.Experiments.ProgressDrawers;
+
+
+namespace Chicken.Experiments.Aquarium
+{
+    class CatchTheSquid : Experiment
+    {
+        #region Score handling
+
+        CountProgressDrawer _countDrawer;
+
+        public override int ExperimentProgressCounter
+        {
+            get
+            {
+                return base.ExperimentProgressCounter;
+            }
+            set
+            {
+                base.ExperimentProgressCounter = value;
+
+                _countDrawer.UpdateCount(value);
+            }
+        }
+        #endregion
+
+        GameComponents _components = GameComponents.Instance;
+
+        public CatchTheSquid(IChunkConfigProducer iccp)
+            : base(iccp)
+        {
+            ProgressDrawer = _countDrawer = new CountProgressDrawer();
+        }
+
+        public override void LoadContent(ISpriteSheet sheet)
+        {
+            base.LoadContent(sheet);
+            _countDrawer.CountItem = sheet.GetSprite("SquidSmall");
+        }
+
+        public override void RegisterHandlers()
+        {
+            Squid.SquidCaught += Squid_SquidCaught;
+            base.RegisterHandlers();
+        }
+
+        void Squid_SquidCaught(InLevelObstacle ilo)
+        {
+            ExperimentProgressCounter += 1;
+        }
+
+        public override void UnregisterHandlers()
+        {
+            Squid.SquidCaught -= Squid_SquidCaught;
+            base.UnregisterHandlers();
+        }
+
+        public override void OnFinished()
+        {
+            base.OnFinished();
+
+            if (ExperimentProgressCounter >= Factory.Descriptions.BronzeScore)
+            {
+                ValidateHypothesis(MedalFromScore(_components.GameplayScreen.ScoreKeeper.Score));
+            }
+        }
+        #region Animations
+        public override void InitResultsAnimationClip(Motions.ClipRenderer renderer)
+        {
+            base.InitResultsAnimationClip(renderer);
+            renderer.ReplaceLayerValue(Jalnonor.Games.Motions.DataTypes.LayerType.DynamicImage, "count_item", "Squidy");
+        }
+        #endregion
+    }
+}

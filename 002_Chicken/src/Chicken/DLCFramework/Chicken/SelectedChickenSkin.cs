@@ -1,0 +1,7 @@
+namespace Chicken.DLCFramework.Chicken
+{
+    public class SelectedChickenSkin
+    {
+        public int Id { get; set; }
+    }
+}

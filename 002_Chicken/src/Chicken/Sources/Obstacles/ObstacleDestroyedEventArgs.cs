@@ -1,0 +1,9 @@
+using System;
+
+namespace Chicken.Obstacles
+{
+    public class ObstacleDestroyedEventArgs : EventArgs
+    {
+        public EDestructionCause DestructionCause;
+    }
+}

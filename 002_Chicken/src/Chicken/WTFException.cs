@@ -1,0 +1,11 @@
+using System;
+
+namespace Chicken
+{
+    public class WTFException : Exception
+    {
+        public WTFException(string wtfMessage)
+            : base(wtfMessage)
+        { }
+    }
+}

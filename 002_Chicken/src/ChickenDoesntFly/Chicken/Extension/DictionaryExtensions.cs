@@ -1,0 +1,8 @@
+namespace Chicken.Extensions
+{
+	public class DictionaryModel<K, V>
+	{
+		public K[] Keys;
+		public V[] Values;
+	}
+}

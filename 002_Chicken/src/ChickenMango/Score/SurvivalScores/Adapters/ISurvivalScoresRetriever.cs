@@ -1,0 +1,11 @@
+using ChickenMango.Objects.Enums;
+using Chicken.Utils;
+
+namespace Chicken.Score.SurvivalScores
+{
+    public interface ISurvivalScoresRetriever : IScoresRetriever, ICancelable
+    {
+        void GetSurvivalScoresAsync(ELaboratoryName lab, int pageSize);
+        void GetSurvivalScoresAsync(ELaboratoryName lab, int pageSize, int pageIndex);
+    }
+}

@@ -1,0 +1,10 @@
+using ChickenMango.Objects.Enums;
+
+namespace Chicken.Score.SurvivalScores
+{
+    public interface ISurvivalScore : IScore
+    {
+        int Checkpoints { get; set; }
+        int Seconds { get; set; }
+    }
+}

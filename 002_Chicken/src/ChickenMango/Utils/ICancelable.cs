@@ -1,0 +1,7 @@
+namespace Chicken.Utils
+{
+    public interface ICancelable
+    {
+        void Cancel();
+    }
+}

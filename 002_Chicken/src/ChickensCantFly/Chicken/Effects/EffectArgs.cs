@@ -1,0 +1,9 @@
+using System;
+
+namespace Chicken.Effects
+{
+    public class EffectArgs : EventArgs
+    {
+        public CollectibleEffect Effect;
+    }
+}

@@ -1,0 +1,18 @@
+using WP7ServiceFramework.DataTypes.Interfaces;
+using Microsoft.Xna.Framework.GamerServices;
+
+namespace Chicken.Score
+{
+    public class Score : IScore
+    {
+        #region IScore Members
+
+        public virtual string DisplayName { get; set; }
+
+        public virtual long ScoreValue { get; set; }
+
+        public virtual int Rank { get; set; }
+
+        #endregion
+    }
+}

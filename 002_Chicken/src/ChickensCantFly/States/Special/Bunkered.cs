@@ -1,0 +1,13 @@
+namespace Chicken.States.Special
+{
+    class Bunkered : Frozen
+    {
+        protected override float CubeMoveForce
+        {
+            get
+            {
+                return 500;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Chicken.HUD.TimeSlowingDialogs
+{
+	public abstract class TimeSlowingDialogFactory 
+	{
+		public abstract TimeSlowingDialog CreateDialog();
+	}
+}

@@ -1,0 +1,11 @@
+using Microsoft.Xna.Framework;
+
+namespace Chicken
+{
+    public interface IComponent
+    {
+        void Update(GameTime time);
+        void DrawBehind(GameTime time);
+        void RemoveAndDestroy();
+    }
+}

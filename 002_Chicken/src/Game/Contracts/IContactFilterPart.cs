@@ -1,0 +1,9 @@
+using Box2D.XNA;
+
+namespace Chicken
+{
+    public interface IContactFilterPart
+    {
+        bool ShouldCollide(Fixture fixtureA, Fixture fixtureB);
+    }
+}

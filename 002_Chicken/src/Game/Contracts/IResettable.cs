@@ -1,0 +1,7 @@
+namespace Chicken
+{
+    interface IResettable
+    {
+        void Reset();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Chicken.Environment
+{
+    public interface IGetSetProbability
+    {
+        float Probability { get; set; }
+    }
+}

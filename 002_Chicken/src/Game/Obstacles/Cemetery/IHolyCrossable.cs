@@ -1,0 +1,7 @@
+namespace Chicken.Obstacles.Cemetery
+{
+    public interface IHolyCrossable
+    {
+        void RespondToHolyCross();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Chicken.Obstacles.Data
+{
+    public enum ELocation
+    {
+        Left = 0, Right, Mid, All,
+    }
+}

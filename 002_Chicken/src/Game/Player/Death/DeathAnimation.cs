@@ -1,0 +1,9 @@
+using Jalnonor.Games.Common.Rendering;
+
+namespace Chicken.Player
+{
+    public enum EAnimationType
+    {
+        Default = 0,Decelerate,Acceleration,Sliding,Hanging
+    }
+}

@@ -1,0 +1,7 @@
+namespace Chicken
+{
+    public enum SigninStatus
+    {
+        None = 0,SigningIn,Local,Live,Error
+    }
+}

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace Chicken.Screens
+{
+    internal struct AnimSettingsSimplified
+    {
+        public int Rows;
+        public int Columns;
+        public int TotalFrames;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Chicken.Screens.Base
+{
+    public enum ScreenState
+    {
+        TransitionOn,
+        Active,
+        TransitionOff,
+        Hidden,
+    }
+}

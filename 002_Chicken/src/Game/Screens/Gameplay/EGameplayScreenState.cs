@@ -1,0 +1,9 @@
+namespace Chicken.Screens.Gameplay
+{
+    public enum EGameplayScreenState
+    {
+        Running = 0,
+        Paused,
+        Ended
+    }
+}

@@ -1,0 +1,10 @@
+namespace Chicken.Sounds
+{
+        public enum MenuSounds
+        {
+            Horn = 0,
+            StaticNoiseIdle,
+            StaticNoiseLoop,
+            MenuSequenceLoop
+        }
+}

@@ -1,0 +1,12 @@
+using Microsoft.Xna.Framework;
+using Jalnonor.Games.Common.Rendering.Primitives;
+
+namespace Chicken.Textures
+{
+    internal struct PaintTrailSegment
+    {
+        public Vector2 Start;
+        public Vector2 End;
+        public bool IsInverted;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Chicken.UserControls.FancyButtons
+{
+    internal enum ButtonState
+    {
+        Idle, TransitioningToPressed,
+        Pressed, TransitioningToIdle
+    }
+}

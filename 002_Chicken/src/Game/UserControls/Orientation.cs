@@ -1,0 +1,7 @@
+namespace Chicken.UserControls
+{
+    public enum Orientation
+    {
+        Horizontal = 0,Vertical = 1
+    }
+}

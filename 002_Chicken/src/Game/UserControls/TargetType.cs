@@ -1,0 +1,7 @@
+namespace Chicken.UserControls
+{
+    public enum TargetType
+    {
+        Camera,Control
+    }
+}

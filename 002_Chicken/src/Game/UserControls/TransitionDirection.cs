@@ -1,0 +1,7 @@
+namespace Chicken.UserControls
+{
+    public enum TransitionDirection
+    {
+        Forward = 1,Backward = -1
+    }
+}

@@ -1,0 +1,9 @@
+namespace Chicken
+{
+    public enum EInLevelBlockSide
+    {
+        Any,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,14 @@
+namespace Chicken
+{
+    public enum EPostProcessingEffect
+    {
+        InvertedColors,
+        DrunkEffect,
+        DeflectionShockwave,
+        EMPShockWave,
+        None,
+        RadialBlur,
+        Pixelated
+
+    }
+}

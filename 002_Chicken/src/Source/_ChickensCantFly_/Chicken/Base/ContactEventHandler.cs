@@ -1,0 +1,6 @@
+using Box2D.XNA;
+
+namespace Chicken
+{
+    public delegate void ContactEventHandler(Contact c);
+}

@@ -1,0 +1,9 @@
+namespace Chicken
+{
+    public enum CounterState
+    {
+        Static,
+        CountingUp,
+        CountingDown
+    }
+}

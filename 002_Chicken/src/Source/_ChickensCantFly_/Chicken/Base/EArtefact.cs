@@ -1,0 +1,7 @@
+namespace Chicken
+{
+    public enum EArtefact
+    {
+        FinishLine
+    }
+}

@@ -1,0 +1,10 @@
+namespace Chicken
+{
+    public enum EChallengeType
+    {
+        None,
+        Survival,
+        TimeAttack,
+        Greuceanu,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Jalnonor.Games.Common.Rendering.Animations
+{
+    public enum EAnimationEventName
+    {
+        None = 0,
+        AnimationEnd,
+        AnimationStart,
+        AttackPeak,
+        Step
+    }
+}

@@ -1,0 +1,12 @@
+#region Using Statements
+
+using Microsoft.Xna.Framework;
+
+#endregion
+
+namespace Jalnonor.Games.Common.XNA40_compat
+{
+    class XNA40_compat
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace WP7ServiceFramework.DataTypes
+{
+    [DataContract]
+    public class CotWScoresResponse
+    {
+        [DataMember]
+        public List<CotWScore> CotWScores { get; set; }
+        [DataMember]
+        public int TotalRecords { get; set; }
+        [DataMember]
+        public int PageSize { get; set; }
+        [DataMember]
+        public int PageNumber { get; set; }
+    }
+}
