@@ -1,0 +1,13 @@
+namespace Chicken
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            using (var game = new FallingGame())
+            {
+                game.Run();
+            }
+        }
+    }
+}
