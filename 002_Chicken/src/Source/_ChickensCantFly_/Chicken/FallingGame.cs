@@ -169,7 +169,7 @@ namespace Chicken
 
 
 
-        protected override void OnExiting(object sender, EventArgs args)
+        protected override void OnExiting(object sender, ExitingEventArgs args)
         {
 
             base.OnExiting(sender, args);
