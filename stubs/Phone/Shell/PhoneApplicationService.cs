@@ -51,8 +51,7 @@ namespace Microsoft.Phone.Shell
 
     public enum StartupMode
     {
-        Launch,
-        Activate
+        Launch
     }
 
     public enum IdleDetectionMode

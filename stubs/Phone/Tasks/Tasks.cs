@@ -7,13 +7,11 @@ namespace Microsoft.Phone.Tasks
 
     public enum MarketplaceContentType
     {
-        Applications,
-        Music
+        Applications
     }
 
     public enum TaskResult
     {
-        None,
         OK,
         Cancel
     }
