@@ -78,7 +78,11 @@ namespace Jalnonor.Games.Motions.DataTypes
 
     public enum LayerType
     {
-        SpriteLayer, TextLayer
+        SpriteLayer, TextLayer,
+        // The game's names for them: ClipRenderer swaps a sprite layer's texture or a text layer's text
+        Sprite = SpriteLayer, Image = SpriteLayer, ScaledSprite = SpriteLayer, DynamicImage = SpriteLayer, CountItem = SpriteLayer,
+        Constant = SpriteLayer, Static = SpriteLayer, Overafter = SpriteLayer, Effect = SpriteLayer,
+        Text = TextLayer, TextBlock = TextLayer, LiveText = TextLayer, REPEAT = TextLayer
     }
 
     public class ClipDescription

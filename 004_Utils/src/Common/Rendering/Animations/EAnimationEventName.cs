@@ -6,6 +6,9 @@ namespace Jalnonor.Games.Common.Rendering.Animations
         AnimationEnd,
         AnimationStart,
         AttackPeak,
-        Step
+        Step,
+        Stop,
+        ResetToFirst,
+        ShurikenHasBeenThrownEvent
     }
 }

@@ -190,7 +190,7 @@ namespace Jalnonor.Games.Common.Rendering
             DefaultSpriteBatch.Draw(renderElement.CurrentTexture, position, renderElement.SourceRect, color * renderElement.Alpha, renderElement.Rotation, renderElement.Origin, renderElement.Scale, renderElement.SpriteEffects, layerDepth);
         }
 
-        public static void DrawGraphics(Texture2D texture, Rectangle? sourceRect, Transform2D transform, Color color, SpriteEffects spriteEffects, float layer)
+        public static void DrawGraphics(Texture2D texture, Rectangle? sourceRect, Transform2D transform, Color color, SpriteEffects spriteEffects, float layer = 0.0f)
         {
             Contract.Requires(texture != null);
             var originCopy = transform.Origin;

@@ -1,0 +1,7 @@
+namespace Jalnonor.Games.Common.UserControls
+{
+    public enum TextScaling
+    {
+        DoNotGoBelowContainerWidth
+    }
+}
