@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 
 namespace Jalnonor.Games.Common.Input
@@ -33,7 +34,7 @@ namespace Jalnonor.Games.Common.Input
             get
             {
                 var way = End.Touch.Position - Start.Touch.Position;
-                return System.Math.Abs(way.X) > System.Math.Abs(way.Y);
+                return Math.Abs(way.X) > Math.Abs(way.Y);
             }
         }
 
@@ -42,7 +43,7 @@ namespace Jalnonor.Games.Common.Input
             get
             {
                 var way = End.Touch.Position - Start.Touch.Position;
-                return System.Math.Abs(way.Y) > System.Math.Abs(way.X);
+                return Math.Abs(way.Y) > Math.Abs(way.X);
             }
         }
     }
