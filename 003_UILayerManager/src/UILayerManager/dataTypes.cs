@@ -96,7 +96,7 @@ namespace Jalnonor.Games.Motions.DataTypes
         public string ClipName { get; set; }
         public LayerConfiguration[] LayerConfigs { get; set; }
 
-        public ClipDescription(string name, LayerConfiguration[] configuration)
+        public ClipDescription(string name, params LayerConfiguration[] configuration)
         {
             ClipName = name;
 

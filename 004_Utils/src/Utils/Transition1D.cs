@@ -34,7 +34,7 @@ namespace Jalnonor.Games.Common.Utils
 
 	public class Transition1DInt : Transition1DBase<int>
     {
-        public Transition1DInt(int start, int end, TimeSpan tt, float pow)
+        public Transition1DInt(int start, int end, TimeSpan tt, float pow = 1)
             : base(start, end, tt, pow)
         {
         }

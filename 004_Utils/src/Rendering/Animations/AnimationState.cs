@@ -118,7 +118,7 @@ namespace Jalnonor.Games.Common.Rendering.Animations
             actualFrameLength = 1 / Animation.BaseFramerate;
         }
 
-        public void Reset(int frameNo)
+        public void Reset(int frameNo = 0)
         {
             this.currentFrame = frameNo % Animation.FramesCount;
             this.ResetFramerate();

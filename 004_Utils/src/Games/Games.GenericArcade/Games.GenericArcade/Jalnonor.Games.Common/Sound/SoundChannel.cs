@@ -266,7 +266,7 @@ namespace Jalnonor.Games.Common.Sound
             }
         }
 
-        public IActiveInstance PlaySound(T soundId, bool loop = false, bool startPaused = false)
+        public IActiveInstance PlaySound(T soundId, bool looping = false, bool startPaused = false)
         {
             if (SoundEngine.IsMute)
             {
@@ -277,7 +277,7 @@ namespace Jalnonor.Games.Common.Sound
             {
                 if (activeInstances.ActiveCount < maximumInstancesCount)
                 {
-                    SoundEffectInstance newInstance = GetOrCreateNewSoundInstance(soundId, loop);
+                    SoundEffectInstance newInstance = GetOrCreateNewSoundInstance(soundId, looping);
 
                     newInstance.Volume = 1.0f;
                     newInstance.Play();
