@@ -54,7 +54,7 @@ namespace Jalnonor.Games.Common.Input
                 }
 
                 TimestampedTouch start;
-                if (touch.State == TouchLocationState.Invalid || !_pressed.TryGetValue(touch.Id, out start))
+                if (!_pressed.TryGetValue(touch.Id, out start))
                 {
                     continue;
                 }
