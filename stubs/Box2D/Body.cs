@@ -63,30 +63,15 @@ namespace Box2D.XNA
             _userData = def.userData;
         }
 
-        public Body GetBody()
-        {
-            return _body;
-        }
+        public Body GetBody() => _body;
 
-        public Fixture GetNext()
-        {
-            return _next;
-        }
+        public Fixture GetNext() => _next;
 
-        public Shape GetShape()
-        {
-            return _shape;
-        }
+        public Shape GetShape() => _shape;
 
-        public bool IsSensor()
-        {
-            return _isSensor;
-        }
+        public bool IsSensor() => _isSensor;
 
-        public object GetUserData()
-        {
-            return _userData;
-        }
+        public object GetUserData() => _userData;
 
         public void SetUserData(object data)
         {
@@ -138,25 +123,16 @@ namespace Box2D.XNA
             set { _xf.Angle = value; }
         }
 
-        public World GetWorld()
-        {
-            return _world;
-        }
+        public World GetWorld() => _world;
 
-        public object GetUserData()
-        {
-            return _userData;
-        }
+        public object GetUserData() => _userData;
 
         public void SetUserData(object data)
         {
             _userData = data;
         }
 
-        public Vector2 GetLinearVelocity()
-        {
-            return _linearVelocity;
-        }
+        public Vector2 GetLinearVelocity() => _linearVelocity;
 
         public void SetLinearVelocity(Vector2 v)
         {
@@ -174,10 +150,7 @@ namespace Box2D.XNA
             }
         }
 
-        public float GetAngularVelocity()
-        {
-            return _angularVelocity;
-        }
+        public float GetAngularVelocity() => _angularVelocity;
 
         public void SetLinearDamping(float damping)
         {
@@ -195,25 +168,13 @@ namespace Box2D.XNA
         {
         }
 
-        public Vector2 GetWorldCenter()
-        {
-            return _xf.Apply(_localCenter);
-        }
+        public Vector2 GetWorldCenter() => _xf.Apply(_localCenter);
 
-        public Vector2 GetLocalCenter()
-        {
-            return _localCenter;
-        }
+        public Vector2 GetLocalCenter() => _localCenter;
 
-        public Vector2 GetWorldPoint(Vector2 localPoint)
-        {
-            return _xf.Apply(localPoint);
-        }
+        public Vector2 GetWorldPoint(Vector2 localPoint) => _xf.Apply(localPoint);
 
-        internal Vector2 GetLocalPoint(Vector2 worldPoint)
-        {
-            return _xf.ApplyInverse(worldPoint);
-        }
+        internal Vector2 GetLocalPoint(Vector2 worldPoint) => _xf.ApplyInverse(worldPoint);
 
         public void ApplyForce(Vector2 force, Vector2 point)
         {
@@ -233,16 +194,10 @@ namespace Box2D.XNA
             }
         }
 
-        public float GetMass()
-        {
-            return _mass;
-        }
+        public float GetMass() => _mass;
 
         /// <summary>Rotational inertia about the body origin.</summary>
-        public float GetInertia()
-        {
-            return _I + _mass * _localCenter.LengthSquared();
-        }
+        public float GetInertia() => _I + _mass * _localCenter.LengthSquared();
 
         public void GetMassData(out MassData data)
         {
@@ -298,19 +253,13 @@ namespace Box2D.XNA
                     f._next = fixture._next;
                 }
             }
-            fixture._body = null;
+            fixture._geometry = null;
             ResetMassData();
         }
 
-        public Fixture GetFixtureList()
-        {
-            return _fixtureList;
-        }
+        public Fixture GetFixtureList() => _fixtureList;
 
-        public ContactEdge GetContactList()
-        {
-            return _contactList;
-        }
+        public ContactEdge GetContactList() => _contactList;
 
         /// <summary>Mass, centre and inertia from the fixtures' shapes and densities (dynamic bodies only).</summary>
         internal void ResetMassData()

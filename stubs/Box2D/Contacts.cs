@@ -77,20 +77,11 @@ namespace Box2D.XNA
             _nodeA.Contact = _nodeB.Contact = this;
         }
 
-        public Fixture GetFixtureA()
-        {
-            return _fixtureA;
-        }
+        public Fixture GetFixtureA() => _fixtureA;
 
-        public Fixture GetFixtureB()
-        {
-            return _fixtureB;
-        }
+        public Fixture GetFixtureB() => _fixtureB;
 
-        public bool IsTouching()
-        {
-            return _touching;
-        }
+        public bool IsTouching() => _touching;
 
         public void GetManifold(out Manifold manifold)
         {
@@ -106,10 +97,7 @@ namespace Box2D.XNA
             };
         }
 
-        internal bool IsSensor
-        {
-            get { return _fixtureA._isSensor || _fixtureB._isSensor; }
-        }
+        internal bool IsSensor => _fixtureA._isSensor || _fixtureB._isSensor;
 
         /// <summary>Works out the manifold from the fixtures' current world geometry.</summary>
         internal void Evaluate()
@@ -131,15 +119,9 @@ namespace Box2D.XNA
         public Vector2 Ghost0, Ghost3;
         public Vector2 Min, Max;
 
-        public static float Cross(Vector2 a, Vector2 b)
-        {
-            return a.X * b.Y - a.Y * b.X;
-        }
+        public static float Cross(Vector2 a, Vector2 b) => a.X * b.Y - a.Y * b.X;
 
-        public static Vector2 Cross(float w, Vector2 r)
-        {
-            return new Vector2(-w * r.Y, w * r.X);
-        }
+        public static Vector2 Cross(float w, Vector2 r) => new Vector2(-w * r.Y, w * r.X);
 
         public static Vector2 OutwardNormal(Vector2 a, Vector2 b)
         {

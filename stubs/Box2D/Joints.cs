@@ -32,10 +32,7 @@ namespace Box2D.XNA
             localAnchorB = b.GetLocalPoint(anchor);
         }
 
-        internal override Joint Create()
-        {
-            return new RevoluteJoint(this);
-        }
+        internal override Joint Create() => new RevoluteJoint(this);
     }
 
     /// <summary>A rope: the anchor points stay within the length; the spring settings are not simulated.</summary>
@@ -54,10 +51,7 @@ namespace Box2D.XNA
             maxLength = length;
         }
 
-        internal override Joint Create()
-        {
-            return new MaxDistanceJoint(this);
-        }
+        internal override Joint Create() => new MaxDistanceJoint(this);
     }
 
     public abstract class Joint
@@ -75,44 +69,15 @@ namespace Box2D.XNA
             _localAnchorB = def.localAnchorB;
         }
 
-        public Vector2 GetAnchorA()
-        {
-            return _bodyA.GetWorldPoint(_localAnchorA);
-        }
+        public Vector2 GetAnchorA() => _bodyA.GetWorldPoint(_localAnchorA);
 
-        public Vector2 GetAnchorB()
-        {
-            return _bodyB.GetWorldPoint(_localAnchorB);
-        }
+        public Vector2 GetAnchorB() => _bodyB.GetWorldPoint(_localAnchorB);
 
         /// <summary>The anchors' offsets from the bodies' centres of mass, in world axes.</summary>
         protected void Arms(out Vector2 rA, out Vector2 rB)
         {
             rA = Transform.Rotate(_localAnchorA - _bodyA._localCenter, _bodyA._xf.Angle);
             rB = Transform.Rotate(_localAnchorB - _bodyB._localCenter, _bodyB._xf.Angle);
-        }
-
-        /// <summary>Applies an impulse to B and its opposite to A, at the arms.</summary>
-        protected void Apply(Vector2 p, Vector2 rA, Vector2 rB)
-        {
-            _bodyA._linearVelocity -= _bodyA._invMass * p;
-            _bodyA._angularVelocity -= _bodyA._invI * Geometry.Cross(rA, p);
-            _bodyB._linearVelocity += _bodyB._invMass * p;
-            _bodyB._angularVelocity += _bodyB._invI * Geometry.Cross(rB, p);
-        }
-
-        /// <summary>Moves B by p and A by -p, at the arms.</summary>
-        protected void Shift(Vector2 p, Vector2 rA, Vector2 rB)
-        {
-            World.MoveBody(_bodyA, -p, rA);
-            World.MoveBody(_bodyB, p, rB);
-        }
-
-        /// <summary>Effective mass of the pair at the arms along a direction.</summary>
-        protected float InvMass(Vector2 n, Vector2 rA, Vector2 rB)
-        {
-            float ra = Geometry.Cross(rA, n), rb = Geometry.Cross(rB, n);
-            return _bodyA._invMass + _bodyB._invMass + _bodyA._invI * ra * ra + _bodyB._invI * rb * rb;
         }
 
         internal abstract void SolveVelocity();
@@ -130,9 +95,8 @@ namespace Box2D.XNA
         {
             Vector2 rA, rB;
             Arms(out rA, out rB);
-            Vector2 cdot = _bodyB._linearVelocity + Geometry.Cross(_bodyB._angularVelocity, rB) -
-                           _bodyA._linearVelocity - Geometry.Cross(_bodyA._angularVelocity, rA);
-            Apply(-Solve(cdot, rA, rB), rA, rB);
+            Vector2 cdot = World.RelativeVelocity(_bodyA, _bodyB, rA, rB);
+            World.ApplyImpulse(_bodyA, _bodyB, -Solve(cdot, rA, rB), rA, rB);
         }
 
         internal override void SolvePosition()
@@ -140,7 +104,7 @@ namespace Box2D.XNA
             Vector2 rA, rB;
             Arms(out rA, out rB);
             Vector2 c = GetAnchorB() - GetAnchorA();
-            Shift(-Solve(c, rA, rB), rA, rB);
+            World.MoveApart(_bodyA, _bodyB, -Solve(c, rA, rB), rA, rB);
         }
 
         /// <summary>Solves K x = v for the point constraint's 2x2 mass matrix K.</summary>
@@ -176,12 +140,11 @@ namespace Box2D.XNA
             {
                 return;
             }
-            float k = InvMass(u, rA, rB);
-            float vn = Vector2.Dot(u, _bodyB._linearVelocity + Geometry.Cross(_bodyB._angularVelocity, rB) -
-                                      _bodyA._linearVelocity - Geometry.Cross(_bodyA._angularVelocity, rA));
+            float k = World.InvMass(_bodyA, _bodyB, rA, rB, u);
+            float vn = Vector2.Dot(u, World.RelativeVelocity(_bodyA, _bodyB, rA, rB));
             if (vn > 0 && k > 0)
             {
-                Apply(-vn / k * u, rA, rB);
+                World.ApplyImpulse(_bodyA, _bodyB, -vn / k * u, rA, rB);
             }
         }
 
@@ -189,10 +152,10 @@ namespace Box2D.XNA
         {
             Vector2 rA, rB, u;
             float length = Stretch(out rA, out rB, out u);
-            float k = InvMass(u, rA, rB);
+            float k = World.InvMass(_bodyA, _bodyB, rA, rB, u);
             if (length > _maxLength && k > 0)
             {
-                Shift(-(length - _maxLength) / k * u, rA, rB);
+                World.MoveApart(_bodyA, _bodyB, -(length - _maxLength) / k * u, rA, rB);
             }
         }
 

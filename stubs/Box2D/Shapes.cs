@@ -24,15 +24,9 @@ namespace Box2D.XNA
             Angle = angle;
         }
 
-        internal Vector2 Apply(Vector2 local)
-        {
-            return Position + Rotate(local, Angle);
-        }
+        internal Vector2 Apply(Vector2 local) => Position + Rotate(local, Angle);
 
-        internal Vector2 ApplyInverse(Vector2 world)
-        {
-            return Rotate(world - Position, -Angle);
-        }
+        internal Vector2 ApplyInverse(Vector2 world) => Rotate(world - Position, -Angle);
 
         internal static Vector2 Rotate(Vector2 v, float angle)
         {
@@ -66,15 +60,9 @@ namespace Box2D.XNA
         public Vector2 _p;
         public float _radius;
 
-        public override ShapeType ShapeType
-        {
-            get { return ShapeType.Circle; }
-        }
+        public override ShapeType ShapeType => ShapeType.Circle;
 
-        public override Shape Clone()
-        {
-            return new CircleShape { _p = _p, _radius = _radius };
-        }
+        public override Shape Clone() => new CircleShape { _p = _p, _radius = _radius };
 
         internal override void ComputeMass(float density, out float mass, out Vector2 center, out float inertia)
         {
@@ -97,10 +85,7 @@ namespace Box2D.XNA
     {
         Vector2[] _vertices = new Vector2[0];
 
-        public override ShapeType ShapeType
-        {
-            get { return ShapeType.Polygon; }
-        }
+        public override ShapeType ShapeType => ShapeType.Polygon;
 
         public override Shape Clone()
         {
@@ -137,15 +122,9 @@ namespace Box2D.XNA
             };
         }
 
-        public int GetVertexCount()
-        {
-            return _vertices.Length;
-        }
+        public int GetVertexCount() => _vertices.Length;
 
-        public Vector2 GetVertex(int index)
-        {
-            return _vertices[index];
-        }
+        public Vector2 GetVertex(int index) => _vertices[index];
 
         public bool TestPoint(ref Transform xf, Vector2 p)
         {
@@ -207,10 +186,7 @@ namespace Box2D.XNA
         public Vector2 _vertex0, _vertex3;
         public bool _hasVertex0, _hasVertex3;
 
-        public override ShapeType ShapeType
-        {
-            get { return ShapeType.Edge; }
-        }
+        public override ShapeType ShapeType => ShapeType.Edge;
 
         public void Set(Vector2 v1, Vector2 v2)
         {
@@ -219,10 +195,7 @@ namespace Box2D.XNA
             _hasVertex0 = _hasVertex3 = false;
         }
 
-        public override Shape Clone()
-        {
-            return (EdgeShape)MemberwiseClone();
-        }
+        public override Shape Clone() => (EdgeShape)MemberwiseClone();
 
         internal override void ComputeMass(float density, out float mass, out Vector2 center, out float inertia)
         {

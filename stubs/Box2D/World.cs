@@ -33,10 +33,7 @@ namespace Box2D.XNA
         /// <summary>True inside Step, including its contact callbacks.</summary>
         public bool IsLocked { get; private set; }
 
-        public int BodyCount
-        {
-            get { return _bodies.Count; }
-        }
+        public int BodyCount => _bodies.Count;
 
         public Body CreateBody(BodyDef def)
         {
@@ -51,6 +48,10 @@ namespace Box2D.XNA
             DestroyContacts(body, null);
             _bodies.Remove(body);
             body._world = null;
+            for (Fixture f = body._fixtureList; f != null; f = f._next)
+            {
+                f._geometry = null;
+            }
         }
 
         public Joint CreateJoint(JointDef def)
@@ -105,6 +106,7 @@ namespace Box2D.XNA
             foreach (Contact c in _contacts)
             {
                 existing[(c._fixtureA, c._fixtureB)] = c;
+                existing[(c._fixtureB, c._fixtureA)] = c;
             }
             var seen = new HashSet<Contact>();
             Body[] bodies = _bodies.ToArray();
@@ -143,7 +145,8 @@ namespace Box2D.XNA
                 fa = fb;
                 fb = swap;
             }
-            if (fa._body == null || fb._body == null || !fa._geometry.Overlaps(fb._geometry))
+            // Fixtures made or destroyed by a callback during this step have no geometry.
+            if (fa._geometry == null || fb._geometry == null || !fa._geometry.Overlaps(fb._geometry))
             {
                 return;
             }
@@ -312,16 +315,42 @@ namespace Box2D.XNA
                 float separation = k == 0 ? m.Separation0 : m.Separation1;
                 float correction = MathHelper.Clamp(Baumgarte * (separation + Geometry.LinearSlop), -MaxCorrection, 0);
                 Vector2 rA = point - a.GetWorldCenter(), rB = point - b.GetWorldCenter();
-                float ra = Geometry.Cross(rA, m.Normal), rb = Geometry.Cross(rB, m.Normal);
-                float k1 = a._invMass + b._invMass + a._invI * ra * ra + b._invI * rb * rb;
-                Vector2 p = -correction / k1 * m.Normal;
-                MoveBody(a, -p, rA);
-                MoveBody(b, p, rB);
+                MoveApart(a, b, -correction / InvMass(a, b, rA, rB, m.Normal) * m.Normal, rA, rB);
             }
         }
 
+        /// <summary>Velocity of B's point at arm rB relative to A's point at arm rA.</summary>
+        internal static Vector2 RelativeVelocity(Body a, Body b, Vector2 rA, Vector2 rB)
+        {
+            return b._linearVelocity + Geometry.Cross(b._angularVelocity, rB) -
+                   a._linearVelocity - Geometry.Cross(a._angularVelocity, rA);
+        }
+
+        /// <summary>Inverse effective mass of the pair at the arms along a direction.</summary>
+        internal static float InvMass(Body a, Body b, Vector2 rA, Vector2 rB, Vector2 dir)
+        {
+            float ra = Geometry.Cross(rA, dir), rb = Geometry.Cross(rB, dir);
+            return a._invMass + b._invMass + a._invI * ra * ra + b._invI * rb * rb;
+        }
+
+        /// <summary>Applies impulse p to B and -p to A, at the arms.</summary>
+        internal static void ApplyImpulse(Body a, Body b, Vector2 p, Vector2 rA, Vector2 rB)
+        {
+            a._linearVelocity -= a._invMass * p;
+            a._angularVelocity -= a._invI * Geometry.Cross(rA, p);
+            b._linearVelocity += b._invMass * p;
+            b._angularVelocity += b._invI * Geometry.Cross(rB, p);
+        }
+
+        /// <summary>Moves B as a positional impulse p at its arm would, and A by -p.</summary>
+        internal static void MoveApart(Body a, Body b, Vector2 p, Vector2 rA, Vector2 rB)
+        {
+            MoveBody(a, -p, rA);
+            MoveBody(b, p, rB);
+        }
+
         /// <summary>Moves a body as a positional impulse p at arm r would.</summary>
-        internal static void MoveBody(Body body, Vector2 p, Vector2 r)
+        static void MoveBody(Body body, Vector2 p, Vector2 r)
         {
             if (body._type != BodyType.Dynamic)
             {
@@ -357,49 +386,29 @@ namespace Box2D.XNA
                     Vector2 point = k == 0 ? c._manifold.Point0 : c._manifold.Point1;
                     _rA[k] = point - _a.GetWorldCenter();
                     _rB[k] = point - _b.GetWorldCenter();
-                    float vn = Vector2.Dot(_normal, RelativeVelocity(k));
+                    float vn = Vector2.Dot(_normal, RelativeVelocity(_a, _b, _rA[k], _rB[k]));
                     _bias[k] = vn < -VelocityThreshold ? -restitution * vn : 0;
                 }
-            }
-
-            Vector2 RelativeVelocity(int k)
-            {
-                return _b._linearVelocity + Geometry.Cross(_b._angularVelocity, _rB[k]) -
-                       _a._linearVelocity - Geometry.Cross(_a._angularVelocity, _rA[k]);
-            }
-
-            float InvMass(int k, Vector2 dir)
-            {
-                float ra = Geometry.Cross(_rA[k], dir), rb = Geometry.Cross(_rB[k], dir);
-                return _a._invMass + _b._invMass + _a._invI * ra * ra + _b._invI * rb * rb;
-            }
-
-            void Apply(int k, Vector2 p)
-            {
-                _a._linearVelocity -= _a._invMass * p;
-                _a._angularVelocity -= _a._invI * Geometry.Cross(_rA[k], p);
-                _b._linearVelocity += _b._invMass * p;
-                _b._angularVelocity += _b._invI * Geometry.Cross(_rB[k], p);
             }
 
             public void Solve()
             {
                 for (int k = 0; k < _count; k++)
                 {
-                    float kn = InvMass(k, _normal), kt = InvMass(k, _tangent);
+                    float kn = InvMass(_a, _b, _rA[k], _rB[k], _normal), kt = InvMass(_a, _b, _rA[k], _rB[k], _tangent);
                     if (kn == 0)
                     {
                         continue;
                     }
                     float maxFriction = _friction * _normalImpulse[k];
-                    float lambda = -Vector2.Dot(_tangent, RelativeVelocity(k)) / kt;
+                    float lambda = -Vector2.Dot(_tangent, RelativeVelocity(_a, _b, _rA[k], _rB[k])) / kt;
                     float total = MathHelper.Clamp(_tangentImpulse[k] + lambda, -maxFriction, maxFriction);
-                    Apply(k, (total - _tangentImpulse[k]) * _tangent);
+                    ApplyImpulse(_a, _b, (total - _tangentImpulse[k]) * _tangent, _rA[k], _rB[k]);
                     _tangentImpulse[k] = total;
 
-                    lambda = -(Vector2.Dot(_normal, RelativeVelocity(k)) - _bias[k]) / kn;
+                    lambda = -(Vector2.Dot(_normal, RelativeVelocity(_a, _b, _rA[k], _rB[k])) - _bias[k]) / kn;
                     total = Math.Max(_normalImpulse[k] + lambda, 0);
-                    Apply(k, (total - _normalImpulse[k]) * _normal);
+                    ApplyImpulse(_a, _b, (total - _normalImpulse[k]) * _normal, _rA[k], _rB[k]);
                     _normalImpulse[k] = total;
                 }
             }
