@@ -85,7 +85,7 @@ namespace Box2D.XNA
         internal abstract void SolvePosition();
     }
 
-    public class RevoluteJoint : Joint
+    internal class RevoluteJoint : Joint
     {
         internal RevoluteJoint(RevoluteJointDef def) : base(def)
         {

@@ -24,7 +24,7 @@ namespace Box2D.XNA
             Gravity = gravity;
         }
 
-        public Vector2 Gravity { get; set; }
+        public Vector2 Gravity { get; }
 
         public IContactListener ContactListener { get; set; }
 
@@ -47,7 +47,6 @@ namespace Box2D.XNA
             _joints.RemoveAll(j => j._bodyA == body || j._bodyB == body);
             DestroyContacts(body, null);
             _bodies.Remove(body);
-            body._world = null;
             for (Fixture f = body._fixtureList; f != null; f = f._next)
             {
                 f._geometry = null;
@@ -114,7 +113,7 @@ namespace Box2D.XNA
             {
                 for (int j = i + 1; j < bodies.Length; j++)
                 {
-                    if (bodies[i]._world == null || bodies[j]._world == null || !bodies[i].ShouldCollide(bodies[j]))
+                    if (!bodies[i].ShouldCollide(bodies[j]))
                     {
                         continue;
                     }
