@@ -83,6 +83,7 @@ namespace AsyncTasks
         {
             T nextTask = default(T);
             bool found = false;
+            EventHandler<PendingAsyncTasksExecutionCompletedEventArgs> handler = null;
 
             lock (_locker)
             {
@@ -100,12 +101,14 @@ namespace AsyncTasks
                 {
                     _failedTasks.Clear();
                     _isProcessing = false;
+                    // Taken with the last look at the queue: a handler added after it waits for the next run,
+                    // which will also see any task added after that look.
+                    handler = PendingAsyncTasksExecutionCompleted;
                 }
             }
 
             if (!found)
             {
-                EventHandler<PendingAsyncTasksExecutionCompletedEventArgs> handler = PendingAsyncTasksExecutionCompleted;
                 if (handler != null)
                 {
                     handler(this, new PendingAsyncTasksExecutionCompletedEventArgs());
