@@ -76,24 +76,39 @@ namespace GameServer
                     return;
                 }
 
-                using (HttpListenerResponse response = context.Response)
+                try
                 {
-                    try
-                    {
-                        object answer = Answer(context.Request);
-                        if (answer == null)
-                        {
-                            response.StatusCode = 401;
-                        }
-                        else
-                        {
-                            new DataContractSerializer(answer.GetType()).WriteObject(response.OutputStream, answer);
-                        }
-                    }
-                    catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException)
-                    {
-                        response.StatusCode = 400;
-                    }
+                    Reply(context);
+                }
+                catch (Exception ex) when (ex is HttpListenerException || ex is IOException || ex is ObjectDisposedException)
+                {
+                    // The client went away (a canceled request) or the listener was stopped.
+                }
+            }
+        }
+
+        private void Reply(HttpListenerContext context)
+        {
+            using (HttpListenerResponse response = context.Response)
+            {
+                object answer;
+                try
+                {
+                    answer = Answer(context.Request);
+                }
+                catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException)
+                {
+                    response.StatusCode = 400;
+                    return;
+                }
+
+                if (answer == null)
+                {
+                    response.StatusCode = 401;
+                }
+                else
+                {
+                    new DataContractSerializer(answer.GetType()).WriteObject(response.OutputStream, answer);
                 }
             }
         }
