@@ -28,7 +28,7 @@ namespace EltaNix.Multiplayer.Proxies {
                 }
             }
             lock (_registeredCallbacksLock) {
-                foreach (CallbackRegistrationState crs in _registeredCallbacks) {
+                foreach (CallbackRegistrationState crs in _registeredCallbacks.ToList()) {
                     crs.Callback(crs.CallbackState);
                 }
                 _registeredCallbacks.Clear();

@@ -12,7 +12,7 @@ namespace EltaNix.Multiplayer.Client
     /// <remarks>
     /// This allows us to decouple timeouts from Send/Receive timeouts.
     /// </remarks>
-    internal class HttpWebRequestWithTimeout : HttpWebRequest
+    internal class HttpWebRequestWithTimeout : WebRequest
     {
         /// <summary>
         /// The HttpWebRequest this object encapsulates.
@@ -63,7 +63,7 @@ namespace EltaNix.Multiplayer.Client
         {
             _httpWebRequest = WebRequest.CreateHttp(requestUri);
 
-            _timer = new Timer(TimerCallback, _httpWebRequest, Timeout.Infinite, Timeout.Infinite);
+            _timer = new Timer(TimerCallback, _httpWebRequest, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace EltaNix.Multiplayer.Client
 
 
             //Start the timeout timer.
-            _timer.Change((long)TimeoutInterval.TotalMilliseconds, Timeout.Infinite);
+            _timer.Change((long)TimeoutInterval.TotalMilliseconds, System.Threading.Timeout.Infinite);
 
             return result;
         }
@@ -127,7 +127,7 @@ namespace EltaNix.Multiplayer.Client
 
             lock (_lock)
             {
-                _timer.Change(Timeout.Infinite, Timeout.Infinite);
+                _timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             }
 
             //Invoke our callback.
@@ -287,7 +287,7 @@ namespace EltaNix.Multiplayer.Client
         /// <summary>
         /// Delegates to the underlying <see cref="HttpWebRequest.SupportsCookieContainer"/> call.
         /// </summary>
-        public override bool SupportsCookieContainer
+        public bool SupportsCookieContainer
         {
             get { return _httpWebRequest.SupportsCookieContainer; }
         }
@@ -295,7 +295,7 @@ namespace EltaNix.Multiplayer.Client
         /// <summary>
         /// Delegates to the underlying <see cref="HttpWebRequest.AllowAutoRedirect"/> call.
         /// </summary>
-        public override bool AllowAutoRedirect
+        public bool AllowAutoRedirect
         {
             get { return _httpWebRequest.AllowAutoRedirect; }
             set { _httpWebRequest.AllowAutoRedirect = value; }
@@ -304,7 +304,7 @@ namespace EltaNix.Multiplayer.Client
         /// <summary>
         /// Delegates to the underlying <see cref="HttpWebRequest.AllowReadStreamBuffering"/> call.
         /// </summary>
-        public override bool AllowReadStreamBuffering
+        public bool AllowReadStreamBuffering
         {
             get { return _httpWebRequest.AllowReadStreamBuffering; }
             set { _httpWebRequest.AllowReadStreamBuffering = value; }
@@ -313,24 +313,16 @@ namespace EltaNix.Multiplayer.Client
         /// <summary>
         /// Delegates to the underlying <see cref="HttpWebRequest.CookieContainer"/> call.
         /// </summary>
-        public override CookieContainer CookieContainer
+        public CookieContainer CookieContainer
         {
             get { return _httpWebRequest.CookieContainer; }
             set { _httpWebRequest.CookieContainer = value; }
         }
 
         /// <summary>
-        /// Delegates to the underlying <see cref="HttpWebRequest.CreatorInstance"/> call.
-        /// </summary>
-        public override IWebRequestCreate CreatorInstance
-        {
-            get { return _httpWebRequest.CreatorInstance; }
-        }
-
-        /// <summary>
         /// Delegates to the underlying <see cref="HttpWebRequest.HaveResponse"/> call.
         /// </summary>
-        public override bool HaveResponse
+        public bool HaveResponse
         {
             get { return _httpWebRequest.HaveResponse; }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using EltaNix.Phone;
 using Chicken.Achievements;
 using Chicken.Audio;
 using Chicken.Core;

@@ -102,7 +102,7 @@ namespace EltaNix.Multiplayer.Client
 
             var uri = new Uri(_baseUri.OriginalString + uriFragment);
 
-            HttpWebRequest request = new HttpWebRequestWithTimeout(uri);
+            var request = new HttpWebRequestWithTimeout(uri);
             request.Method = httpVerb;
             request.Headers[HttpRequestHeader.Authorization] = "XBL2.0 x=" + ea.AuthenticationToken;
             request.Headers["x-xbl-contract-version"] = "1";
@@ -124,7 +124,7 @@ namespace EltaNix.Multiplayer.Client
             {
                 cancelToken.RegisterCallback((s) =>
                     {
-                        var wr = s as HttpWebRequest;
+                        var wr = s as WebRequest;
                         if (wr != null)
                         {
                             wr.Abort();
@@ -134,7 +134,7 @@ namespace EltaNix.Multiplayer.Client
             }
         }
         
-        private void BeginGetResponse(HttpWebRequest request, AsyncCallback responseReceivedCallback, object state)
+        private void BeginGetResponse(WebRequest request, AsyncCallback responseReceivedCallback, object state)
         {
             if (ThrottleInterval <= TimeSpan.Zero)
             {
@@ -161,7 +161,7 @@ namespace EltaNix.Multiplayer.Client
                 return;
             }
 
-            HttpWebRequest request = userState.WebRequest;
+            WebRequest request = userState.WebRequest;
 
             string dataObject = userState.DataObject;
 
@@ -220,7 +220,7 @@ namespace EltaNix.Multiplayer.Client
 
             var userState = (UserState) asynchronousResult.AsyncState;
 
-            HttpWebRequest request = userState.WebRequest;
+            WebRequest request = userState.WebRequest;
             
             RequestPerformedCallback customCompletedHandler = userState.Callback;
 
@@ -306,7 +306,7 @@ namespace EltaNix.Multiplayer.Client
 
             public string HttpVerb { get; set; }
 
-            public HttpWebRequest WebRequest { get; set; }
+            public WebRequest WebRequest { get; set; }
 
             public RequestPerformedCallback Callback { get; set; }
 

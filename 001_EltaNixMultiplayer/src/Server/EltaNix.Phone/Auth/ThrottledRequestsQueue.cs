@@ -24,7 +24,7 @@ namespace EltaNix.Multiplayer.Client
             _timer = new Timer(TimerCallback, null, Timeout.Infinite, Timeout.Infinite);
         }
 
-        public void ThrottleRequest(HttpWebRequest request, AsyncCallback callback, object state)
+        public void ThrottleRequest(WebRequest request, AsyncCallback callback, object state)
         {
             lock (_locker)
             {
@@ -59,7 +59,7 @@ namespace EltaNix.Multiplayer.Client
             }
         }
 
-        public void RemoveThrottledRequest(HttpWebRequest request)
+        public void RemoveThrottledRequest(WebRequest request)
         {
             lock (_locker)
             {
@@ -110,7 +110,7 @@ namespace EltaNix.Multiplayer.Client
             }
         }
                     
-        private static string GetRequestEndpoint(HttpWebRequest request)
+        private static string GetRequestEndpoint(WebRequest request)
         {
             string fullEndpoint = request.RequestUri.AbsolutePath.ToLowerInvariant();
             string distinctEndpoint = UriCreator.DistinctEndpoints.FirstOrDefault(fullEndpoint.StartsWith);
@@ -130,7 +130,7 @@ namespace EltaNix.Multiplayer.Client
 
         private class RequestInfo
         {
-            public HttpWebRequest Request { get; set; }
+            public WebRequest Request { get; set; }
 
             public AsyncCallback RequestCallback { get; set; }
 
