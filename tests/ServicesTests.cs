@@ -44,7 +44,7 @@ namespace Tests
             return new Uri("http://127.0.0.1:" + (port == 0 ? _port : port) + "/" + name);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -53,7 +53,7 @@ namespace Tests
             return port;
         }
 
-        private static T Wait<T>(Action<EventHandler<T>> subscribe, Action start)
+        internal static T Wait<T>(Action<EventHandler<T>> subscribe, Action start)
         {
             TaskCompletionSource<T> done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
             subscribe((sender, e) => done.TrySetResult(e));

@@ -11,7 +11,7 @@ namespace GameServer
             int port = int.Parse(args[0]);
             ServicesListener listener = new ServicesListener(port);
             listener.Start();
-            Console.WriteLine("Game services stand-in on http://127.0.0.1:" + port + "/ (GuidService, GlobalScores, WeeklyChallenge). Ctrl+C stops it.");
+            Console.WriteLine("Game services stand-in on http://127.0.0.1:" + port + "/ (GuidService, GlobalScores, WeeklyChallenge and the EltaNix services). Ctrl+C stops it.");
             Thread.Sleep(Timeout.Infinite);
         }
     }

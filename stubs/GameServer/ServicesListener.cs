@@ -1,5 +1,6 @@
 // Stand-in for the game's web services (player id, challenge of the week, global and challenge-of-the-week scores).
 // Listens on 127.0.0.1, keeps the submitted scores in memory and answers in the XML the WP7ServiceFramework clients parse.
+// The EltaNix calls (/users, /system, /messages, /media) go to EltaNixServices.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,6 +46,7 @@ namespace GameServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly HashComputor _hashComputor = new HashComputor();
         private readonly Dictionary<string, List<BoardEntry>> _boards = new Dictionary<string, List<BoardEntry>>();
+        private readonly EltaNixServices _eltaNix = new EltaNixServices();
 
         public ServicesListener(int port)
         {
@@ -89,6 +91,12 @@ namespace GameServer
 
         private void Reply(HttpListenerContext context)
         {
+            if (EltaNixServices.Serves(context.Request))
+            {
+                _eltaNix.Reply(context);
+                return;
+            }
+
             using (HttpListenerResponse response = context.Response)
             {
                 object answer;

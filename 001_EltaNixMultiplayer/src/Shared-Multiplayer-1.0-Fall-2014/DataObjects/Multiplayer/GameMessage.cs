@@ -24,7 +24,7 @@ namespace EltaNix.Multiplayer.DataObjects.Multiplayer
             get { return _queueIndex; }
             set
             {
-                if (_queueIndex >= 0)
+                if (value >= 0)
                 {
                     _queueIndex = value;
                     return;
