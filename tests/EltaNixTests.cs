@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using EltaNix.Multiplayer.Client;
 using EltaNix.Multiplayer.DataObjects;
 using EltaNix.Multiplayer.DataObjects.Friends;
@@ -201,6 +202,27 @@ namespace Tests
 
             Assert.True(answer.Canceled);
             Assert.Null(answer.Error);
+        }
+    }
+
+    // Its own class, so that its 30 s wait runs beside the other tests.
+    public class EltaNixTimeoutTests
+    {
+        [Fact]
+        public void ARequestWithNoAnswerGivesUpAfterItsTimeout()
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            Uri uri = new Uri("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+            FriendsProxy friends = new FriendsProxy(uri, uri);
+            TaskCompletionSource<UserClaimsEventArgs> done = new TaskCompletionSource<UserClaimsEventArgs>();
+            friends.PlayerXuidRetrieved += (sender, e) => done.TrySetResult(e);
+
+            friends.GetXuidAsync();
+            Assert.True(done.Task.Wait(40000), "no answer in time");
+            silent.Stop();
+
+            Assert.IsType<TimeoutException>(Assert.IsType<MultiplayerException>(done.Task.Result.Error).InnerException);
         }
     }
 }
