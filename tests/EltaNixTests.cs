@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using EltaNix.Multiplayer.Client;
 using EltaNix.Multiplayer.DataObjects;
 using EltaNix.Multiplayer.DataObjects.Friends;
@@ -215,14 +214,11 @@ namespace Tests
             silent.Start();
             Uri uri = new Uri("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
             FriendsProxy friends = new FriendsProxy(uri, uri);
-            TaskCompletionSource<UserClaimsEventArgs> done = new TaskCompletionSource<UserClaimsEventArgs>();
-            friends.PlayerXuidRetrieved += (sender, e) => done.TrySetResult(e);
 
-            friends.GetXuidAsync();
-            Assert.True(done.Task.Wait(40000), "no answer in time");
+            UserClaimsEventArgs answer = ServicesTests.Wait<UserClaimsEventArgs>(h => friends.PlayerXuidRetrieved += h, () => friends.GetXuidAsync(), 40000);
             silent.Stop();
 
-            Assert.IsType<TimeoutException>(Assert.IsType<MultiplayerException>(done.Task.Result.Error).InnerException);
+            Assert.IsType<TimeoutException>(Assert.IsType<MultiplayerException>(answer.Error).InnerException);
         }
     }
 }

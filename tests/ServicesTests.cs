@@ -53,12 +53,12 @@ namespace Tests
             return port;
         }
 
-        internal static T Wait<T>(Action<EventHandler<T>> subscribe, Action start)
+        internal static T Wait<T>(Action<EventHandler<T>> subscribe, Action start, int milliseconds = WaitMilliseconds)
         {
             TaskCompletionSource<T> done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
             subscribe((sender, e) => done.TrySetResult(e));
             start();
-            Assert.True(done.Task.Wait(WaitMilliseconds), "no answer in time");
+            Assert.True(done.Task.Wait(milliseconds), "no answer in time");
             return done.Task.Result;
         }
 
