@@ -1,5 +1,6 @@
 using System;
 using Chicken.Seeds;
+using Chicken.Storage;
 
 namespace Chicken.Analytics
 {

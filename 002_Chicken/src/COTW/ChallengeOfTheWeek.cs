@@ -1,7 +1,6 @@
 using System;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments;
-using Chicken.Mechanisms;
 using Chicken.Modules;
 using System.Xml.Serialization;
 using System.IO;

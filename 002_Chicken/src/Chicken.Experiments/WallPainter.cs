@@ -1,8 +1,6 @@
 using Chicken.Environment.ChunkConfigs;
-using Chicken.Components.Particles;
 using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
-using Chicken.Environment.ObjectComponents;
 using Microsoft.Xna.Framework;
 using Box2D.XNA;
 using Chicken.Textures;

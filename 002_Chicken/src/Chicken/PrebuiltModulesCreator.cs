@@ -8,6 +8,7 @@ using Chicken.Obstacles.Data;
 using Chicken.Obstacles.Factories;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;
+using Chicken.Obstacles;
 
 namespace Chicken.Environment.Creators
 {

@@ -2,21 +2,15 @@
 
 using System;
 using Chicken.Collectibles;
-using Chicken.Delegates;
 using Chicken.Extensions;
 using Chicken.Obstacles;
 using Microsoft.Xna.Framework.Graphics;
 using WeeklyChallenge;
-using Chicken.FTUE;
 using Box2D.XNA;
 using Jalnonor.Games.Common.Rendering;
 using System.Collections.Generic;
 using Chicken.States;
-using Chicken.Tutorial;
-using Chicken.Debugging.ScreenLayout;
-using Chicken.Debugging.Body;
 using Chicken.Obstacles.Data;
-using Chicken.Settings;
 using Microsoft.Xna.Framework;
 using Chicken.Utils;
 

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Chicken.Allocators;
-using Chicken.AppSpecific;
-using Chicken.Emitters.Emitters;
 using Chicken.Environment;
-using Chicken.GameData.Data;
 using Chicken.Obstacles.Allocators;
 using Chicken.Obstacles.Aquarium;
 using Chicken.Obstacles.Butchery;

@@ -1,12 +1,6 @@
-using Chicken.Audio;
-using Chicken.Components;
-using Chicken.Controllers;
 using Chicken.DLCFramework;
 using Chicken.DLCFramework.Chicken;
-using Chicken.DLCFramework.Chicken.DataTypes;
-using Chicken.DLCFramework.Chicken.Entities;
 using Chicken.DLCFramework.Chicken.Previews;
-using Chicken.GamerServicesDispatcher;
 using Chicken.Screens;
 using Chicken.Textures;
 using Chicken.UserControls;
@@ -18,7 +12,6 @@ using Jalnonor.Games.Common.UserControls;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Common.Input;
 using Microsoft.Xna.Framework.Input.Touch;
-using Chicken.Entities;
 
 
 namespace Chicken.Screens

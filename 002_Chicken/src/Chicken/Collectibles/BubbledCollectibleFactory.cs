@@ -42,7 +42,7 @@ namespace Chicken.Collectibles
             get { return _name; }
         }
 
-        public override Effects.EEffect[] Effects
+        public override EEffect[] Effects
         {
             get { return WrappedFactory.Effects; }
         }

@@ -16,7 +16,7 @@ namespace Chicken.Collectibles
         private Microsoft.Xna.Framework.Vector2 _desiredSize;
         private string[] _animationClips;
  
-        public override Collectibles.ECollectible Name
+        public override ECollectible Name
         {
             get { return _name; }
         }
@@ -34,7 +34,7 @@ namespace Chicken.Collectibles
             }
         }
 
-        public override Effects.EEffect[] Effects
+        public override EEffect[] Effects
         {
             get { return new[] { _effectName }; }
         }

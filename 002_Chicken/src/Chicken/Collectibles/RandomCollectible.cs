@@ -5,7 +5,6 @@ using Chicken.Extensions;
 using Chicken.Obstacles;
 using Chicken.Screens.Gameplay;
 using Jalnonor.Games.Common;
-using Jalnonor.Games.Common.Framework;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Motions.DataTypes;
 using Microsoft.Xna.Framework;

@@ -3,10 +3,8 @@
 using Chicken.Achievements;
 using Chicken.Collectibles;
 using Chicken.Extensions;
-using Chicken.Messages;
 using Chicken.Screens.Gameplay;
 using Chicken.Sounds;
-using Jalnonor.Games.Common.Extensions;
 using Microsoft.Xna.Framework;
 using System;
 

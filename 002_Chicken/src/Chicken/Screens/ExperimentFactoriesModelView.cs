@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Chicken.Experiments;
 using Chicken.Extensions;
-using Chicken.Graphics;
 using Chicken.Storage;
 using Chicken.Textures;
 using Chicken.UserControls;
@@ -209,9 +208,9 @@ namespace Chicken.Screens
             var medal =
                 (EMedalType)(_components.UserTemplate.Experiments.ContainsKey(fac.Name)
                     ? (int)_components.UserTemplate.Experiments[fac.Name].MedalType
-                    : (int)EMedalType.NoMedal);
+                    : (int)EMedalType.None);
 
-            if (medal != EMedalType.NoMedal)
+            if (medal != EMedalType.None)
             {
                 StaticSprite medalBackSprite;
 
@@ -352,9 +351,9 @@ namespace Chicken.Screens
             var medal =
                 (EMedalType)(_components.UserTemplate.Experiments.ContainsKey(fac.Name)
                     ? (int)_components.UserTemplate.Experiments[fac.Name].MedalType
-                    : (int)EMedalType.NoMedal);
+                    : (int)EMedalType.None);
 
-            if (medal != EMedalType.NoMedal)
+            if (medal != EMedalType.None)
             {
                 StaticSprite medalBackSprite;
 

@@ -15,6 +15,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Chicken.Extensions;
 using Chicken.Screens.Base;
+using Chicken.Storage;
 
 namespace Chicken.Screens
 {
@@ -366,7 +367,7 @@ namespace Chicken.Screens
 					doorGray = SpriteSheet.GetSprite("door_gray");
 				}
 
-				if ((_components.UserTemplate.MedalForExperiment(exFactory.Name) != EMedal.None))
+				if ((_components.UserTemplate.MedalForExperiment(exFactory.Name) != EMedalType.None))
 				{
 					doorGreen = SpriteSheet.GetSprite("door_green");
 				}

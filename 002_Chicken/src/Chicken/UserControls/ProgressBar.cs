@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
 
-using Jalnonor.Games.Common.Extensions;
 
 namespace Chicken.UserControls
 {

@@ -9,9 +9,6 @@ using Microsoft.Xna.Framework.Content;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework.Input.Touch;
 using Jalnonor.Games.Common.Input;
-using Jalnonor.Games.Common.StaticGeometryPacker;
-using Jalnonor.Games.Common.Extensions;
-using Chicken.Animations;
 
 namespace Chicken.UserControls
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Chicken.Animations;
 using Chicken.Extensions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Chicken.Drawables;
 using Microsoft.Xna.Framework;
 using Box2D.XNA;
 using Chicken.Screens;

@@ -1,5 +1,4 @@
 using System;
-using Librarian;
 using Chicken.Screens;
 
 namespace Chicken.Utils

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Box2D.XNA;
 using Jalnonor.Games.Common;
-using Jalnonor.Games.Common.Data;
 using Jalnonor.Games.Common.Graphics.Postprocessing;
 using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
@@ -18,7 +17,6 @@ using Microsoft.Xna.Framework.Input;
 using Chicken.Environment;
 using Chicken.Analytics;
 using Chicken.Collectibles;
-using Chicken.Components;
 using Chicken.DLCFramework.Chicken;
 using Chicken.Effects;
 using Chicken.Experiments;
@@ -39,16 +37,11 @@ using Chicken.Parameters;
 using Chicken.SpecialEffects;
 using Chicken.TheCamera;
 using Chicken.Textures;
-using Chicken.Textures.Triangulation;
-using Chicken.Textures.Triangulation.StupidFixMeSquares;
-using Chicken.Strings;
-using Chicken.GameContent;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Phone.Shell;
-using Jalnonor.Games.Common.Analytics;
 using Jalnonor.Games.Common.Graphics.VertexGrids;
 #endregion
 
@@ -607,12 +600,12 @@ namespace Chicken.Screens.Gameplay
                 GameplayOverlayScreen.LoadMainMenu(() =>
                 {
                     MessageBoxScreen.Show(
-                        Strings.Strings.TrialModeEndlessLimit,
-                        Strings.Strings.BuyTheGameTitle,
+                        Strings.TrialModeEndlessLimit,
+                        Strings.BuyTheGameTitle,
                         "PigIcon",
                         "BtnCancel", "BtnOkay",
-                        Chicken.Strings.Strings.No.ToUpper(),
-                        Chicken.Strings.Strings.Yes.ToUpper(),
+                        Strings.No.ToUpper(),
+                        Strings.Yes.ToUpper(),
                         (() =>
                         {
                             Guide.ShowMarketplace(PlayerIndex.One);

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using System.Collections.Generic;
 using System.Linq;
 using Chicken.Extensions;
-using Chicken.Collectibles.Collectors.Data;
 using Chicken.Obstacles;
 using Chicken.Particles;
 using Chicken.Obstacles.Data;

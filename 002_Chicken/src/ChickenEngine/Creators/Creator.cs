@@ -1,11 +1,9 @@
 using System;
 using Microsoft.Xna.Framework;
 using Chicken.Obstacles.Factories;
-using Chicken.Obstacles.InLevelData;
 using Chicken.Obstacles.Data;
 using Chicken.Environment;
 using Chicken.Collectibles;
-using Chicken.Collectibles.Collectors;
 using Chicken.Obstacles;
 namespace Chicken.Environment.Creators
 {

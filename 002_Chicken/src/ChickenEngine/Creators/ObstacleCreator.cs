@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Chicken.Obstacles;
 using Chicken.Obstacles.Data;
 using Chicken.Obstacles.Factories;
-using Chicken.Obstacles.InLevelData;
 using Chicken.Utils;
 using Microsoft.Xna.Framework;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Chicken.Extensions;
-using Chicken.Obstacles.InLevelData;
 using Chicken.Obstacles.Data;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;

@@ -13,7 +13,6 @@ namespace Chicken.Environment
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Media;
 
-    using Jalnonor.Games.Common.Debug;
 
     using Vector2 = Microsoft.Xna.Framework.Vector2;
 

@@ -7,18 +7,15 @@ using Chicken.Experiments.Cemetery;
 using Chicken.Experiments.Constants;
 using Chicken.Experiments.Hatchery;
 using Chicken.Environment.ChunkConfigs;
-using Chicken.Environment.ObstaclesConfigs;
 using Chicken.Experiments.Military;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Chicken.Experiments.Aquarium;
-using Chicken.Presentation_Layer.Interface;
 using Microsoft.Xna.Framework.GamerServices;
 using Chicken.Experiments.Physics;
 using Chicken.Experiments.Ninja;
-using Chicken.CanGlobalScore;
 using Chicken.Experiments.Trial;
 using Chicken.Experiments.Challenge;
 

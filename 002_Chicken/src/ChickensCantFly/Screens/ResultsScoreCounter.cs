@@ -10,9 +10,7 @@ namespace Chicken.UserControls
 	using Microsoft.Xna.Framework.Input.Touch;
 	using Jalnonor.Games.Common.Input;
     using Jalnonor.Games.Common.UserControls;
-	using DataTypes;
 	using System.Collections.Generic;
-	using ChickensCantFly;
     internal class ResultsScoreCounter : ControlBase 
     {
         public bool UseCenterOrigin = false;

@@ -5,7 +5,6 @@ namespace Chicken.UserControls {
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Chicken.UserControls.FancyButtons;
-    using ChickensCantFly;
 
     /// <summary>
     /// A two state button, used for situations such as music on/off etc.

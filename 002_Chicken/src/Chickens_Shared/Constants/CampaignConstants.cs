@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Jalnonor.Games.Common.Helpers;
-using Jalnonor.Games.Common.GamePlay;
 using Chicken.Environment;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Motions.DataTypes;

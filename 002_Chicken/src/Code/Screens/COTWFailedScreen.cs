@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Chicken.Score;
 using Chicken.UserControls;
 using Jalnonor.Games.Common.Rendering;
-using Jalnonor.Games.Common.Storage;
 using Jalnonor.Games.Common.UserControls;
 using Microsoft.Xna.Framework;
 using WP7ServiceFramework.DataTypes;

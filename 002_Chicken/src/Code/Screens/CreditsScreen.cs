@@ -2,13 +2,11 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
-using Chicken.Controllers.Touch;
 using Chicken.Extensions;
 using Chicken.Screens.Base;
 using Chicken.UserControls;
 using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
-using Jalnonor.Games.Common.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Chicken.Controllers;
 using Chicken.Screens.Gameplay;
 using Chicken.UserControls;
 using Chicken.UserControls.FancyButtons;
 using Jalnonor.Games.Common.Rendering;
-using Jalnonor.Games.Common.Storage;
 using Jalnonor.Games.Common.UserControls;
 using Microsoft.Phone.Tasks;
 using Microsoft.Xna.Framework;

@@ -8,7 +8,6 @@ using Chicken.Player;
 using Chicken.Screens.Gameplay;
 using Chicken.Sounds;
 using Chicken.Textures;
-using Jalnonor.Games.Common.Extensions;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Jalnonor.Games.Common.Utils;

@@ -1,5 +1,4 @@
 using System;
-using ChickenMango.Objects.Enums;
 
 namespace Chicken.COTW
 {

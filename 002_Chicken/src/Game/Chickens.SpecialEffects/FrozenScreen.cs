@@ -1,5 +1,4 @@
 using Chicken.Effects;
-using Jalnonor.Games.Common.Singletons;
 using Jalnonor.Games.Common.Utils;
 using Microsoft.Xna.Framework;
 using System;

@@ -4,6 +4,7 @@ using Chicken.Motions;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Microsoft.Xna.Framework;
+using Chicken.Player;
 
 namespace Chicken.Helpers
 {

@@ -1,7 +1,6 @@
 using Box2D.XNA;
 using Chicken.Effects;
 using Chicken.Effects.Cemetery;
-using Chicken.Events;
 using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
 using Jalnonor.Games.Common.Rendering;

@@ -8,13 +8,6 @@ using Chicken.Effects;
 using Chicken.Experiments.Constants;
 using Chicken.Experiments.Challenge;
 using Chicken.Experiments.Hatchery;
-using Chicken.Experiments.DayLight;
-using Chicken.Experiments.NightFlock;
-using Chicken.Experiments.Mines;
-using Chicken.Experiments.MulticolorLand;
-using Chicken.Experiments.Factory;
-using Chicken.Experiments.Elements;
-using Chicken.Experiments.TheBlimps;
 
 namespace Chicken.Experiments
 {

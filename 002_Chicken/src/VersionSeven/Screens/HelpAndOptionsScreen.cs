@@ -1,5 +1,4 @@
 using System.Linq;
-using Chicken.Input;
 using Chicken.Screens.Base;
 using Chicken.Textures;
 using Chicken.UserControls;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Chicken.Input;
 using Chicken.Motions;
 using Chicken.Screens.Base;
 using Chicken.Textures;

@@ -12,7 +12,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Chicken.Extensions;
 using Chicken.Collectibles.Edibles;
-using Chicken.Collectibles.Military;
 using Chicken.Collectibles.Cemetery;
 using Chicken.Achievements;
 using Chicken.Environment.ChunkConfigs;

@@ -1,7 +1,6 @@
 using Chicken.Collectibles;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments.ProgressDrawers;
-using Chicken.Factory;
 using Chicken.Motions;
 using Chicken.Screens;
 using Chicken.Screens.Gameplay;

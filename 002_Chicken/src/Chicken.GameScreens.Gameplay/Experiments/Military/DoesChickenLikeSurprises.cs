@@ -1,7 +1,6 @@
 using Chicken.Collectibles;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments.ProgressDrawers;
-using Chicken.Factory;
 using Chicken.Textures;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;

@@ -1,21 +1,15 @@
 using Chicken.Effects;
 using Chicken.Effects.Physics;
 using Chicken.Environment.ChunkConfigs;
-using Chicken.Factory;
 using Chicken.Motions;
 using Chicken.Screens;
 using Chicken.Screens.Gameplay;
-using Jalnonor.Games.Common.Flow;
-using Jalnonor.Games.Common.Gameplay.Collectibles;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
-using Jalnonor.Games.Common.Rendering.ParticleSystem;
-using Jalnonor.Games.Common.Tweeners;
 using Jalnonor.Games.Motions.DataTypes;
 using Microsoft.Xna.Framework;
 using Chicken.Particles;
 using Chicken.Extensions;
-using Chicken.Death;
 
 namespace Chicken.Experiments.Physics
 {

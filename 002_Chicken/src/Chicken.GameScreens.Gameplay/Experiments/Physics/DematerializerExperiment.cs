@@ -1,13 +1,12 @@
 using System;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments.ProgressDrawers;
-using Chicken.Factory;
 using Chicken.Screens;
 using Chicken.Screens.Gameplay;
-using Jalnonor.Games.Common.Gameplay.Collectibles;
 using Chicken.Motions;
 using Jalnonor.Games.Common.Rendering;
 using Chicken.Player;
+using Chicken.Textures;
 
 namespace Chicken.Experiments.Physics
 {

@@ -1,6 +1,5 @@
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments.ProgressDrawers;
-using Chicken.Factory;
 using Chicken.Motions;
 using Chicken.Obstacles.Physics;
 using Chicken.Screens;

@@ -2,7 +2,6 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Jalnonor.Games.Common.Rendering;
-using Chicken.Rendering;
 using Chicken.Textures;
 using Chicken.HUD;
 

@@ -6,8 +6,6 @@ using Jalnonor.Games.Common.Rendering.Animations;
 using GuidRetriever;
 using Microsoft.Xna.Framework;
 using global::Chicken.Textures;
-using Chicken.Media;
-using Jalnonor.Games.Common.Screens;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Chicken.Obstacles.Physics

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Chicken.Audio;
-using Chicken.Components;
-using Chicken.Components.UserTemplateComp;
-using Chicken.Components.UserTemplateComp.SubComponents;
 using Chicken.DLCFramework;
 using Chicken.Screens.Base;
-using Chicken.StateMachine;
 using Chicken.Textures;
 using Chicken.UserControls;
 using Chicken.UserControls.FancyButtons;

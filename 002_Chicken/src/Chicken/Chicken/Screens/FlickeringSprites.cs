@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
-using Jalnonor.Games.Common.Screens;
 
 namespace Chicken.Screens
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using Jalnonor.Games.Common.Input;
-using Jalnonor.Games.Common.Logs;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Jalnonor.Games.Common.Sound;
@@ -13,7 +12,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Jalnonor.Games.Common.Utils;
 using Chicken.Sounds;
 using Chicken.UserControls;
-using Chicken.Global;
 using Chicken.UserControls.FancyButtons;
 using Chicken.Screens.Base;
 using Chicken.Screens;

@@ -1,11 +1,9 @@
 using System;
-using Chicken.SpriteClasses;
 using Chicken.UserControls;
 using Chicken.UserControls.FancyButtons;
 using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.UserControls;
-using Jalnonor.Games.Common.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

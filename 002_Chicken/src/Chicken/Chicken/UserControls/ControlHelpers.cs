@@ -1,5 +1,4 @@
 using Jalnonor.Games.Common.Input;
-using Jalnonor.Games.Common.Logs;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Sound;
 using Jalnonor.Games.Common.UserControls;

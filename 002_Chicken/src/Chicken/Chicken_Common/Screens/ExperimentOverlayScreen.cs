@@ -10,6 +10,7 @@ using Jalnonor.Games.Common.UserControls;
 using Jalnonor.Games.Motions.DataTypes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Chicken.UserControls;
 
 namespace Chicken.Screens
 {

@@ -3,7 +3,6 @@ using Chicken.Collectibles;
 using Chicken.Effects.Common;
 using Chicken.Extensions;
 using Chicken.Sounds;
-using Jalnonor.Utilities;
 
 namespace Chicken.Effects.Aquarium
 {

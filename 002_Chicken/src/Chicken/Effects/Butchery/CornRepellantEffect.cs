@@ -4,7 +4,6 @@ using Chicken.Extensions;
 using Chicken.Motions;
 using Chicken.Obstacles;
 using Chicken.SpecialEffects;
-using Chicken.Sprites.Sprites3D;
 using Chicken.Textures;
 using Microsoft.Xna.Framework;
 using Chicken.Screens.Gameplay;

@@ -16,7 +16,7 @@ namespace Chicken.Experiments
 
         private ExperimentFactory _baseFactory;
 
-        private Player _player;
+        private EltaNix.Multiplayer.DataObjects.Multiplayer.Player _player;
         private string _sessionId;
 
         private IComparer<int> _scoresComparer;
@@ -27,7 +27,7 @@ namespace Chicken.Experiments
         }
 
 
-        public void SetData(string sessionId, Player player)
+        public void SetData(string sessionId, EltaNix.Multiplayer.DataObjects.Multiplayer.Player player)
         {
             _sessionId = sessionId;
             _player = player;
@@ -81,7 +81,7 @@ namespace Chicken.Experiments
         {
             if (_player == null)
             {
-                _player = new Player();
+                _player = new EltaNix.Multiplayer.DataObjects.Multiplayer.Player();
             }
         }
 

@@ -7,12 +7,11 @@ using Chicken.Screens.Base;
 using Chicken.Screens.Gameplay;
 using Chicken.UserControls;
 using Chicken.UserControls.FancyButtons;
-using Jalnonor.Framework.MobileServices.Communications.Data.ScoresManager;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
-using Jalnonor.Games.Common.Helpers;
+using Jalnonor.Games.Common.UserControls;
 #if MICROSOFT_STORAGE
 using Microsoft.Phone.BackgroundAudio;
 #endif

@@ -11,13 +11,8 @@ using System;
 using Chicken.Extensions;
 using System.Windows;
 using Chicken.UserControls.FancyButtons;
-using Chicken.Gamer;
 using Chicken.UserControls;
-using Jalnonor.Games.Common.Helpers;
-using Jalnonor.Framework.MobileServices.Communications.Data.ScoresManager;
 using Chicken.Achievements;
-using Chicken.Achievements.Data;
-using MovingBlocksLibrary;
 #if WINDOWS_PHONE7
 using BeldaVia.PhoneAsync;
 using BeldaVia.PhoneAsync.BillingSurrogate;
@@ -26,8 +21,7 @@ using BeldaVia.WeeklyChallengeService;
 using Chicken.ScoresSnapshotService;
 #endif
 using Chicken.Experiments;
-using Chicken.Cloud;
-using Chicken.UserControls.Animations;
+using Jalnonor.Games.Common.UserControls;
 
 // gameplay overlay
 

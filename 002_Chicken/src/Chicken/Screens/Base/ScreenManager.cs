@@ -6,7 +6,6 @@ using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
-using Chicken.GameObjects.Leaderboards;
 using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Chicken.Screens.Base

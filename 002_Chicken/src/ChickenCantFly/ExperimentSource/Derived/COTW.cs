@@ -10,7 +10,6 @@ using Chicken.Screens.Gameplay;
 using Chicken.Score.Helpers;
 using Chicken.Storage;
 using Chicken.Textures;
-using Chicken.Tools;
 using Chicken.Extensions;
 using Jalnonor.Games.Common.Rendering;
 namespace Chicken.Experiments

@@ -5,7 +5,6 @@ using Chicken.Collectibles;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments.ProgressDrawers;
 using Chicken.Obstacles;
-using Chicken.Resources;
 using Chicken.Screens.Gameplay;
 using Chicken.Textures;
 using Jalnonor.Games.Common.Rendering;
@@ -13,7 +12,6 @@ using Jalnonor.Games.Motions.DataTypes;
 using Chicken.Obstacles.Cemetery;
 using Chicken.Effects;
 using Chicken.Effects.Cemetery;
-using Chicken.Tools;
 using Chicken.Extensions;
 
 namespace Chicken.Experiments.Cemetery

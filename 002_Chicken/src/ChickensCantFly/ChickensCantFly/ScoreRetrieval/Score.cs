@@ -1,4 +1,3 @@
-using WP7ServiceFramework.DataTypes.Interfaces;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace Chicken.Score

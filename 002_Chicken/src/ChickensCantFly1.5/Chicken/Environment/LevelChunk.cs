@@ -3,17 +3,13 @@ using System.Linq;
 using System.Windows;
 using Box2D.XNA;
 using Chicken.Collectibles.Edibles;
-using Chicken.Collectibles.Powerups;
 using Chicken.Extensions;
 using Chicken.HUD;
 using Chicken.Player;
-using Chicken.Showcase.Trampolines;
 using Chicken.Storage;
 using Chicken.Textures;
-using Chicken.Utils.Math_Stuff;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Common.Rendering;
-using Chicken.States.Data;
 
 namespace Chicken.Environment
 {

@@ -1,7 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Common.Rendering;
 using Chicken.UserControls;

@@ -5,7 +5,6 @@ using Chicken.Obstacles.Factories;
 using Box2D.XNA;
 using Chicken.Screens.Gameplay;
 using Chicken.Obstacles;
-using Chicken.Sounds.Players;
 
 namespace Chicken.Effects.Aquarium
 {

@@ -8,8 +8,6 @@ using Jalnonor.Games.Common.Rendering.Animations;
 using Microsoft.Xna.Framework.Content;
 using Jalnonor.Games.Common.Utils;
 using Chicken.Sounds;
-using Chicken.HomeScreen;
-using Chicken.Screens.States;
 using Chicken.Screens.Gameplay;
 using Chicken.Player;
 using Chicken.Motions;

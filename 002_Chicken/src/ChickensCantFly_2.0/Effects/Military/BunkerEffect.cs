@@ -14,14 +14,10 @@ using Chicken.Obstacles.Data;
 using Chicken.Player;
 using Chicken.Obstacles.Factories;
 using Chicken.Screens.Gameplay;
-using Chicken.SMachines;
 using Chicken.States.Special;
 using Chicken.Utils;
-using Chicken.Obstacles.Data.Level;
 using Chicken.Motions;
-using Chicken.Level.Levels.Effonlia.Stage7;
 using Chicken.Sounds;
-using Chicken.Sounds.Players;
 
 
 namespace Chicken.Effects.Military

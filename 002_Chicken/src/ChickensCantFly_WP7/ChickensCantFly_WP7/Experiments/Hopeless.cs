@@ -11,6 +11,7 @@ using Chicken.Textures;
 using Chicken.Player;
 using Chicken.Analytics;
 using Microsoft.Phone.Info;
+using Chicken.Score;
 
 namespace Chicken.Experiments
 {

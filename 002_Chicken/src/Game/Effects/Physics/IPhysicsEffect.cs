@@ -1,6 +1,5 @@
 using Jalnonor.Games.Common;
 using Box2D.XNA;
-using Jalnonor.Games.Common.Physics;
 
 namespace Chicken.Effects.Physics
 {

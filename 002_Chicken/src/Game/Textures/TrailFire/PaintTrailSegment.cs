@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Jalnonor.Games.Common.Rendering.Primitives;
 
 namespace Chicken.Textures
 {

@@ -5,7 +5,6 @@ using Jalnonor.Games.Common.UserControls;
 using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Utils;
-using Jalnonor.Games.Common.Extensions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Chicken.Textures;

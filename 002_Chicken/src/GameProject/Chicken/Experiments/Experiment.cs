@@ -4,7 +4,6 @@ using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
 using Chicken.Screens;
 using Chicken.Screens.Base;
-using Chicken.Screens.EndGame;
 using Chicken.Screens.Gameplay;
 using Chicken.Sounds;
 using Chicken.Textures;

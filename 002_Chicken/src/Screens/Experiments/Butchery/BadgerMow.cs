@@ -1,4 +1,3 @@
-using Chicken.Actions.BuildIn.Butchery;
 using Chicken.Collectibles;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Effects.Butchery;
@@ -8,9 +7,6 @@ using Chicken.Experiments.ProgressDrawers;
 using Chicken.Textures;
 using Chicken.Obstacles.Butchery;
 using Chicken.Player;
-using Chicken.Terrain;
-using Chicken.Actions;
-using Chicken.Actions.BuildIn;
 using Jalnonor.Games.Common.Rendering;
 using Chicken.Motions;
 using Jalnonor.Games.Motions.DataTypes;

@@ -4,7 +4,6 @@ using Chicken.Environment.ChunkConfigs;
 using Chicken.Environment.Creators;
 using Chicken.Experiments.ProgressDrawers;
 using Chicken.Player;
-using Chicken.Terrain;
 using Chicken.Textures;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;

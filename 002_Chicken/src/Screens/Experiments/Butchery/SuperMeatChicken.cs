@@ -1,15 +1,10 @@
-using Chicken.Actions.BuildIn.Butchery;
 using Chicken.Collectibles;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Experiments.ProgressDrawers;
 using Chicken.Textures;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
-using Chicken.Phases;
-using Jalnonor.Games.Common.Data;
 using Chicken.Player;
-using Chicken.Phases.Designable;
-using EffectComponents = Chicken.Effects.EffectComponents;
 using Chicken.Motions;
 using Jalnonor.Games.Motions.DataTypes;
 

@@ -1,5 +1,4 @@
 using System;
-using Chicken.Game;
 using Chicken.Score;
 using Chicken.Textures;
 using Chicken.UserControls;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Box2D.XNA;
 using Chicken.Experiments;
 using Chicken.Extensions;
-using Chicken.Game;
 using Chicken.HUD.TimeSlowingDialogs;
 using Chicken.Motions;
 using Chicken.Textures;
@@ -17,7 +16,6 @@ using Chicken.Score;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Utils;
 using Chicken.Player;
-using ChickensCantFly.Game.Source;
 
 namespace Chicken.HUD
 {

@@ -1,5 +1,4 @@
 using System;
-using Chicken.Game;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Common.Utils;

@@ -1,9 +1,7 @@
 using System;
 using Chicken.Collectibles;
-using Chicken.Collectibles.Military;
 using Chicken.Experiments.ProgressDrawers;
 using Chicken.Extensions;
-using Chicken.Logging;
 using Chicken.Obstacles.Military;
 using Chicken.Screens.Gameplay;
 using Jalnonor.Games.Common.Rendering;

@@ -1,5 +1,4 @@
 using Chicken.Effects;
-using Chicken.Effects.DelayedEffects;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Screens.Gameplay;
 

@@ -1,4 +1,3 @@
-using Chicken.Logging;
 using Chicken.Obstacles;
 using Chicken.Experiments.ProgressDrawers;
 using Chicken.Extensions;

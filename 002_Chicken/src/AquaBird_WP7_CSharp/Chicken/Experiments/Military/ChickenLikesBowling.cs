@@ -1,5 +1,4 @@
 using System;
-using Chicken.Logging;
 using Chicken.Obstacles;
 using Chicken.Experiments.ProgressDrawers;
 using Chicken.Extensions;
@@ -10,7 +9,6 @@ using Chicken.Textures;
 using Chicken.Motions;
 using Chicken.Screens.Gameplay;
 using Chicken.Effects;
-using Chicken.Effects.DelayedEffects;
 
 namespace Chicken.Experiments.Military
 {

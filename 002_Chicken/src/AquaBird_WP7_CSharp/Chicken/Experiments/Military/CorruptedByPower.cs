@@ -58,7 +58,7 @@ namespace Chicken.Experiments.Military
             gs.DelayedEffectManager.Reset();
 
             for (int i = 0; i < InitialNukeCollectibleCount; i++)
-                gs.DelayedEffectManager.Add(gs.EffectsContainer[Effects.EEffect.Nuke]);
+                gs.DelayedEffectManager.Add(gs.EffectsContainer[EEffect.Nuke]);
         }
 
         public override void LoadContent(ISpriteSheet sheet)
@@ -74,7 +74,7 @@ namespace Chicken.Experiments.Military
             Screens.Gameplay.GameplayScreen gs = _components.GameplayScreen;
 
             for (int i = 0; i < NukeCollectibleCountAtCheckpoint; i++)
-                gs.DelayedEffectManager.Add(gs.EffectsContainer[Effects.EEffect.Nuke]);
+                gs.DelayedEffectManager.Add(gs.EffectsContainer[EEffect.Nuke]);
         }
         public override void RegisterHandlers()
         {

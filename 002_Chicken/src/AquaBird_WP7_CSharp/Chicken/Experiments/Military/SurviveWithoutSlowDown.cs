@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Chicken.Extensions;
 using Chicken.HUD;
-using Chicken.Logging;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;
 using Chicken.Textures;

@@ -3,7 +3,6 @@ using Chicken.Environment;
 using Chicken.Extensions;
 using Microsoft.Xna.Framework;
 using Chicken.Obstacles.Allocators;
-using Chicken.Obstacles.Math;
 using Chicken.Textures;
 using Jalnonor.Games.Common;
 using Jalnonor.Games.Common.Utils;

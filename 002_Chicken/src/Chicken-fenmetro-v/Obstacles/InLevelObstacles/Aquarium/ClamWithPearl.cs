@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using Box2D.XNA;
 using Chicken.Environment;
 using Chicken.Extensions;
-using Chicken.Indicators;
-using Chicken.Levels.CampaignLevels;
 using Chicken.Obstacles.Allocators;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
-using Jalnonor.Games.Common.Rendering.Tilesheets;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

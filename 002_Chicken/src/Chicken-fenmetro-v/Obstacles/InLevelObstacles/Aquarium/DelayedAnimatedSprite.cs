@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Microsoft.Xna.Framework;
-using Jalnonor.Games.Common.Rendering.Tilesheets;
-using Jalnonor.Games.Common.Rendering.Tilesheets.QueriableTilesheets;
 
 #endregion
 

@@ -1,8 +1,6 @@
 #region
 
 using Chicken.Extensions;
-using Chicken.Indicators;
-using Chicken.Levels.CampaignLevels;
 using Microsoft.Xna.Framework;
 
 #endregion

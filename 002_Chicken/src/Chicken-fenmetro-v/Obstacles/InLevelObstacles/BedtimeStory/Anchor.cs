@@ -1,6 +1,5 @@
 using System.Linq;
 using Chicken.Effects;
-using Chicken.Levels.CampaignLevels;
 using Microsoft.Xna.Framework;
 
 namespace Chicken.Obstacles.Aquarium

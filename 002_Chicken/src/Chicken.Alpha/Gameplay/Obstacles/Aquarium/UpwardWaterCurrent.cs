@@ -3,7 +3,6 @@ using Chicken.Extensions;
 using Chicken.Obstacles.Common;
 using Chicken.Obstacles.Physics;
 using Chicken.Screens.Gameplay;
-using Chicken.Social.Achievements;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
 using Chicken.Environment;

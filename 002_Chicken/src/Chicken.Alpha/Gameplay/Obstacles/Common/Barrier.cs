@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Box2D.XNA;
 using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
-using Chicken.Sound;
 using Chicken.Achievements;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;

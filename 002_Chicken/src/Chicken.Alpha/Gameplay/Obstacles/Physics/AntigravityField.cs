@@ -3,11 +3,9 @@ using Box2D.XNA;
 using Chicken.Extensions;
 using Chicken.Obstacles.Common;
 using Chicken.Screens.Gameplay;
-using Chicken.Social.Achievements;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
 using Chicken.Environment;
-using EmitterMode = Chicken.Rendering.Particles.ParticleEmitter.EmitterMode;
 
 namespace Chicken.Obstacles.Physics
 {

@@ -2,7 +2,6 @@ using Jalnonor.Games.Common;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Chicken.Environment.ChunkConfigs;
-using Chicken.Factory;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Common.Input;
 using Chicken.Textures;

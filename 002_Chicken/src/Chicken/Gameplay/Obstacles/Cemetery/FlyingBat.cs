@@ -6,7 +6,6 @@ using Chicken.Effects.Cemetery;
 using Chicken.Environment;
 using Chicken.Extensions;
 using Chicken.Player;
-using Chicken.Rendering.Waves;
 using Chicken.Screens.Gameplay;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;

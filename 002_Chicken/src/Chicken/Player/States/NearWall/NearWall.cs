@@ -2,7 +2,7 @@ using Chicken.Player;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;
 using Chicken.HUD;
-using Chicken.GameObjects.Walls;
+using Chicken.Environment;
 using Box2D.XNA;
 using Chicken.Extensions;
 using Chicken.Screens.Base;
@@ -34,7 +34,7 @@ namespace Chicken.States.NearWall
         protected void ApplyHorizontalMovement(GameTime time, float buffer)
         {
             GameplayScreen game = GameComponents.Instance.GameplayScreen;
-            Wall lastWall = game.EnvironmentLevel.LastWallHit;
+            InLevelBlock lastWall = game.EnvironmentLevel.LastWallHit;
 
             bool invert = lastWall != null && lastWall.IsInverted;
 

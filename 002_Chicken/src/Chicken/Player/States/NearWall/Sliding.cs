@@ -2,7 +2,6 @@ using Chicken.Player;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;
 using Chicken.HUD;
-using Chicken.GameObjects.Walls;
 using Box2D.XNA;
 using Chicken.Extensions;
 using Chicken.Screens.Base;

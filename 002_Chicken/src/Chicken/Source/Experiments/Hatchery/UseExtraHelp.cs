@@ -9,7 +9,6 @@ using Chicken.Motions;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Motions.DataTypes;
 using Microsoft.Xna.Framework;
-using Chicken.Mechanics;
 
 namespace Chicken.Experiments.Hatchery
 {

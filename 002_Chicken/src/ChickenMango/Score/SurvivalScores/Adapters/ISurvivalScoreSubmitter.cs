@@ -1,4 +1,3 @@
-using ChickenMango.Objects.Enums;
 
 namespace Chicken.Score.SurvivalScores
 {

@@ -1,4 +1,3 @@
-using ChickenMango.Objects.Enums;
 using Chicken.Utils;
 
 namespace Chicken.Score.SurvivalScores

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Chicken.Descriptions;
 using Chicken.Environment;
 using Jalnonor.Games.Motions.DataTypes;
-using PsmChicken1.Entities;
-using PsmChicken1;
 
 using Chicken.Modules;
 

@@ -1,16 +1,12 @@
-using Chicken.Level;
 using Microsoft.Xna.Framework;
 using System;
 using Chicken.Collectibles.Edibles;
 using Chicken.Environment;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Textures;
-using Jalnonor.Games.Common.Structures;
-using Jalnonor.Games.Common.Structures.Colliders;
 using Box2D.XNA;
 using Jalnonor.Games.Common.Utils;
 using Chicken.Extensions;
-using Chicken.Level.Environment.Chunk_Configs;
 using Chicken.Sounds;
 
 namespace Chicken.Effects.Military

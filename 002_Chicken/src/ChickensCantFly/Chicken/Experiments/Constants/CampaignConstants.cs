@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Chicken.Environment;
 using Chicken.Modules;
-using Chicken.Scoring;
 
 namespace Chicken.Experiments.Constants
 {

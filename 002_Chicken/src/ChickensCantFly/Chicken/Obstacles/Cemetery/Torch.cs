@@ -1,6 +1,4 @@
-using Chicken.Data;
 using Chicken.Obstacles.Data;
-using Chicken.ILOsData;
 using Chicken.Effects;
 using Chicken.Extensions;
 

@@ -1,7 +1,5 @@
-using Chicken.Data;
 using Chicken.Extensions;
 using Chicken.Effects;
-using Chicken.ILOsData;
 using Microsoft.Xna.Framework;
 
 namespace Chicken.Obstacles.Cemetery

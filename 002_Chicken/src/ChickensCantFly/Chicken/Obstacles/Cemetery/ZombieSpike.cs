@@ -1,6 +1,4 @@
-using Chicken.Data;
 using Chicken.Extensions;
-using Chicken.ILOsData;
 
 namespace Chicken.Obstacles.Cemetery
 {

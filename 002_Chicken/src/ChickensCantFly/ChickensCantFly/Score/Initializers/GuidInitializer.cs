@@ -1,4 +1,3 @@
-using Chicken.Score.Exceptions;
 
 namespace Chicken.Score.Initializers
 {

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework.GamerServices;
-using Chicken.Score.Exceptions;
 
 namespace Chicken.Score.Initializers
 {

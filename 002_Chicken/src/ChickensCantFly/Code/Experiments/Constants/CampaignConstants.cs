@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Chicken.Constants;
 using Chicken.Environment;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Modules;

@@ -35,7 +35,7 @@ namespace Chicken.Effects.Ninja
 
 		public override EEffect Name
 		{
-			get { return Effects.EEffect.HypnoSensei; }
+			get { return EEffect.HypnoSensei; }
 		}
 
 		public override TimeSpan Duration

@@ -23,7 +23,7 @@ namespace Chicken.Obstacles.Ninja
             
             if (!_once && !gameplayScreen.TestSubject.IsImmaterial)
 			{
-                gameplayScreen.CollectibleEffectManager.TryAddEffect(Effects.EEffect.EvilSpirits);
+                gameplayScreen.CollectibleEffectManager.TryAddEffect(EEffect.EvilSpirits);
                 _once = true;
 			}
 		}

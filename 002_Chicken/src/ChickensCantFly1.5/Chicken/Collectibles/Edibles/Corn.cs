@@ -1,13 +1,11 @@
 using System;
 using Chicken.Achievements;
-using Chicken.Collectibles.Special;
 using Chicken.HUD;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using Chicken.Textures;
-using Chicken.States.Data;
 
 namespace Chicken.Collectibles.Edibles
 {

@@ -6,7 +6,6 @@ using Chicken.Textures;
 using Microsoft.Xna.Framework;
 using Chicken.Achievements;
 using Microsoft.Xna.Framework.Graphics;
-using Jalnonor.Games.Common.Interfaces;
 using Chicken.Screens.Base;
 
 namespace Chicken.Screens

@@ -7,7 +7,6 @@ using Chicken.UserControls;
 
 using Jalnonor.Games.Common;
 using Jalnonor.Games.Common.Rendering;
-using Jalnonor.JsonGames.DataTypes;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

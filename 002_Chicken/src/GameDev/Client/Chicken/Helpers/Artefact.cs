@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Chicken.GamerInput;
 using Chicken.GhostMode;
 using Jalnonor.Games.Common.Rendering;
 using Chicken.Player;
@@ -9,7 +8,6 @@ using Chicken.Sounds;
 using Chicken.Textures;
 
 using Jalnonor.Games.Common;
-using Jalnonor.Games.Common.ParticleEngine;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

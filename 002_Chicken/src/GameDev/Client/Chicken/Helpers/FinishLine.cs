@@ -8,7 +8,6 @@ using Chicken.Textures;
 
 using Jalnonor.Games.Common;
 using Jalnonor.Games.Common.Rendering;
-using Jalnonor.JsonGames.DataTypes;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,5 +1,4 @@
 using System;
-using Jalnonor.Games.Common.Extensions;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Utils;
 using Microsoft.Xna.Framework;

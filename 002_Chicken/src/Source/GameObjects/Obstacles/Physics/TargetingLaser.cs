@@ -1,6 +1,5 @@
 using System;
 using Box2D.XNA;
-using Chicken.Electricity;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Jalnonor.Games.Common.Rendering;

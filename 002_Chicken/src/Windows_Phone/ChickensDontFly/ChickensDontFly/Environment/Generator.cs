@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Chicken.Collectibles;
-using Chicken.Context;
 using Chicken.Environment.Creators;
-using Chicken.Map;
 using Chicken.Modules;
 using Chicken.Obstacles;
 using Chicken.Obstacles.Factories;
 using Chicken.Player;
 using Chicken.Utils;
-using Chicken.World;
 using Microsoft.Xna.Framework;
 
 namespace Chicken.Environment

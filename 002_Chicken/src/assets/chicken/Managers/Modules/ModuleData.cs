@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.IO;
 using Chicken.Environment;
 using System.Xml;
-using Jalnonor.Games.Common.Extensions;
 
 namespace Chicken.Modules
 {

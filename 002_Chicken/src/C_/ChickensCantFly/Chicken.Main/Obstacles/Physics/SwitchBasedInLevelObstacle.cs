@@ -1,6 +1,5 @@
 using Box2D.XNA;
 using Chicken.Extensions;
-using Chicken.Media;
 using Chicken.Obstacles.Allocators;
 using Chicken.Obstacles.Data;
 using Chicken.Obstacles.Factories;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Box2D.XNA;
-using Chicken.CollectibleEffects;
 using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;

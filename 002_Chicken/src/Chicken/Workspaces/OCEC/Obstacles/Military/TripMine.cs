@@ -2,7 +2,6 @@ using System;
 using Chicken.Extensions;
 using Chicken.Player;
 using Chicken.Screens.Gameplay;
-using Jalnonor.Games.Common.Audio.Implementation;
 using Microsoft.Xna.Framework;
 
 namespace Chicken.Obstacles.Military

@@ -8,7 +8,6 @@ using Chicken.Textures;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Jalnonor.Games.Motions.DataTypes;
-using Jalnonor.Games.Motions.Renderers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 

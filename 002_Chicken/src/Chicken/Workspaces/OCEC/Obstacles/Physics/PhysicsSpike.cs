@@ -1,11 +1,9 @@
 using Chicken.Extensions;
 using Chicken.Motions;
-using Jalnonor.Games.Common.Audio.Implementation;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Jalnonor.Games.Common.Utils;
 using Jalnonor.Games.Motions.DataTypes;
-using Jalnonor.Games.Motions.Renderers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

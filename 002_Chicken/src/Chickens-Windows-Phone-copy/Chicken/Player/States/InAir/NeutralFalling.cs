@@ -1,4 +1,3 @@
-using Chicken.GameObjects.Walls;
 using Chicken.HUD;
 using Chicken.Player;
 using Chicken.Screens.Base;

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Utils;
-using Jalnonor.Games.Common.Extensions;
 
 
 using Chicken.Textures;

@@ -4,16 +4,7 @@ using Chicken.Modules;
 using Microsoft.Xna.Framework;
 using Jalnonor.Games.Motions.DataTypes;
 using System.Xml.Serialization;
-using Chicken.Scenes.LevelCreator;
-using Jalnonor.Games.Common.Event;
-using Jalnonor.Games.VRS;
-using Jalnonor.Narrative;
 using Microsoft.Xna.Framework.Input.Touch;
-using Dialog;
-using DataTypes;
-using Chicken.Game;
-using Chicken.Networking;
-using Chicken.Scenes.Menu;
 using Microsoft.Xna.Framework.Media;
 
 

@@ -1,5 +1,4 @@
 using Chicken.Effects.Ninja;
-using Chicken.Effects.SuperPooper;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Screens.Gameplay;
 using Chicken.Storage;
@@ -36,9 +35,9 @@ namespace Chicken.Experiments.Ninja
         {
             var G = GameComponents.Instance.GameplayScreen;
            
-            var deathFinger = G.EffectsContainer[Collectibles.EEffect.DeathFinger];
-            var superNinja = G.EffectsContainer[Collectibles.EEffect.SuperNinjaChicken];
-            var cornMagnet = G.EffectsContainer[Collectibles.EEffect.CornMagnet];
+            var deathFinger = G.EffectsContainer[EEffect.DeathFinger];
+            var superNinja = G.EffectsContainer[EEffect.SuperNinjaChicken];
+            var cornMagnet = G.EffectsContainer[EEffect.CornMagnet];
 
             var cem = G.CollectibleEffectManager;
             cem.TryAddEffect(superNinja, true, true);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Box2D.XNA;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Jalnonor.Games.Common.Content;
 using Jalnonor.Games.Common.Rendering;
 using Jalnonor.Games.Common.Rendering.Animations;
 using Chicken.Extensions;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Chicken.Camera;
 using Chicken.Environment;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Modules;

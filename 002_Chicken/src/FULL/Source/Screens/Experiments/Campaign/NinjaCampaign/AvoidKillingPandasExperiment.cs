@@ -20,7 +20,7 @@ namespace Chicken.Experiments.Ninja
         private static void ApplySuperNinjaEffect()
         {
             var G = GameComponents.Instance.GameplayScreen;
-            var effect = G.EffectsContainer[Collectibles.EEffect.SuperNinjaChicken] as SuperNinjaChickenEffect;
+            var effect = G.EffectsContainer[EEffect.SuperNinjaChicken] as SuperNinjaChickenEffect;
             G.CollectibleEffectManager.TryAddEffect(effect, true, true);
         }
 

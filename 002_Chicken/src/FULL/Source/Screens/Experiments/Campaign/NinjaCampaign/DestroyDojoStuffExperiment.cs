@@ -7,7 +7,6 @@ using Chicken.Motions;
 using Chicken.Obstacles;
 using Chicken.Screens.Gameplay;
 using System;
-using EnvironmentConstants = Chicken.Environment.Constants;
 using Chicken.Environment.ChunkConfigs;
 using Chicken.Textures;
 

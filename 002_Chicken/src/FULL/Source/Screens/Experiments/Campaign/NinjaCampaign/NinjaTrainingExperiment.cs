@@ -4,7 +4,6 @@ using Chicken.Environment.ChunkConfigs;
 using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
 using Microsoft.Xna.Framework;
-using EnvironmentConstants = Chicken.Environment.Constants;
 
 namespace Chicken.Experiments.Ninja
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Box2D.XNA;
-using Chicken.Audio;
 using Chicken.Collectibles;
 using Chicken.Effects;
 using Chicken.Extensions;
