@@ -18,22 +18,22 @@ namespace Chicken.Experiments
 
         public SerializableDictionary<EObstacle, ObstacleSettings> ObstaclesSettings { get; set; }
 
-        public ExperimentConstants(ChunkConstants[] chunks, bool isInfinite, EEffect[] extraEffects,
-                                   List<ObstacleSettings> obstSettings, List<CollectibleSettings> collSettings,
-                                   Dictionary<EModule, ModuleSettings> moduleSettings)
+        public ExperimentConstants(ChunkConstants[] chunkConstants, bool isEndless, EEffect[] effects = null,
+                                   List<ObstacleSettings> customObstacles = null, List<CollectibleSettings> customCollectibles = null,
+                                   Dictionary<EModule, ModuleSettings> moduleSettings = null)
         {
-            ExtraEffects = extraEffects ?? new EEffect[0];
-            Chunks = chunks;
-            IsInfinite = isInfinite;
+            ExtraEffects = effects ?? new EEffect[0];
+            Chunks = chunkConstants;
+            IsInfinite = isEndless;
 
             ObstaclesSettings = new SerializableDictionary<EObstacle, ObstacleSettings>();
-            var obst = obstSettings ?? Enumerable.Empty<ObstacleSettings>();
+            var obst = customObstacles ?? Enumerable.Empty<ObstacleSettings>();
             foreach (var setting in obst)
             {
                 ObstaclesSettings.Add(setting.Name, setting);
             }
             CollectiblesSettings = new SerializableDictionary<ECollectible, CollectibleSettings>();
-            var coll = collSettings ?? Enumerable.Empty<CollectibleSettings>();
+            var coll = customCollectibles ?? Enumerable.Empty<CollectibleSettings>();
             foreach (var setting in coll)
             {
                 CollectiblesSettings.Add(setting.Name, setting);
@@ -41,6 +41,15 @@ namespace Chicken.Experiments
             ModulesSettings = (moduleSettings == null) ?
                 new SerializableDictionary<EModule, ModuleSettings>() :
                 new SerializableDictionary<EModule, ModuleSettings>(moduleSettings);
+        }
+
+        public ExperimentConstants(ChunkConstants[] backgrounds, bool isUnderwater, EEffect[] effects,
+                                   List<ObstacleSettings> availableCustomObstacles, List<CollectibleSettings> availableCustomCollectibles,
+                                   SerializableDictionary<EModule, ModuleSettings> overPowredModulesTime)
+            : this(chunkConstants: backgrounds, isEndless: isUnderwater, effects: effects,
+                   customObstacles: availableCustomObstacles, customCollectibles: availableCustomCollectibles,
+                   moduleSettings: overPowredModulesTime)
+        {
         }
         //default ctor needed for serialization
         public ExperimentConstants()

@@ -69,12 +69,12 @@ namespace Chicken.Experiments
         {
             Laboratory trialLab= new Laboratory(ELaboratoryName.Trial,true);
             trialLab.ExperimentFactories = new List<ExperimentFactory> { 
-                new FuncExperimentFactory(trialLab, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.AvoidTheObstaclesTrial, () => { return new TrialTutorial1(CampaignConstants.TrialTutorial1Constants(), 10000); }, unlockByDefault: true, areTheyAHintSde: false),
-                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.SuperMeatCornAndPowerUpsTrial, () => { return new TrialTutorial2(CampaignConstants.TrialTutorial2Constants(), 10000); }, unlockByDefault: true, areTheyAHintSde: false),
-                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Butchery], EExperiment.OktoberfestTrial, () => { return new Oktoberfest(new SimpleChunkConfigProducer(CampaignConstants.TrialTutorial3Constants())); }, unlockByDefault: true, areTheyAHintSde: false),
-                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Aquarium], EExperiment.SurvivalDemo, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.AquariumSurvivalDemo()), 3); }, unlockByDefault: true, areTheyAHintSde: false),
-                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Military], EExperiment.PaintTheWallsDemo, () => { return new MilitaryDestructionDemo(new SimpleChunkConfigProducer(CampaignConstants.MilitaryDestructionDemo())); }, unlockByDefault: true, areTheyAHintSde: false),
-                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Cemetery], EExperiment.PopcornLoveDemo, () => { return new PopcornLove(new SimpleChunkConfigProducer(CampaignConstants.PopcornLoveDemo())); }, unlockByDefault: true, areTheyAHintSde: false),
+                new FuncExperimentFactory(trialLab, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.TrialTutorial1, () => { return new TrialTutorial1(CampaignConstants.TrialTutorial1Constants(), 10000); }, unlockByDefault: true, areTheyAHintSde: false),
+                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.TrialTutorial2, () => { return new TrialTutorial2(CampaignConstants.TrialTutorial2Constants(), 10000); }, unlockByDefault: true, areTheyAHintSde: false),
+                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Butchery], EExperiment.TrialTutorial3, () => { return new Oktoberfest(new SimpleChunkConfigProducer(CampaignConstants.TrialTutorial3Constants())); }, unlockByDefault: true, areTheyAHintSde: false),
+                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Aquarium], EExperiment.Demo1, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.AquariumSurvivalDemo()), 3); }, unlockByDefault: true, areTheyAHintSde: false),
+                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Military], EExperiment.Demo2, () => { return new MilitaryDestructionDemo(new SimpleChunkConfigProducer(CampaignConstants.MilitaryDestructionDemo())); }, unlockByDefault: true, areTheyAHintSde: false),
+                new FuncExperimentFactory(trialLab,_labRuntimeDataByName[ELaboratoryName.Cemetery], EExperiment.Demo3, () => { return new PopcornLove(new SimpleChunkConfigProducer(CampaignConstants.PopcornLoveDemo())); }, unlockByDefault: true, areTheyAHintSde: false),
             };
             TrialLaboratory = trialLab;
         }
@@ -114,11 +114,11 @@ namespace Chicken.Experiments
                 new ChallengeExperimentFactory(
                     butchery,
                     butcheryRTD,
-                    EExperiment.ButcherySurvivalChallenge,
+                    EExperiment.BucherySurvivalChallenge,
                     new FuncExperimentFactory(
                         butchery, 
                         butcheryRTD, 
-                        EExperiment.ButcherySurvivalChallenge, 
+                        EExperiment.BucherySurvivalChallenge, 
                         () => { return new SurvivalChallenge(new SimpleChunkConfigProducer(CampaignConstants.ButcherySurvivalChallenge())); }, 
                         unlockByDefault:false,
                         areTheyAHintSde: false),
@@ -199,11 +199,11 @@ namespace Chicken.Experiments
                new ChallengeExperimentFactory(
                     butchery,
                     butcheryRTD,
-                    EExperiment.ButcheryTimeChallenge,
+                    EExperiment.BucheryTimeChallenge,
                     new FuncExperimentFactory(
                         butchery,
                         butcheryRTD,
-                        EExperiment.ButcheryTimeChallenge,
+                        EExperiment.BucheryTimeChallenge,
                         () => { return new TimeChallenge(new SimpleChunkConfigProducer(CampaignConstants.ButcheryTimeChallenge())); },
                         unlockByDefault: false,
                         areTheyAHintSde: false),
@@ -322,11 +322,11 @@ namespace Chicken.Experiments
             hatchery.ExperimentFactories = new List<ExperimentFactory>
             {
                  new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.EatLotsOfCorn, () => { return new EatLotsOfCorn(new SimpleChunkConfigProducer(CampaignConstants.EatLotsOfCorn())); }, unlockByDefault: true,areTheyAHintSde: false),
-                 new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.AvoidTheObstacles, () => { return new CanChickenSurviveObstacles(new SimpleChunkConfigProducer(CampaignConstants.CanChickenSurviveObstacles())); }, unlockByDefault: true, areTheyAHintSde: false),
-                 new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.DontTapTooHard, () => { return new CanChickenBePatient(new SimpleChunkConfigProducer(CampaignConstants.CanChickenBePatient())); }, unlockByDefault: true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.CanChickenSurviveObstacles, () => { return new CanChickenSurviveObstacles(new SimpleChunkConfigProducer(CampaignConstants.CanChickenSurviveObstacles())); }, unlockByDefault: true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.CanChickenBePatient, () => { return new CanChickenBePatient(new SimpleChunkConfigProducer(CampaignConstants.CanChickenBePatient())); }, unlockByDefault: true, areTheyAHintSde: false),
                  new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.InstantPowerups, () => { return new InstantPowerupsTutorial(new SimpleChunkConfigProducer(CampaignConstants.InstantPowerupsTutorial())); }, unlockByDefault: true, areTheyAHintSde: false),
                  new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.UseExtraHelp, () => { return new UseExtraHelp(new SimpleChunkConfigProducer(CampaignConstants.UseExtraHelp())); }, unlockByDefault: true, areTheyAHintSde: false),
-                 new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.UseMultipliers, () => { return new MultiplierTutorial(new SimpleChunkConfigProducer(CampaignConstants.MultiplierTutorial())); }, unlockByDefault: true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.MultiplierTutorial, () => { return new MultiplierTutorial(new SimpleChunkConfigProducer(CampaignConstants.MultiplierTutorial())); }, unlockByDefault: true, areTheyAHintSde: false),
                  new FuncExperimentFactory(hatchery, _labRuntimeDataByName[ELaboratoryName.Hatchery],EExperiment.LongSurvival, () => { return new LongSurvival(new SimpleChunkConfigProducer(CampaignConstants.LongSurvival())); }, unlockByDefault: true, areTheyAHintSde: false),
             };
         #endregion
@@ -335,19 +335,19 @@ namespace Chicken.Experiments
             Laboratory butchery = new Laboratory(ELaboratoryName.Butchery, false);
             butchery.ExperimentFactories = new List<ExperimentFactory>
             {
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.CanChickenWarmUpButch, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.ButcheryWarmUp()), 3); }, unlockByDefault:true, areTheyAHintSde: false),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.AvoidFlyingTimebombs, () => { return new SurviveAndGatherCorn(new FixedParamsChunkConfigProducer(CampaignConstants.AvoidMovingObstacles()), 3); }, unlockByDefault:true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.ButcheryWarmUp, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.ButcheryWarmUp()), 3); }, unlockByDefault:true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.AvoidMovingObstacles, () => { return new SurviveAndGatherCorn(new FixedParamsChunkConfigProducer(CampaignConstants.AvoidMovingObstacles()), 3); }, unlockByDefault:true, areTheyAHintSde: false),
                  new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.CanChickenFocus, () => { return new CanChickenFocus(new SimpleChunkConfigProducer(CampaignConstants.CanChickenFocus())); }, unlockByDefault: true, areTheyAHintSde: false),
                  new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.Oktoberfest, () => {return new Oktoberfest(new SimpleChunkConfigProducer(CampaignConstants.OktoberFest())); }, unlockByDefault: true, areTheyAHintSde: false),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.IsChickenAfraidOfTheDark, () => { return new SurviveBadCrop(new SimpleChunkConfigProducer(CampaignConstants.SurviveBadCrop())); }, unlockByDefault: true, areTheyAHintSde: false),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.GreuceanuBookOfGood, () => { return new Greuceanu(new SimpleChunkConfigProducer(CampaignConstants.GreuceanuConstants())); }, unlockByDefault:true, areTheyAHintSde: false),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.ChickenLikesPowerUps, () => { return new GatherPowerUps(new SimpleChunkConfigProducer(CampaignConstants.GatherPowerUps())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.PaintTheWalls, () => {return new WallPainter(new FixedParamsChunkConfigProducer(CampaignConstants.WallPainter())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.CollectTokensButchery, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.ButcheryCollectTokens())); }, unlockByDefault: false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.SurviveTimeAttackButchery, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.ButcheryTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.CanChickenMakeItAloneButcher, () => { return new SuperMeatChicken(new SimpleChunkConfigProducer(CampaignConstants.SuperMeatChicken())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.MeticulousButcher, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.ButcheryExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.HopelessButcher, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.ButcheryHopeless())); }, unlockByDefault:true, areTheyAHintSde: true ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.SurviveBadCrop, () => { return new SurviveBadCrop(new SimpleChunkConfigProducer(CampaignConstants.SurviveBadCrop())); }, unlockByDefault: true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.Greuceanu, () => { return new Greuceanu(new SimpleChunkConfigProducer(CampaignConstants.GreuceanuConstants())); }, unlockByDefault:true, areTheyAHintSde: false),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.GatherPowerUps, () => { return new GatherPowerUps(new SimpleChunkConfigProducer(CampaignConstants.GatherPowerUps())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.WallPainter, () => {return new WallPainter(new FixedParamsChunkConfigProducer(CampaignConstants.WallPainter())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.ButcheryCollectTokens, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.ButcheryCollectTokens())); }, unlockByDefault: false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.ButcheryTimeAttack, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.ButcheryTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.SuperMeatChicken, () => { return new SuperMeatChicken(new SimpleChunkConfigProducer(CampaignConstants.SuperMeatChicken())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.ButcheryExtraCareful, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.ButcheryExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(butchery, butcheryRTD, EExperiment.ButcheryHopeless, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.ButcheryHopeless())); }, unlockByDefault:true, areTheyAHintSde: true ),
             };
         #endregion
         #region Cemetery
@@ -355,21 +355,21 @@ namespace Chicken.Experiments
 	        Laboratory cemetery = new Laboratory(ELaboratoryName.Cemetery, false);
             cemetery.ExperimentFactories = new List<ExperimentFactory>
             {
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CanChickenWarmUpCeme, () => {return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.CanChickenWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CemeteryWarmUp, () => {return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.CanChickenWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.IsChickenAfraidOfCemeteries, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.IsChickenAfraidOfCemeteries()), 3); }, unlockByDefault:false, areTheyAHintSde:false ),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CanChickenAvoidThieves, () => { return new ScoreTheft(250, new SimpleChunkConfigProducer(CampaignConstants.CanChickenAvoidThieves())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CanChickenAvoidWitches, () => { return new CanChickenAvoidWitches(new SimpleChunkConfigProducer(CampaignConstants.CanChickenAvoidWitches())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CallTheOuija, () => { return new WhoYouGonnaCall(new SimpleChunkConfigProducer(CampaignConstants.WhoYouGonnaCall())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.WhoYouGonnaCall, () => { return new WhoYouGonnaCall(new SimpleChunkConfigProducer(CampaignConstants.WhoYouGonnaCall())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.IsChickenAfraidOfFire, () => { return new IsChickenAfraidOfFire(new SimpleChunkConfigProducer(CampaignConstants.IsChickenAfraidOfFire())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.PopcornLove, () => { return new PopcornLove(new SimpleChunkConfigProducer(CampaignConstants.CemeteryPopcorn())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CemeteryPopcorn, () => { return new PopcornLove(new SimpleChunkConfigProducer(CampaignConstants.CemeteryPopcorn())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.DoesChickenLikeRasputin, () => { return new DoesChickenLikeRasputin(new SimpleChunkConfigProducer(CampaignConstants.DoesChickenLikeRasputin())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CanChickenCreateLife, () => { return new CanChickenCreateLife(new SimpleChunkConfigProducer(CampaignConstants.CanChickenCreateLife())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.HypnoChicken, () => { return new ChickenHypnosis(new SimpleChunkConfigProducer(CampaignConstants.ChickenHypnosis())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.ChickenHypnosis, () => { return new ChickenHypnosis(new SimpleChunkConfigProducer(CampaignConstants.ChickenHypnosis())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.SurvivePoxes, () => { return new SurvivePoxes(new SimpleChunkConfigProducer(CampaignConstants.SurvivePoxes())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CollectTokensCemetery, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.CemeteryCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.SurviveTimeAttackCemetery, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.CemeteryTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.MeticulousInCemetery, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.CemeteryExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),                
-                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.HopelessInTombs, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.CemeteryHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CemeteryCollectTokens, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.CemeteryCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CemeteryTimeAttack, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.CemeteryTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CemeteryExtraCareful, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.CemeteryExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),                
+                 new FuncExperimentFactory(cemetery, cemeteryRTD, EExperiment.CemeteryHopeless, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.CemeteryHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
             };
         #endregion
         #region Military
@@ -377,21 +377,21 @@ namespace Chicken.Experiments
 	        Laboratory military = new Laboratory(ELaboratoryName.Military, false);
             military.ExperimentFactories = new List<ExperimentFactory>
             {  
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.CanChickenWarmUpMili, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.MilitaryWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.SurviveTheBombsSlalom, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.BombsSlalom()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryWarmUp, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.MilitaryWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.BombsSlalom, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.BombsSlalom()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.ChickenLikesBowling, () => { return new ChickenLikesBowling(new SimpleChunkConfigProducer(CampaignConstants.ChickenLikesBowling())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.CanChickenBecomeSuperSoldier, () => { return new CanChickenBecomeSuperSoldier(new SimpleChunkConfigProducer(CampaignConstants.CanChickenBecomeSuperSoldier())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.CanChickenStandBehindEnemyLines, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.CanChickenStandBehindEnemyLines()),3); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.CorruptedByPower, () => { return new CorruptedByPower(new SimpleChunkConfigProducer(CampaignConstants.CorruptedByPower())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.PostApocalypticChicken, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.PostApocalypticChicken()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.CanChickenOutrunDrones, () => { return new CanChickenOutrunDrones(new SimpleChunkConfigProducer(CampaignConstants.CanChickenOutrunDrones())); }, unlockByDefault:false , areTheyAHintSde: false),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.PaintTheWallsMili, () => { return new WallPainter(new SimpleChunkConfigProducer(CampaignConstants.MilitaryPaintTheWalls())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.PopcornLoveMili, () => { return new PopcornLove(new SimpleChunkConfigProducer(CampaignConstants.MilitaryPopcorn())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryPaintTheWalls, () => { return new WallPainter(new SimpleChunkConfigProducer(CampaignConstants.MilitaryPaintTheWalls())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryPopcorn, () => { return new PopcornLove(new SimpleChunkConfigProducer(CampaignConstants.MilitaryPopcorn())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(military, militaryRTD, EExperiment.SurviveWithoutSlowDown, () => { return new SurviveWithoutSlowDown(new SimpleChunkConfigProducer(CampaignConstants.SurviveWithoutSlowDown())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.CollectTokensMilitary, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.MilitaryCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.SurviveTimeAttackMilitary, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.MilitaryTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.SurviveAteTokensComboMilitaryLab, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.MilitaryExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(military, militaryRTD, EExperiment.HopelessInTheWilderness, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.MilitaryHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryCollectTokens, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.MilitaryCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryTimeAttack, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.MilitaryTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryExtraCareful, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.MilitaryExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(military, militaryRTD, EExperiment.MilitaryHopeless, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.MilitaryHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
             };
         #endregion
         #region Physics
@@ -399,20 +399,20 @@ namespace Chicken.Experiments
             Laboratory physics = new Laboratory(ELaboratoryName.Physics, false);
             physics.ExperimentFactories = new List<ExperimentFactory>
             {
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.CanChickenWarmUpPhys, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.PhysicsWarmUp()), 3); }, unlockByDefault:false,areTheyAHintSde:false),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.PhysicsWarmUp, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.PhysicsWarmUp()), 3); }, unlockByDefault:false,areTheyAHintSde:false),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.Chicken8Bit, () => { return new Chicken8Bit(new SimpleChunkConfigProducer(CampaignConstants.Chicken8Bit())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.SlowDown, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.PhysicsCanChickenSlowDown()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.PhysicsCanChickenSlowDown, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.PhysicsCanChickenSlowDown()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.HatesElectronics, () => { return new HatesElectronics(new SimpleChunkConfigProducer(CampaignConstants.HatesElectronics())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.UseSwitches, () => { return new UseSwitches(new SimpleChunkConfigProducer(CampaignConstants.UseSwitches())); }, unlockByDefault:false,  areTheyAHintSde: false),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.ShrunkenChicken, () => { return new ShrunkenChicken(new SimpleChunkConfigProducer(CampaignConstants.ShrunkenChicken())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.Dematerializede, () => { return new DematerializerExperiment(new SimpleChunkConfigProducer(CampaignConstants.DematerializedChicken())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.DematerializedChicken, () => { return new DematerializerExperiment(new SimpleChunkConfigProducer(CampaignConstants.DematerializedChicken())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.AlterGravity, () => { return new FastNavigation(TimeSpan.FromSeconds(80), new SimpleChunkConfigProducer(CampaignConstants.AlterGravity())); }, unlockByDefault:false, areTheyAHintSde: false ),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.SacrificeClones, () => { return new SacrificeClones(new SimpleChunkConfigProducer(CampaignConstants.SacrificeClones())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.CollectTokensPhysics, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.PhysicsCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.SurviveTimeAttackPhysics, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.PhysicsTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.MeticulousInPhysics, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.PhysicsExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.SurviveAteTokensComboPhysLab, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.CanChickenMakeItOnItsOwn()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
-                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.HopelessInTheTimeVortex, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.PhysicsHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.PhysicsCollectTokens, () => { return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.PhysicsCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.PhysicsTimeAttack, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.PhysicsTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.PhysicsExtraCareful, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.PhysicsExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.CanChickenMakeItOnItsOwn, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.CanChickenMakeItOnItsOwn()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
+                 new FuncExperimentFactory(physics, physicsRTD, EExperiment.PhysicsHopeless, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.PhysicsHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
                  new FuncExperimentFactory(physics, physicsRTD, EExperiment.Escape, () => { return new Escape(new SimpleChunkConfigProducer(CampaignConstants.Escape())); }, unlockByDefault: false, areTheyAHintSde: false)
             };
         #endregion
@@ -421,21 +421,21 @@ namespace Chicken.Experiments
             Laboratory aquarium = new Laboratory(ELaboratoryName.Aquarium, false);
             aquarium.ExperimentFactories = new List<ExperimentFactory>
             {
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.HopelessInTheAquarium, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.AquariumHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.CanChickenWarmUpAquarium, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.AquariumWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.CollectCornBubbles, () => { return new CornBubblesCollector(new SimpleChunkConfigProducer(CampaignConstants.CornBubblesCollector())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AquariumHopeless, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.AquariumHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AquariumWarmUp, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.AquariumWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.CornBubblesCollector, () => { return new CornBubblesCollector(new SimpleChunkConfigProducer(CampaignConstants.CornBubblesCollector())); }, unlockByDefault:false, areTheyAHintSde: false ),
                 new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AvoidKillerJellies, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.AvoidKillerJellies()),3); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.CanChickenAvoidJellyThieves, () => { return new ScoreTheft(250, new SimpleChunkConfigProducer(CampaignConstants.AvoidJellyThieves())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AvoidJellyThieves, () => { return new ScoreTheft(250, new SimpleChunkConfigProducer(CampaignConstants.AvoidJellyThieves())); }, unlockByDefault:false, areTheyAHintSde: false ),
                 new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.CatchTheSquid, () => { return new CatchTheSquid(new SimpleChunkConfigProducer(CampaignConstants.CatchTheSquid())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.SurviveAndGatherClams, () => { return new CollectClams(new SimpleChunkConfigProducer(CampaignConstants.ClamCollect())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.ClamCollect, () => { return new CollectClams(new SimpleChunkConfigProducer(CampaignConstants.ClamCollect())); }, unlockByDefault:false, areTheyAHintSde: false ),
                 new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.GreuceanuBathysphere, () => { return new GreuceanuBathysphere(new SimpleChunkConfigProducer(CampaignConstants.GreuceanuBathysphere())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.TapThatExperiment, () => { return new TapToDestroyExperiment(new SimpleChunkConfigProducer(CampaignConstants.TapToDestroy())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.SurviveBubbleAttackExperiment, () => { return new BulaAttack(new SimpleChunkConfigProducer(CampaignConstants.BulaAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.SurviveTimeAttackAquarium, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.AquariumTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.SurviveCrazyCurrentsAquarium, () => { return new FastNavigation(TimeSpan.FromSeconds(80), new SimpleChunkConfigProducer(CampaignConstants.NavigateCurrents())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.SurviveAteTokensComboAquariumLab, () => {  return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.AquariumCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.MeticulousInAquariumExperiment, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.AquariumExtraCareful())); }, unlockByDefault: false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.RunFromCthulhu, () => {  return new EscapeCthulhu(new SimpleChunkConfigProducer(CampaignConstants.EscapeCthulhu())); }, unlockByDefault:false, areTheyAHintSde: false )                
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.TapToDestroy, () => { return new TapToDestroyExperiment(new SimpleChunkConfigProducer(CampaignConstants.TapToDestroy())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.BulaAttack, () => { return new BulaAttack(new SimpleChunkConfigProducer(CampaignConstants.BulaAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AquariumTimeAttack, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.AquariumTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.NavigateCurrents, () => { return new FastNavigation(TimeSpan.FromSeconds(80), new SimpleChunkConfigProducer(CampaignConstants.NavigateCurrents())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AquariumCollectTokens, () => {  return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.AquariumCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.AquariumExtraCareful, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.AquariumExtraCareful())); }, unlockByDefault: false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(aquarium, aquariumRTD, EExperiment.EscapeCthulhu, () => {  return new EscapeCthulhu(new SimpleChunkConfigProducer(CampaignConstants.EscapeCthulhu())); }, unlockByDefault:false, areTheyAHintSde: false )                
             };
         #endregion
         #region Ninja
@@ -443,17 +443,17 @@ namespace Chicken.Experiments
             Laboratory ninja = new Laboratory(ELaboratoryName.Ninja, false);
             ninja.ExperimentFactories = new List<ExperimentFactory>
             {
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.HopelessInDojo, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.NinjaHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.CanChickenWarmUpNinja, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.NinjaWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.DestroyDojoStuff, () => { return new DestroyDojoStuff(new SimpleChunkConfigProducer(CampaignConstants.NinjaDestroyStuff())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaHopeless, () => { return new Hopeless(new SimpleChunkConfigProducer(CampaignConstants.NinjaHopeless())); }, unlockByDefault:false, areTheyAHintSde: true ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaWarmUp, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.NinjaWarmUp()), 3); }, unlockByDefault:false, areTheyAHintSde:false),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaDestroyStuff, () => { return new DestroyDojoStuff(new SimpleChunkConfigProducer(CampaignConstants.NinjaDestroyStuff())); }, unlockByDefault:false, areTheyAHintSde: false ),
                 new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaTraining, () => { return new NinjaTraining(new SimpleChunkConfigProducer(CampaignConstants.NinjaTraining())); }, unlockByDefault:false, areTheyAHintSde: false ),
                 new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.AvoidKillingPandas, () => { return new AvoidKillingPandas(new SimpleChunkConfigProducer(CampaignConstants.AvoidKillingPandas())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.Lampjohns, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.Lampjohns()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.PrayToTheShrines, () => { return new PrayToTheShrines(new SimpleChunkConfigProducer(CampaignConstants.PrayToTheShrines())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.SurviveTimeAttackNinja, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.NinjaTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaAteTokensComboNinjaLab, () => {  return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.NinjaCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.MeticulousInDojo, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.NinjaExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
-                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.DojoMayhem, () => { return new DojoMayhem(new SimpleChunkConfigProducer(CampaignConstants.NinjaMayhem())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaCollectNotCurseNotThrowers, () => { return new SurviveAndGatherCorn(new SimpleChunkConfigProducer(CampaignConstants.Lampjohns()), 3); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaPrayToTheShrines, () => { return new PrayToTheShrines(new SimpleChunkConfigProducer(CampaignConstants.PrayToTheShrines())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaTimeAttack, () => { return new TimeAttack(TimeSpan.FromSeconds(20), new SimpleChunkConfigProducer(CampaignConstants.NinjaTimeAttack())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaCollectTokens, () => {  return new CollectTokens(new SimpleChunkConfigProducer(CampaignConstants.NinjaCollectTokens())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaExtraCareful, () => { return new ExtraCareful(new SimpleChunkConfigProducer(CampaignConstants.NinjaExtraCareful())); }, unlockByDefault:false, areTheyAHintSde: false ),
+                new FuncExperimentFactory(ninja, ninjaRTD, EExperiment.NinjaMayhem, () => { return new DojoMayhem(new SimpleChunkConfigProducer(CampaignConstants.NinjaMayhem())); }, unlockByDefault:false, areTheyAHintSde: false ),
             };
         #endregion
             Laboratories = new List<Laboratory>

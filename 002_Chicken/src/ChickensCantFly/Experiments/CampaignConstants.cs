@@ -19,14 +19,14 @@ namespace Chicken.Experiments.Constants
             AddDescription(EExperiment.AlterGravity, 0, 1500, 3000, new ClipDescription("physics_gravity"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
             AddDescription(EExperiment.SacrificeClones, 10, 650, 1300, new ClipDescription("physics_clone"), ClipDescription.CountObjective("Clones", 10));
 
-            AddDescription(EExperiment.PhysicsToken, 15, 3500, 7000,
+            AddDescription(EExperiment.PhysicsCollectTokens, 15, 3500, 7000,
                 ClipDescription.QuickReplace("tokens", "token_item", "PhysicsToken"),
                 ClipDescription.CountObjective("PhysicsToken", 15));
 
             AddDescription(EExperiment.PhysicsTimeAttack, 0, 2250, 4500, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
-            AddDescription(EExperiment.HatesElectronics2, 0, 750, 1500, new ClipDescription("physics_extracareful"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.UseSwitches2, 0, 350, 700, new ClipDescription("physics_nohelp"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.DematerializedChicken2, 0, 1500, 3000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.PhysicsExtraCareful, 0, 750, 1500, new ClipDescription("physics_extracareful"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CanChickenMakeItOnItsOwn, 0, 350, 700, new ClipDescription("physics_nohelp"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.Escape, 0, 1500, 3000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
         }
 
         public static ExperimentConstants PhysicsWarmUp()

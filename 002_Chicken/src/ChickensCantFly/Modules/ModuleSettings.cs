@@ -23,7 +23,7 @@ namespace Chicken.Modules
         [XmlAttribute]
         public int CollectibleGoodness;
 
-        public ModuleSettings(int obstEvil, int collEvil, int collGood, float probab)
+        public ModuleSettings(int obstEvil, int collEvil, int collGood, float probab = RandomModuleProbability)
             : this()
         {
             ObstacleEvilness = obstEvil;

@@ -324,19 +324,19 @@ namespace Chicken.Experiments.Constants
 
         private static void CreateDojoDescriptions()
         {
-            AddDescription(EExperiment.Vulturi_NinjaWarmup, 0, 200, 400, new ClipDescription("DojoWarmUp"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.NinjaWarmUp, 0, 200, 400, new ClipDescription("DojoWarmUp"), ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Chiverez_YeOldeNinja, 20, 3000, 6000, new ClipDescription("DojoDestroy"), ClipDescription.CountObjective("SuperNinjaDestructions", 25));
+            AddDescription(EExperiment.NinjaDestroyStuff, 20, 3000, 6000, new ClipDescription("DojoDestroy"), ClipDescription.CountObjective("SuperNinjaDestructions", 25));
 
-            AddDescription(EExperiment.Chiverez_NinjaTraining, 0, 5000, 10000, new ClipDescription("DojoNinjaTraining"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.Chiverez_HopelessClog, 1, 5000, 10000, new ClipDescription("DojoAvoidPandas"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
-            AddDescription(EExperiment.Chiverez_NinjaTunnel, 0, 1500, 3000, new ClipDescription("DojoLampions"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.Chiverez_LostInTranslation, 20, 1250, 2500, new ClipDescription("DojoShrines"), new ClipDescription("goal_spirits"));
-            AddDescription(EExperiment.Vulturi_ChickenTimeTrial, 0, 1500, 3000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
-            AddDescription(EExperiment.Chiverez_AimForRings, 10, 3000, 6000, ClipDescription.QuickReplace("tokens", "token_item", "NinjaToken"), ClipDescription.CountObjective("NinjaToken", 10));
-            AddDescription(EExperiment.Chiverez_Dopple, 0, 150, 300, new ClipDescription("DojoExtraCareful"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.NinjaTraining, 0, 5000, 10000, new ClipDescription("DojoNinjaTraining"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.AvoidKillingPandas, 1, 5000, 10000, new ClipDescription("DojoAvoidPandas"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
+            AddDescription(EExperiment.NinjaCollectNotCurseNotThrowers, 0, 1500, 3000, new ClipDescription("DojoLampions"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.NinjaPrayToTheShrines, 20, 1250, 2500, new ClipDescription("DojoShrines"), new ClipDescription("goal_spirits"));
+            AddDescription(EExperiment.NinjaTimeAttack, 0, 1500, 3000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
+            AddDescription(EExperiment.NinjaCollectTokens, 10, 3000, 6000, ClipDescription.QuickReplace("tokens", "token_item", "NinjaToken"), ClipDescription.CountObjective("NinjaToken", 10));
+            AddDescription(EExperiment.NinjaExtraCareful, 0, 150, 300, new ClipDescription("DojoExtraCareful"), ClipDescription.SurviveGoal);
             
-            AddDescription(EExperiment.Chiverez_Hope, 1337, 1337, 1337, new ClipDescription("DojoThanks"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.NinjaMayhem, 1337, 1337, 1337, new ClipDescription("DojoThanks"), ClipDescription.SurviveGoal);
         }
         
         #endregion Chiverez

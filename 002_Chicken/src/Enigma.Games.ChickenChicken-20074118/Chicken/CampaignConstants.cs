@@ -13,19 +13,19 @@ namespace Chicken.Experiments.Constants
         private static void CreateAquariumDescriptions()
         {
             AddDescription(EExperiment.AquariumWarmUp, 0, 200, 350, new ClipDescription("AquariumWarmUp"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.AquariumDoBubblesFloat, 100, 750, 1500, new ClipDescription("AquariumDoBubblesFloat"), ClipDescription.CountObjective("corn_bubble", 100));
-            AddDescription(EExperiment.AquariumPosionousMedusae, 0, 750, 1200, new ClipDescription("AquariumPosionousMedusae"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.AquariumAvoidJellyThieves, 1, 750, 1200, new ClipDescription("AquariumAvoidJellyThieves"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
-            AddDescription(EExperiment.AquariumSquidHunter, 15, 2500, 5000, new ClipDescription("AquariumSquidHunter"), ClipDescription.CountObjective("Squidy", 15));
-            AddDescription(EExperiment.AquariumCollectClam, 15, 20000, 30000, new ClipDescription("AquariumCollectClam"), ClipDescription.CountObjective("pearl_small", 15));
-            AddDescription(EExperiment.AquariumDizzyUnderwater, 25, 7500, 12000, new ClipDescription("AquariumDizzyUnderwater"), new ClipDescription("baty_objective_count"));
-            AddDescription(EExperiment.AquariumDeathFinger, 30, 15000, 30000, new ClipDescription("AquariumDeathFinger"), ClipDescription.CountObjective("DeathFingerCounter", 30));
-            AddDescription(EExperiment.AquariumBreathe, 0, 7500, 15000, new ClipDescription("AquariumBreathe"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.AquariumTimeItRight, 0, 10000, 15000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
-            AddDescription(EExperiment.AquariumCurrents, 0, 7500, 15000, new ClipDescription("AquariumCurrents"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
-            AddDescription(EExperiment.AquariumTokenCollecting, 15, 10000, 20000, ClipDescription.QuickReplace("tokens", "token_item", "AquariumToken"), ClipDescription.CountObjective("AquariumToken", 15));
+            AddDescription(EExperiment.CornBubblesCollector, 100, 750, 1500, new ClipDescription("AquariumDoBubblesFloat"), ClipDescription.CountObjective("corn_bubble", 100));
+            AddDescription(EExperiment.AvoidKillerJellies, 0, 750, 1200, new ClipDescription("AquariumPosionousMedusae"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.AvoidJellyThieves, 1, 750, 1200, new ClipDescription("AquariumAvoidJellyThieves"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
+            AddDescription(EExperiment.CatchTheSquid, 15, 2500, 5000, new ClipDescription("AquariumSquidHunter"), ClipDescription.CountObjective("Squidy", 15));
+            AddDescription(EExperiment.ClamCollect, 15, 20000, 30000, new ClipDescription("AquariumCollectClam"), ClipDescription.CountObjective("pearl_small", 15));
+            AddDescription(EExperiment.GreuceanuBathysphere, 25, 7500, 12000, new ClipDescription("AquariumDizzyUnderwater"), new ClipDescription("baty_objective_count"));
+            AddDescription(EExperiment.TapToDestroy, 30, 15000, 30000, new ClipDescription("AquariumDeathFinger"), ClipDescription.CountObjective("DeathFingerCounter", 30));
+            AddDescription(EExperiment.BulaAttack, 0, 7500, 15000, new ClipDescription("AquariumBreathe"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.AquariumTimeAttack, 0, 10000, 15000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
+            AddDescription(EExperiment.NavigateCurrents, 0, 7500, 15000, new ClipDescription("AquariumCurrents"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
+            AddDescription(EExperiment.AquariumCollectTokens, 15, 10000, 20000, ClipDescription.QuickReplace("tokens", "token_item", "AquariumToken"), ClipDescription.CountObjective("AquariumToken", 15));
             AddDescription(EExperiment.AquariumExtraCareful, 0, 750, 1500, new ClipDescription("AquariumExtraCareful"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.AquariumCthulhu, 0, 5000, 10000, new ClipDescription("AquariumCthulhu"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.EscapeCthulhu, 0, 5000, 10000, new ClipDescription("AquariumCthulhu"), ClipDescription.SurviveGoal);
         }
 
         #region Tappable Underwater Experiments

@@ -10,8 +10,8 @@ namespace Chicken.Experiments
         private Func<Experiment> _func;
 
         public FuncExperimentFactory(Laboratory lab, LaboratoryRuntimeData labRuntime, 
-            EExperiment name, Func<Experiment> doItdoItNowBuildItYesYesAAAAh, bool isAvailableInTrialMode = false, bool isReallyEndless = false) : 
-            base(lab, labRuntime, name, isAvailableInTrialMode, isReallyEndless)
+            EExperiment name, Func<Experiment> doItdoItNowBuildItYesYesAAAAh, bool unlockByDefault = false, bool areTheyAHintSde = false) : 
+            base(lab, labRuntime, name, unlockByDefault, areTheyAHintSde)
         {
             _func = doItdoItNowBuildItYesYesAAAAh;
         }

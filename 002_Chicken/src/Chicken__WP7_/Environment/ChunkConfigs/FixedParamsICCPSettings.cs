@@ -9,10 +9,10 @@ namespace Chicken.Environment.ChunkConfigs
         public bool IsEndless;
         public EEffect[] ExtraEffects;
 
-        public FixedParamsICCPSettings(FixedChunkData[] chunks, EEffect[] extraEffects = null, bool isEndless = false)
+        public FixedParamsICCPSettings(FixedChunkData[] fixedChunkData, EEffect[] effects = null, bool isEndless = false)
         {
-            ChunksData = chunks;
-            ExtraEffects = extraEffects ?? new EEffect[0];
+            ChunksData = fixedChunkData;
+            ExtraEffects = effects ?? new EEffect[0];
             IsEndless = isEndless;
         }
 
@@ -27,18 +27,18 @@ namespace Chicken.Environment.ChunkConfigs
         public SerializableDictionary<ECollectible, CollectibleSettings> CollectiblesSettings;
         public SerializableDictionary<EModule, ModuleSettings> ModulesSettings;
 
-        public FixedChunkData(ChunkConstants chunkConstants, List<ObstacleSettings > obstSettings, List<CollectibleSettings > collSettings, SerializableDictionary<EModule, ModuleSettings > modSettings)
+        public FixedChunkData(ChunkConstants chunkConstants, List<ObstacleSettings > obstacleSettings, List<CollectibleSettings > collectibleSettings, SerializableDictionary<EModule, ModuleSettings > modSettings)
         {
             this.ChunkConstants = chunkConstants;
 
             ObstaclesSettings = new SerializableDictionary<EObstacle,ObstacleSettings>();
-            foreach (var obstacleSetting in obstSettings)
+            foreach (var obstacleSetting in obstacleSettings)
             {
                 ObstaclesSettings.Add(obstacleSetting.Name, obstacleSetting );
             }
 
             CollectiblesSettings = new SerializableDictionary<ECollectible, CollectibleSettings>();
-            foreach (var collsit in collSettings)
+            foreach (var collsit in collectibleSettings)
             {
                 CollectiblesSettings.Add(collsit.Name, collsit);
             }

@@ -253,18 +253,18 @@ namespace Chicken.Experiments.Constants
         private static void CreateButcheryDescriptions()
         {
             // achievements
-            AddDescription(EExperiment.BUTCHERY_WarmUp, 0, 500, 1000, new ClipDescription("butchery_warmup"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.BUTCHERY_MovingObstacles, 100, 500, 1000, new ClipDescription("butchery_moving_obst"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.BUTCHERY_CanChickenFocus, 10, 500, 1000, new ClipDescription("butchery_focus"), ClipDescription.CountObjective2("focus_parasite", "focus_bucket", 10));
-            AddDescription(EExperiment.BUTCHERY_Oktober, 10, 1500, 3000, new ClipDescription("butchery_oktober"), ClipDescription.CountObjective("SausageMotion", 10));
-            AddDescription(EExperiment.BUTCHERY_BadCrop, 1, 50, 100, new ClipDescription("butchery_badcrop"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
-            AddDescription(EExperiment.BUTCHERY_FreezerRun, 20, 5000, 10000, new ClipDescription("butchery_freezer"), new ClipDescription("freezer_objective_count"));
-            AddDescription(EExperiment.BUTCHERY_CollectTokens, 20, 1500, 3000, new ClipDescription("butchery_collect"), new ClipDescription("hatchery_collectibles_goal", new LayerConfiguration[] { new LayerConfiguration(LayerType.REPEAT, "required_count", "20") }));
-            AddDescription(EExperiment.BUTCHERY_PaintWalls, 250, 350, 600, new ClipDescription("butchery_paint_walls"), new ClipDescription("painter_objective_count"));
-            AddDescription(EExperiment.BUTCHERY_Tokens, 10, 2000, 4000, new ClipDescription("tokens"), ClipDescription.CountObjective("ButcheryToken", 10));
-            AddDescription(EExperiment.BUTCHERY_TimeAttack, 0, 3000, 5000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
-            AddDescription(EExperiment.BUTCHERY_BandageMadness, 10, 15000, 30000, new ClipDescription("butchery_smb"), ClipDescription.CountObjective("BandageMotion", 10));
-            AddDescription(EExperiment.BUTCHERY_ExtraCareful, 0, 300, 600, new ClipDescription("butchery_extracareful"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.ButcheryWarmUp, 0, 500, 1000, new ClipDescription("butchery_warmup"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.AvoidMovingObstacles, 100, 500, 1000, new ClipDescription("butchery_moving_obst"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CanChickenFocus, 10, 500, 1000, new ClipDescription("butchery_focus"), ClipDescription.CountObjective2("focus_parasite", "focus_bucket", 10));
+            AddDescription(EExperiment.Oktoberfest, 10, 1500, 3000, new ClipDescription("butchery_oktober"), ClipDescription.CountObjective("SausageMotion", 10));
+            AddDescription(EExperiment.SurviveBadCrop, 1, 50, 100, new ClipDescription("butchery_badcrop"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
+            AddDescription(EExperiment.Greuceanu, 20, 5000, 10000, new ClipDescription("butchery_freezer"), new ClipDescription("freezer_objective_count"));
+            AddDescription(EExperiment.GatherPowerUps, 20, 1500, 3000, new ClipDescription("butchery_collect"), new ClipDescription("hatchery_collectibles_goal", new LayerConfiguration[] { new LayerConfiguration(LayerType.REPEAT, "required_count", "20") }));
+            AddDescription(EExperiment.WallPainter, 250, 350, 600, new ClipDescription("butchery_paint_walls"), new ClipDescription("painter_objective_count"));
+            AddDescription(EExperiment.ButcheryCollectTokens, 10, 2000, 4000, new ClipDescription("tokens"), ClipDescription.CountObjective("ButcheryToken", 10));
+            AddDescription(EExperiment.ButcheryTimeAttack, 0, 3000, 5000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
+            AddDescription(EExperiment.SuperMeatChicken, 10, 15000, 30000, new ClipDescription("butchery_smb"), ClipDescription.CountObjective("BandageMotion", 10));
+            AddDescription(EExperiment.ButcheryExtraCareful, 0, 300, 600, new ClipDescription("butchery_extracareful"), ClipDescription.SurviveGoal);
         }
 
         public static ExperimentConstants ButcheryWarmUp()

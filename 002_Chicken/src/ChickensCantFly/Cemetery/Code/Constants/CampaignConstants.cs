@@ -301,32 +301,32 @@ namespace Chicken.Experiments.Constants
         #region Military
         private static void CreateMilitaryDescriptions()
         {
-            AddDescription(EExperiment.Mission0, 0, 300, 600, new ClipDescription("military_warmup"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.Mission3, 0, 300, 600, new ClipDescription("military_slalom"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.MilitaryWarmUp, 0, 300, 600, new ClipDescription("military_warmup"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.BombsSlalom, 0, 300, 600, new ClipDescription("military_slalom"), ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Mission6, 40, 4000, 6000, new ClipDescription("military_bowling"), ClipDescription.CountObjective("BunkerDestructions", 40));
+            AddDescription(EExperiment.ChickenLikesBowling, 40, 4000, 6000, new ClipDescription("military_bowling"), ClipDescription.CountObjective("BunkerDestructions", 40));
 
-            AddDescription(EExperiment.Mission12, -1, 1250, 2500, new ClipDescription("military_supersoldier"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CanChickenBecomeSuperSoldier, -1, 1250, 2500, new ClipDescription("military_supersoldier"), ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Mission13, -1, 500, 1000, new ClipDescription("military_enemylines"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CanChickenStandBehindEnemyLines, -1, 500, 1000, new ClipDescription("military_enemylines"), ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Mission2, 30, 2500, 5000, new ClipDescription("military_corrupted"), ClipDescription.CountObjective("NukeDestructions", 30));
+            AddDescription(EExperiment.CorruptedByPower, 30, 2500, 5000, new ClipDescription("military_corrupted"), ClipDescription.CountObjective("NukeDestructions", 30));
                       
-            AddDescription(EExperiment.Mission14, -1,1500, 3000, new ClipDescription("military_sergeant"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.PostApocalypticChicken, -1,1500, 3000, new ClipDescription("military_sergeant"), ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Mission9, 15, 2500, 5000, new ClipDescription("military_drones"), ClipDescription.CountObjective("DroneMotion", 15));
-            AddDescription(EExperiment.Mission10, 500, 1250, 2500, new ClipDescription("military_paint_walls"), new ClipDescription("painter_objective_count_m"));
-            AddDescription(EExperiment.Mission8, 300, 3500, 8000, new ClipDescription("cemetery_popcorn"), ClipDescription.CountObjective("PopcornMotion",300));
-            AddDescription(EExperiment.Mission5, 7, 1500, 3000, new ClipDescription("military_dontslowdown"),
+            AddDescription(EExperiment.CanChickenOutrunDrones, 15, 2500, 5000, new ClipDescription("military_drones"), ClipDescription.CountObjective("DroneMotion", 15));
+            AddDescription(EExperiment.MilitaryPaintTheWalls, 500, 1250, 2500, new ClipDescription("military_paint_walls"), new ClipDescription("painter_objective_count_m"));
+            AddDescription(EExperiment.MilitaryPopcorn, 300, 3500, 8000, new ClipDescription("cemetery_popcorn"), ClipDescription.CountObjective("PopcornMotion",300));
+            AddDescription(EExperiment.SurviveWithoutSlowDown, 7, 1500, 3000, new ClipDescription("military_dontslowdown"),
                 new ClipDescription("time_count",
                     new LayerConfiguration(LayerType.Image, "count_item", "slowdown_icon"),
                     new LayerConfiguration(LayerType.Text, "times", "<"),
                     new LayerConfiguration(LayerType.Text, "required_count", "7")));
 
-            AddDescription(EExperiment.Mission4, 15, 3500, 7000, ClipDescription.QuickReplace("tokens", "token_item", "MilitaryToken"), ClipDescription.CountObjective("MilitaryToken", 15));
-            AddDescription(EExperiment.Mission1, 0, 7500, 15000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
+            AddDescription(EExperiment.MilitaryCollectTokens, 15, 3500, 7000, ClipDescription.QuickReplace("tokens", "token_item", "MilitaryToken"), ClipDescription.CountObjective("MilitaryToken", 15));
+            AddDescription(EExperiment.MilitaryTimeAttack, 0, 7500, 15000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
 
-            AddDescription(EExperiment.Mission11, 0, 1125, 2500, new ClipDescription("military_extracareful"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.MilitaryExtraCareful, 0, 1125, 2500, new ClipDescription("military_extracareful"), ClipDescription.SurviveGoal);
         }
 
         public static ExperimentConstants MilitaryHopeless()

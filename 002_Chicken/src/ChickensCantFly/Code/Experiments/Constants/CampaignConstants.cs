@@ -149,27 +149,27 @@ namespace Chicken.Experiments.Constants
 
         private static void CreateTrialDescriptions()
         {
-            AddDescription(EExperiment.Tutorial1,        0, 30, 60, 
+            AddDescription(EExperiment.TrialTutorial1,        0, 30, 60, 
                 new ClipDescription("tutorial1"),
                 ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Tutorial2,        0, 100, 250,
+            AddDescription(EExperiment.TrialTutorial2,        0, 100, 250,
                 new ClipDescription("tutorial2"),
                 ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.AbattoirTutorial, 3, 375, 750,
+            AddDescription(EExperiment.TrialTutorial3, 3, 375, 750,
                 new ClipDescription("butchery_oktober"),
                 ClipDescription.CountObjective("SausageMotion", 3));
 
-            AddDescription(EExperiment.AquariumTutorial, 0, 500, 1000,
+            AddDescription(EExperiment.Demo1, 0, 500, 1000,
                 new ClipDescription("AquariumWarmUp"),
                 ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.MilitaryTutorial, 0, 500, 1000,
+            AddDescription(EExperiment.Demo2, 0, 500, 1000,
                 new ClipDescription("military_corrupted"),
                 ClipDescription.SurviveGoal);
 
-            AddDescription(EExperiment.Trial6,           30, 700, 1000,
+            AddDescription(EExperiment.Demo3,           30, 700, 1000,
                 new ClipDescription("trial6"),
                 ClipDescription.CountObjective("PopcornMotion", 30));
         }

@@ -162,9 +162,9 @@ namespace Chicken.Experiments.Constants
             return description;
         }
 
-        private static void AddDescription(EExperiment experiment, int bronze, int silver, int gold, string hintsClip, ClipDescription goalClip)
+        private static void AddDescription(EExperiment experiment, int bronze, int silver, int gold, string name, ClipDescription objectiveUI)
         {
-            experimentDescriptions.Add(experiment, new ExperimentDescriptions(experiment, bronze, silver, gold, new ClipDescription(hintsClip), goalClip));
+            experimentDescriptions.Add(experiment, new ExperimentDescriptions(experiment, bronze, silver, gold, new ClipDescription(name), objectiveUI));
         }
 
         private static void AddDescription(EExperiment experiment, int bronze, int silver, int gold, ClipDescription hintsClip, ClipDescription goalClip)

@@ -233,18 +233,18 @@ namespace Chicken.Experiments.Constants
 
         private static void CreateCemeteryDescriptions()
         {
-            AddDescription(EExperiment.ExtraCareful, 0, 150, 300, new ClipDescription("cemetery_warmup"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.CantChickenWarmUp, 0, 300, 600, new ClipDescription("cemetery_afraid"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.CemeteryThieves, 1, 200, 400, new ClipDescription("cemetery_thieves"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
-            AddDescription(EExperiment.CemeteryWitches, 15, 300, 600, new ClipDescription("cemetery_witches"), ClipDescription.CountObjective("witch_preview", 15));
-            AddDescription(EExperiment.CemeteryGhostBuster, 10, 1000, 2000, new ClipDescription("cemetery_ghostbuster"), ClipDescription.CountObjective("cemetery_destroy", 10));
-            AddDescription(EExperiment.CemeteryFire, 60, 1500, 3000, new ClipDescription("cemetery_fire"), new ClipDescription("goal_burn", new LayerConfiguration(LayerType.LiveText, "required_count", "60")));
+            AddDescription(EExperiment.CemeteryWarmUp, 0, 150, 300, new ClipDescription("cemetery_warmup"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.IsChickenAfraidOfCemeteries, 0, 300, 600, new ClipDescription("cemetery_afraid"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CanChickenAvoidThieves, 1, 200, 400, new ClipDescription("cemetery_thieves"), ClipDescription.CountObjectiveGreaterThan("star_w_glow", 1));
+            AddDescription(EExperiment.CanChickenAvoidWitches, 15, 300, 600, new ClipDescription("cemetery_witches"), ClipDescription.CountObjective("witch_preview", 15));
+            AddDescription(EExperiment.WhoYouGonnaCall, 10, 1000, 2000, new ClipDescription("cemetery_ghostbuster"), ClipDescription.CountObjective("cemetery_destroy", 10));
+            AddDescription(EExperiment.IsChickenAfraidOfFire, 60, 1500, 3000, new ClipDescription("cemetery_fire"), new ClipDescription("goal_burn", new LayerConfiguration(LayerType.LiveText, "required_count", "60")));
             AddDescription(EExperiment.CemeteryPopcorn, 200, 2000, 3000, new ClipDescription("cemetery_popcorn"), ClipDescription.CountObjective("PopcornMotion", 200));
-            AddDescription(EExperiment.CemeteryPoison, 30, 1250, 2500, new ClipDescription("cemetery_poison"), new ClipDescription("goal_poison"));
-            AddDescription(EExperiment.CemeteryFrankencorn, 150, 3000, 6000, new ClipDescription("cemetery_frankencorn"), ClipDescription.CountObjective("franken_corn", 150));
-            AddDescription(EExperiment.CemeteryHypno, 5, 5000, 10000, new ClipDescription("cemetery_hypno"), ClipDescription.CountObjective("HypnoChickenMotion", 5));
-            AddDescription(EExperiment.CemeteryPox, 0, 5000, 10000, new ClipDescription("cemetery_poxes"), ClipDescription.SurviveGoal);
-            AddDescription(EExperiment.CemeteryToken, 10, 3000, 6000, ClipDescription.QuickReplace("tokens", "token_item", "CemeteryToken"), ClipDescription.CountObjective("CemeteryToken", 10));
+            AddDescription(EExperiment.DoesChickenLikeRasputin, 30, 1250, 2500, new ClipDescription("cemetery_poison"), new ClipDescription("goal_poison"));
+            AddDescription(EExperiment.CanChickenCreateLife, 150, 3000, 6000, new ClipDescription("cemetery_frankencorn"), ClipDescription.CountObjective("franken_corn", 150));
+            AddDescription(EExperiment.ChickenHypnosis, 5, 5000, 10000, new ClipDescription("cemetery_hypno"), ClipDescription.CountObjective("HypnoChickenMotion", 5));
+            AddDescription(EExperiment.SurvivePoxes, 0, 5000, 10000, new ClipDescription("cemetery_poxes"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CemeteryCollectTokens, 10, 3000, 6000, ClipDescription.QuickReplace("tokens", "token_item", "CemeteryToken"), ClipDescription.CountObjective("CemeteryToken", 10));
             AddDescription(EExperiment.CemeteryTimeAttack, 0, 3000, 5000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
             AddDescription(EExperiment.CemeteryHopeless, 0, 350, 700, new ClipDescription("cemetery_extracareful"), ClipDescription.SurviveGoal);
         }

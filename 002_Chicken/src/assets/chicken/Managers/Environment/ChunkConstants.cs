@@ -42,18 +42,21 @@ namespace Chicken.Environment
 		[XmlAttribute]
 		public float PrebuiltModuleDensity;
 
-		public ChunkConstants(float obstacleEvilnessDensity, float collEvilnessDensity,
-			float collGoodnessDensity, int gridYHeight,
-			float prebuiltModuleDensity = 0f, float cornProbability = 1f, int cornLineLength = 5)
+		public ChunkConstants(float decorCalculationBasedOnProbability, float collectibleCalculationBasedOnProbability,
+			float underwaterCalculationBasedOnProbability, int underwaterProbabilitiesSum,
+			float minOverlapingPercent = 0f, float maxOverlapingPercent = 1f, int numberOfChunkRepeatTimes = 5)
 		{
-			ObstacleEvilnessDensity = obstacleEvilnessDensity;
-			CollEvilnessDensity = collEvilnessDensity;
-			CollGoodnessDensity = collGoodnessDensity;
-			GridYHeight = gridYHeight;
-			PrebuiltModuleDensity = prebuiltModuleDensity;
-			CornProbability = cornProbability;
-			CornLineLength = cornLineLength;
+			ObstacleEvilnessDensity = decorCalculationBasedOnProbability;
+			CollEvilnessDensity = collectibleCalculationBasedOnProbability;
+			CollGoodnessDensity = underwaterCalculationBasedOnProbability;
+			GridYHeight = underwaterProbabilitiesSum;
+			PrebuiltModuleDensity = minOverlapingPercent;
+			CornProbability = maxOverlapingPercent;
+			CornLineLength = numberOfChunkRepeatTimes;
 		}
+		public ChunkConstants(float minCollectibleYOffset, float maxCollectibleYOffset, float maxObstacleYOffset, int nrOfPieces)
+			: this(minCollectibleYOffset, maxCollectibleYOffset, maxObstacleYOffset, nrOfPieces, 0f)
+		{ }
 		public ChunkConstants()
 		{ }
 	}

@@ -36,17 +36,21 @@ namespace Chicken.Environment
         [XmlAttribute]
         public bool UnlockedFromStart;
 
+        [XmlAttribute]
+        public bool IsGolden;
+
         private ECollectible _name;
 
-        public CollectibleSettings(ECollectible name, float probability, float unlockProbability, int evilness, bool unlockedFromStart = false, bool doNotRandomlyGenerate = false)
+        public CollectibleSettings(ECollectible name, float probability, float generationProbabilityCalculation = 100, int evilness = 10, bool unlockedFromStart = false, bool doNotRandomlyGenerate = false, bool isGolden = false)
             : this()
         {
             Name = name;
             Probability = probability;
-            UnlockProbability = unlockProbability;
+            UnlockProbability = generationProbabilityCalculation;
             Evilness = evilness;
             UnlockedFromStart = unlockedFromStart;
             DoNotRandomlyGenerate = doNotRandomlyGenerate;
+            IsGolden = isGolden;
         }
     }
 

@@ -16,17 +16,17 @@ namespace Chicken.Experiments.Constants
 
         private static void CreateChallengeDescriptions()
         {
-            CampaignConstants.AddDescription(EExperiment.ButcherySurvivalChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
+            CampaignConstants.AddDescription(EExperiment.BucherySurvivalChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.CemeterySurvivalChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.MilitarySurvivalChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.PhysicsSurvivalChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.AquariumSurvivalChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
-            CampaignConstants.AddDescription(EExperiment.ButcheryTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
+            CampaignConstants.AddDescription(EExperiment.BucheryTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.CemeteryTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.MilitaryTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.PhysicsTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
             CampaignConstants.AddDescription(EExperiment.AquariumTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
-            CampaignConstants.AddDescription(EExperiment.BonusTimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
+            CampaignConstants.AddDescription(EExperiment.TimeChallenge, 0, 10000, 20000, new ClipDescription("physics_scientist"), ClipDescription.SurviveGoal);
         }
 
         public static ExperimentConstants ButcherySurvivalChallenge()

@@ -508,48 +508,48 @@ namespace Chicken.Experiments.Constants
         private static void CreateHatcheryDescriptions()
         {
             AddDescription(
-                experiment: EExperiment.Fly,
+                experiment: EExperiment.EatLotsOfCorn,
                 bronze: 30, silver: 60, gold: 90,
                 name: "hatchery_fly",
                 objectiveUI: ClipDescription.CountObjective("corn_kernel", 30));
 
 
             AddDescription(
-                experiment: EExperiment.Obstacles,
+                experiment: EExperiment.CanChickenSurviveObstacles,
                 bronze: -1, silver: 70, gold: 100,
                 name: "hatchery_obstacles",
                 objectiveUI: ClipDescription.SurviveGoal);
 
 
             AddDescription(
-                experiment: EExperiment.Patience,
+                experiment: EExperiment.CanChickenBePatient,
                 bronze: -1, silver: 25, gold: 50,
                 name: "hatchery_patience",
                 objectiveUI: ClipDescription.SurviveGoal);
 
 
             AddDescription(
-                experiment: EExperiment.Collectibles,
+                experiment: EExperiment.InstantPowerups,
                 bronze: 5, silver: 150, gold: 250,
                 name: "hatchery_powerups",
                 objectiveUI: new ClipDescription("hatchery_collectibles_goal"));
 
             AddDescription(
-                experiment: EExperiment.ExtraHelp,
+                experiment: EExperiment.UseExtraHelp,
                 bronze: 5, silver: 75, gold: 100,
                 name: "hatchery_extrahelp",
                 objectiveUI: new ClipDescription("hatchery_extrahelp_goal"));
 
 
             AddDescription(
-                experiment: EExperiment.Greuceanu,
+                experiment: EExperiment.MultiplierTutorial,
                 bronze: 500, silver: 750, gold: 1500,
                 name: "hatchery_multiply",
                 objectiveUI: ClipDescription.CountObjective("star_w_glow", 500));
 
 
             AddDescription(
-                experiment: EExperiment.ShieldSurvive,
+                experiment: EExperiment.LongSurvival,
                 bronze: 7, silver: 750, gold: 1250,
                 name: "hatchery_survive",
                 objectiveUI: ClipDescription.CountObjective("checkpoint_flags", 7));
