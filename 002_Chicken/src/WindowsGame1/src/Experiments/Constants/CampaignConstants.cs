@@ -246,7 +246,7 @@ namespace Chicken.Experiments.Constants
             AddDescription(EExperiment.SurvivePoxes, 0, 5000, 10000, new ClipDescription("cemetery_poxes"), ClipDescription.SurviveGoal);
             AddDescription(EExperiment.CemeteryCollectTokens, 10, 3000, 6000, ClipDescription.QuickReplace("tokens", "token_item", "CemeteryToken"), ClipDescription.CountObjective("CemeteryToken", 10));
             AddDescription(EExperiment.CemeteryTimeAttack, 0, 3000, 5000, new ClipDescription("timeattack"), ClipDescription.CountObjectiveGreaterThan("clock_PH", 0));
-            AddDescription(EExperiment.CemeteryHopeless, 0, 350, 700, new ClipDescription("cemetery_extracareful"), ClipDescription.SurviveGoal);
+            AddDescription(EExperiment.CemeteryExtraCareful, 0, 350, 700, new ClipDescription("cemetery_extracareful"), ClipDescription.SurviveGoal);
         }
 
         public static ExperimentConstants CanChickenWarmUp()
