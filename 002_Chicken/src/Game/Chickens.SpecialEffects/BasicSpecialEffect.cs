@@ -38,6 +38,10 @@ namespace Chicken.SpecialEffects
                         new PoisonOverlay(),
                         new NinjaMask(),
                         new BlackScreen(),
+                        new BloodSplatter(),
+                        new DarkenedScreen(),
+                        new BloodScreen(),
+                        new Bubbles(),
                     };
                     foreach (BasicSpecialEffect effect in effects)
                     {

@@ -25,10 +25,18 @@ namespace Chicken.SpecialEffects
         /// </summary>
         public abstract string TextureName { get; }
 
+        /// <summary>
+        /// The colour the texture is tinted with
+        /// </summary>
+        protected virtual Color TintColor
+        {
+            get { return Color.White; }
+        }
+
         public override void LoadContent(ISpriteSheet sheet)
         {
             base.LoadContent(sheet);
-            _screenTint = new ScreenTint(sheet, TextureName, Color.White);
+            _screenTint = new ScreenTint(sheet, TextureName, TintColor);
             _screenTint.Alpha = 0;
         }
 
