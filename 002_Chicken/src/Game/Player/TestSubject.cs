@@ -75,7 +75,7 @@ namespace Chicken.Player
         }
 
         /// <summary>
-        /// Change of the body's velocity per second, measured over the last update.
+        /// Change of the body's velocity per second, measured over the last update, in pixels per second squared.
         /// </summary>
         public Vector2 LinearAcceleration { get; private set; }
 
@@ -186,7 +186,8 @@ namespace Chicken.Player
         /// Makes the chicken enter the state that stands for the given type.
         /// </summary>
         /// <param name="stateType">Type of the state to enter.</param>
-        /// <param name="lockState">Keep the chicken in the new state: only entering a state with ignoreLock may leave it.</param>
+        /// <param name="lockState">Keep the chicken in the new state: only entering a state with ignoreLock may leave it.
+        /// The lock changes only when the chicken enters the state.</param>
         /// <param name="ignoreLock">Enter the state even if the current one is locked.</param>
         /// <param name="reenterSameState">Leave and enter the state again even if the chicken is in it already.</param>
         /// <returns>Whether the chicken changed its state.</returns>
@@ -202,13 +203,13 @@ namespace Chicken.Player
                 return false;
             }
 
-            _isStateLocked = lockState;
-
             State newState = _states[stateType].Value;
             if (newState == State && !reenterSameState)
             {
                 return false;
             }
+
+            _isStateLocked = lockState;
 
             State oldState = State;
             EStateType oldStateType = _stateType;
@@ -440,7 +441,7 @@ namespace Chicken.Player
 
             if (seconds > 0)
             {
-                LinearAcceleration = (velocity - _lastVelocity) / seconds;
+                LinearAcceleration = ((velocity - _lastVelocity) / seconds).WorldToVisual();
             }
             _lastVelocity = velocity;
 
