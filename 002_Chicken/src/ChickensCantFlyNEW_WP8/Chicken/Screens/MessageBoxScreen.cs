@@ -83,6 +83,17 @@ namespace Chicken.Screens
             });
         }
 
+        public static void Show(string title, string description, string icon,
+                                string btnCancelPath, string btnAcceptedPath,
+                                string cancelText, string acceptedText,
+                                Action accepted, Action cancelled,
+                                float initialFadeValue, float finalFadeValue,
+                                NumberOfButtons maxTitleLineCount, NumberOfButtons maxMsgLineCount)
+        {
+            Show(title, description, icon, btnCancelPath, btnAcceptedPath, cancelText, acceptedText, accepted, cancelled,
+                 initialFadeValue, finalFadeValue, (int)maxTitleLineCount, (int)maxMsgLineCount);
+        }
+
         private MessageBoxScreen(Base.ScreenGroupBase group, string title, string description,
                                 string icon, string btnCancel, string btnAccepted, 
                                 string cancelText, string acceptedText,
