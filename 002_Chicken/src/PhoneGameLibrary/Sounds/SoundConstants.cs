@@ -67,19 +67,22 @@ namespace Chicken.Sounds
         };
 
         /// <summary>
-        /// The sounds of each laboratory's own obstacles and effects (explosions as in DestructibleObstacle.ExplosionSoundsByLab).
+        /// The sounds of each laboratory's own obstacles and effects: what the laboratory's experiments place
+        /// (CampaignConstants, through the collectible factories) and their obstacles play; the explosions as in
+        /// DestructibleObstacle.ExplosionSoundsByLab.
         /// </summary>
         private static readonly Dictionary<ELaboratoryName, GameplaySounds[]> LaboratoryGameplaySounds = new Dictionary<ELaboratoryName, GameplaySounds[]>
         {
-            { ELaboratoryName.Trial, new[] { GameplaySounds.Explosion, GameplaySounds.BootKick } },
-            { ELaboratoryName.Hatchery, new[] { GameplaySounds.Explosion, GameplaySounds.BootKick } },
+            { ELaboratoryName.Trial, new[] { GameplaySounds.Explosion, GameplaySounds.BootKick, GameplaySounds.Grow } },
+            { ELaboratoryName.Hatchery, new[] { GameplaySounds.Explosion, GameplaySounds.BootKick, GameplaySounds.Grow } },
             { ELaboratoryName.Butchery, new[] { GameplaySounds.Explosion, GameplaySounds.OrganSplash, GameplaySounds.IceCrackle,
                 GameplaySounds.IceBreak, GameplaySounds.Grow, GameplaySounds.Parasite } },
             { ELaboratoryName.Cemetery, new[] { GameplaySounds.Explosion, GameplaySounds.FireLoop, GameplaySounds.FireBurst,
                 GameplaySounds.PoisonedLoop, GameplaySounds.HypnoLoop, GameplaySounds.WailingWitchLoop, GameplaySounds.HolyCross,
                 GameplaySounds.TrollLaugh, GameplaySounds.WaterSplash, GameplaySounds.Popcorn } },
-            { ELaboratoryName.Military, new[] { GameplaySounds.Explosion, GameplaySounds.FireLoop, GameplaySounds.Nuke,
-                GameplaySounds.SergeantLoop, GameplaySounds.SniperGunshot, GameplaySounds.DroneFollowerLoop, GameplaySounds.Popcorn } },
+            { ELaboratoryName.Military, new[] { GameplaySounds.Explosion, GameplaySounds.FireLoop, GameplaySounds.WaterSplash,
+                GameplaySounds.Nuke, GameplaySounds.SergeantLoop, GameplaySounds.SniperGunshot, GameplaySounds.BootKick,
+                GameplaySounds.Popcorn } },
             { ELaboratoryName.Physics, new[] { GameplaySounds.Explosion, GameplaySounds.EmpBlast, GameplaySounds.Shrink,
                 GameplaySounds.Grow, GameplaySounds.Switch } },
             { ELaboratoryName.Aquarium, new[] { GameplaySounds.ExplosionAquarium, GameplaySounds.BubbleBurst, GameplaySounds.HypnoLoop,

@@ -228,10 +228,13 @@ namespace Chicken
 
             if (NotificationControl != null)
             {
-                // the notification draws itself at the camera's offset, so it stays on screen
+                // the notification draws itself at the camera's offset, so it stays on screen;
+                // the screens' own camera is given back afterwards
+                Jalnonor.Games.Common.Rendering.Camera screensCamera = Renderer.Camera;
                 Renderer.BeginBatch(SpriteSortMode.Deferred, BlendState.AlphaBlend, Camera);
                 NotificationControl.Draw(gameTime);
                 Renderer.EndBatch();
+                Renderer.Camera = screensCamera;
             }
         }
 
