@@ -23,11 +23,14 @@ namespace Chicken.Environment
 
         private InLevelBlockModel _model;
         private InLevelBlock _prev;
+        private bool _addFixture;
     
-        public InLevelBlock(ISpriteSheet sheet, WallDef wallDef, Vector2 position, bool isInverted, bool boltzEnabled)
+        /// <param name="addFixture">true: the block gets a fixture as soon as its body is made, before the next block is linked to it</param>
+        public InLevelBlock(ISpriteSheet sheet, WallDef wallDef, Vector2 position, bool isInverted, bool boltzEnabled = false, bool addFixture = false)
         {
             _sheet = sheet;
             BoltzEnabled = boltzEnabled;
+            _addFixture = addFixture;
             _model = new InLevelBlockModel();
             WallDef = wallDef;
             Position = position;
@@ -126,6 +129,11 @@ namespace Chicken.Environment
             Body body = _components.GameplayScreen.World.CreateBody(blockDef);
             Body = body;
             body.SetUserData(this);
+
+            if (_addFixture)
+            {
+                CreateFixture(null);
+            }
         }
 
         private void CreateFixture(InLevelBlock next)
@@ -206,7 +214,7 @@ namespace Chicken.Environment
             }
         }
 
-        public static void LinkBlocks(InLevelBlock prev, InLevelBlock current, bool isLast)
+        public static void LinkBlocks(InLevelBlock prev, InLevelBlock current, bool isLast = false)
         {
             if (prev != null)
             {

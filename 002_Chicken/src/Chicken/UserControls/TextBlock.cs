@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework.Content;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework.Input.Touch;
 using Jalnonor.Games.Common.Input;
+using Jalnonor.Games.Common.UserControls;
 
 namespace Chicken.UserControls
 {
@@ -25,6 +26,9 @@ namespace Chicken.UserControls
         private List<StringBuilder> _individualLines;
         private string _unsplitText;
         private float _internalScale = 1;
+        private int? _maxLines;
+        private float? _textMaxHeight;
+        private bool _substringLength;
 
         public float Rotation;
         public Vector2 Origin;
@@ -48,22 +52,36 @@ namespace Chicken.UserControls
             get { return _unsplitText; }
         }
 
-        public TextBlock(string text, EFont font, Color color, float width, int? maxLines = null, bool preserveUnscaledSpacing = false)
-            : this(text, GameComponents.Instance.Fonts[font], color, width, maxLines, preserveUnscaledSpacing)
+        public TextBlock(string text, EFont font, Color color, float width = float.MaxValue, int? maxLines = null, bool preserveUnscaledSpacing = false,
+            float? textMaxHeight = null, bool substringLength = false, bool defaultGetMaxLength = false)
+            : this(text, GameComponents.Instance.Fonts[font], color, width, maxLines, preserveUnscaledSpacing, textMaxHeight, substringLength, defaultGetMaxLength)
         {
         }
 
-        public TextBlock(string text, SpriteFont font, Color color, float width, int? maxLines = null, bool preserveUnscaledSpacing = false)
+        /// <param name="width">the width the text is wrapped (or scaled) to; none given: the text stays on one line</param>
+        /// <param name="textMaxHeight">the height ScaleToFit keeps the text within, besides its width and line count</param>
+        /// <param name="substringLength">true: a line wider than the width is cut to the length that fits instead of wrapped</param>
+        /// <param name="defaultGetMaxLength">true: the width is the text's own length on one line, not the width given</param>
+        public TextBlock(string text, SpriteFont font, Color color, float width = float.MaxValue, int? maxLines = null, bool preserveUnscaledSpacing = false,
+            float? textMaxHeight = null, bool substringLength = false, bool defaultGetMaxLength = false)
 	    {
             _font = font;
             _color = color;
+            _textMaxHeight = textMaxHeight;
+            _substringLength = substringLength;
             Scale = 1;
             Alpha = 1;
+
+            if (defaultGetMaxLength)
+            {
+                width = _font.MeasureString(text).X;
+            }
 
             if (maxLines.HasValue)
             {
                 _width = width;
                 _unsplitText = text;
+                _maxLines = maxLines;
 
                 ScaleToFit(maxLines.Value, preserveUnscaledSpacing);
             }
@@ -72,6 +90,27 @@ namespace Chicken.UserControls
                 SetNewTextAndWidth(text, width);
             }
 	    }
+
+        /// <summary>
+        /// The number of lines the text is scaled to fit in (setting it scales the text).
+        /// </summary>
+        public int? MaxLines
+        {
+            get { return _maxLines; }
+            set
+            {
+                _maxLines = value;
+
+                if (value.HasValue)
+                {
+                    ScaleToFit(value.Value, _preserveUnscaledSpacing);
+                }
+                else
+                {
+                    SetNewTextAndWidth(_unsplitText, _width);
+                }
+            }
+        }
 
         public void SetNewTextAndWidth(string text, float width)
         {
@@ -94,7 +133,18 @@ namespace Chicken.UserControls
             SetNewTextAndWidth(text, _width);
         }
 
-        public void ScaleToFit(int maxLinesCount, bool preserveUnscaledSpacing = false)
+        public void ScaleToFit(TextScaling scaling)
+        {
+            switch (scaling)
+            {
+                case TextScaling.DoNotGoBelowContainerWidth:
+                    // one line, shrunk until it is no wider than the container
+                    ScaleToFit(1);
+                    break;
+            }
+        }
+
+        public void ScaleToFit(int maxLinesCount = 1, bool preserveUnscaledSpacing = false)
         {
             _preserveUnscaledSpacing = preserveUnscaledSpacing;
 
@@ -113,7 +163,8 @@ namespace Chicken.UserControls
 
                 Lines(words, _internalScale, resultingLines, out width);
 
-                if (resultingLines.Count <= maxLinesCount && width <= _width)
+                if (resultingLines.Count <= maxLinesCount && width <= _width &&
+                    (!_textMaxHeight.HasValue || _font.LineSpacing * resultingLines.Count * _internalScale <= _textMaxHeight.Value))
                     break;
 
             } while (_internalScale > 0);
@@ -193,6 +244,11 @@ namespace Chicken.UserControls
 
                 if (_font.MeasureString(curLine + cur).X > _width && curLine.Length > 0)
                 {
+                    if (_substringLength)
+                    {
+                        break;
+                    }
+
                     resultingLines.Add(curLine);
                     curLine = new StringBuilder();
                 }

@@ -48,7 +48,7 @@ namespace Chicken.Experiments
         {
             get
             {
-                if (Id == ELaboratoryName.Theory)
+                if (Id == ELaboratoryName.Trial)
                     return ExperimentFactories;
 
                 return ExperimentFactories.Without(GetEndlessExperimentFactory()).ToList();

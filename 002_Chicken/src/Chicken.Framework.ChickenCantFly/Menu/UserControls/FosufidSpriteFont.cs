@@ -23,12 +23,16 @@ namespace Chicken.UserControls
         bool _keepDrawingAfterTransition;
 
 
-        public FosufidSpriteFont(EFont font, Color color, string text = "", bool keepDrawingAfterTransition = false, Vector2 pos = default(Vector2), float scaleLimitDown = 1, float scaleLimitUp = 1,
+        public FosufidSpriteFont(EFont font, Color color, string text = "", bool keepDrawingAfterTransition = false, Vector2 pos = default(Vector2), float scaleLimitDown = 1, float scaleTo = 1,
                             float opacityUp = 1, float opacityDown = 1,
-                            float transitionSeconds = 1, float power = 1)
-            : this(font, text, color, keepDrawingAfterTransition, pos, scaleLimitDown, scaleLimitUp, opacityUp, opacityDown, TimeSpan.FromSeconds(transitionSeconds), power, 480, 1)
+                            float transitionSeconds = 1, float power = 1, float shadowIntesity = 0)
+            : this(font, text, color, keepDrawingAfterTransition, pos, scaleLimitDown, scaleTo, opacityUp, opacityDown, TimeSpan.FromSeconds(transitionSeconds), power, 480, 1)
         {
+            _shadowIntensity = shadowIntesity;
         }
+
+        private static readonly Vector2 ShadowOffset = new Vector2(2, 2);
+        private float _shadowIntensity;
         GameComponents _components = GameComponents.Instance;
         public FosufidSpriteFont(EFont font, string text, Color textColor, bool keepDrawingAfterTransition,
                             Vector2 pos, float scaleLimitDown, float scaleLimitUp,
@@ -96,7 +100,7 @@ namespace Chicken.UserControls
                 TextBlock.Scale = (_scaleTranstion.Value * _internalScale);
                 TextBlock.Position = Position;
                
-                TextBlock.Draw(time);
+                DrawText(time);
             }
             else
             {
@@ -106,9 +110,27 @@ namespace Chicken.UserControls
                     TextBlock.Scale = _internalScale;
                     TextBlock.Position = Position;
                    
-                    TextBlock.Draw(time);
+                    DrawText(time);
                 }
             }
+        }
+
+        /// <summary>
+        /// Draws the text, over a black shadow as dark as the shadow intensity when it has one.
+        /// </summary>
+        private void DrawText(Microsoft.Xna.Framework.GameTime time)
+        {
+            if (_shadowIntensity > 0)
+            {
+                Color textColor = TextBlock.Color;
+                TextBlock.Color = Color.Black * _shadowIntensity;
+                TextBlock.Position = Position + ShadowOffset;
+                TextBlock.Draw(time);
+                TextBlock.Color = textColor;
+                TextBlock.Position = Position;
+            }
+
+            TextBlock.Draw(time);
         }
     }
 

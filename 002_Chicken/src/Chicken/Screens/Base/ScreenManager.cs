@@ -152,7 +152,7 @@ namespace Chicken.Screens.Base
         /// Adds a new screen to the screen manager.
         /// </summary>
         /// <param name="screen">The screen.</param>
-        public void AddScreen(GameScreen screen, bool triggerUpdate, bool reset)
+        public void AddScreen(GameScreen screen, bool triggerUpdate, bool reset = true)
         {
             if (reset)
                 screen.Reset();
@@ -193,8 +193,15 @@ namespace Chicken.Screens.Base
         /// <param name="index">The index.</param>
         /// <param name="triggerUpdate">if set to <c>true</c> [trigger update].</param>
         /// <param name="reset">if set to <c>true</c> [reset].</param>
-        public void InsertScreen(GameScreen screen, int index, bool triggerUpdate, bool reset)
+        /// <param name="isModalScreen">if set to <c>true</c> the screen takes the focus from the screen below it.</param>
+        /// <param name="isPopup">if given, whether the screen is a popup (the screens below stay visible).</param>
+        public void InsertScreen(GameScreen screen, int index, bool triggerUpdate = true, bool reset = true, bool isModalScreen = false, bool? isPopup = null)
         {
+            if (isPopup.HasValue)
+                screen.IsPopup = isPopup.Value;
+            if (isModalScreen && index > 0 && index <= _screens.Count)
+                _screens[index - 1].OnLostFocus();
+
             if (index == _screens.Count)
             {
                 AddScreen(screen, triggerUpdate, reset);

@@ -139,7 +139,7 @@ namespace Chicken.Score
 
         public static ELeaderboardId GetLeaderboardId(Chicken.ELaboratoryName labName,ELeaderboardType ldbType)
         {
-            if (ldbType == ELeaderboardType.Survival || ldbType==ELeaderboardType.SurvivalGlobal)
+            if (ldbType == ELeaderboardType.SurvivalFriends || ldbType==ELeaderboardType.SurvivalGlobal)
                 return ScoreRetriever.Variants[labName];
 
             switch (ldbType)

@@ -80,7 +80,7 @@ namespace Chicken.Utils
         /// <summary>
         /// Create a springy stopper with the desired parameters.
         /// </summary>
-        public SpringyStopper(float mass, float damping, float stiffness, float initialValue, float velocityEpsilon, float positionEpsilon)
+        public SpringyStopper(float mass, float damping, float stiffness, float initialValue, float velocityEpsilon = 0.01f, float positionEpsilon = 0.01f)
         {
             _spring = new Spring(mass, damping, stiffness, initialValue);
             _velocityEpsilon = velocityEpsilon;

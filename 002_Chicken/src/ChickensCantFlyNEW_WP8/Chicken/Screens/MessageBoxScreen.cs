@@ -60,8 +60,8 @@ namespace Chicken.Screens
 
         public static void Show(string title, string description, string icon, 
                                 string btnCancelPath, string btnAcceptedPath,
-                                string cancelText, string acceptedText,
-                                Action accepted, Action cancelled = null,
+                                string cancelText, string acceptedText = null,
+                                Action accepted = null, Action cancelled = null,
                                 float initialFadeValue = 0, float finalFadeValue = 0.4f,
                                 int maxTitleLineCount = 2, int maxMsgLineCount = 2)
         {
@@ -151,9 +151,9 @@ namespace Chicken.Screens
 
         private void CreateTextBlocks(string title, string description)
         {
-            _tbTitle = new TextBlock(title, _components.Fonts[EFont.SFCartoonist36], Color.Black, textMaxHeight: TextYMax);
+            _tbTitle = new TextBlock(title, _components.Fonts[EFont.SFCartoonist36], Color.Black, TextMaxWidth, textMaxHeight: TextYMax);
             _tbTitle.ScaleToFit(MaxTitleLineCount);
-            _tbDescription = new TextBlock(description, _components.Fonts[EFont.SFCartoonist24], new Color(16, 16, 16),
+            _tbDescription = new TextBlock(description, _components.Fonts[EFont.SFCartoonist24], new Color(16, 16, 16), TextMaxWidth,
                                            textMaxHeight: TextYMax);
             _tbDescription.ScaleToFit(MaxMsgLineCount);
 

@@ -17,7 +17,7 @@ namespace Chicken.Experiments.ProgressDrawers
         {
             ProgressBarHeight = 50;
 
-            _countFosu = new FosufidSpriteFont(EFont.Impact25, Color.White, "0", true, shadowIntesity: 0.3f, scaleTo: 1.3f);
+            _countFosu = new FosufidSpriteFont(EFont.HashuFontLarger, Color.White, "0", true, shadowIntesity: 0.3f, scaleTo: 1.3f);
             xSize = _countFosu.Font.MeasureString(X);
         }
 

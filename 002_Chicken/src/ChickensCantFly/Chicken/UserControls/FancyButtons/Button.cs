@@ -28,6 +28,8 @@ namespace Chicken.UserControls.FancyButtons
     protected ButtonGraphics _fg,
       _bg;
     private Vector2 _textOffset;
+    private float _pressMoveY;
+    private float _pressedPosition;
     private bool _goThroughAllTransitions;
 
     #endregion Fields
@@ -49,8 +51,8 @@ namespace Chicken.UserControls.FancyButtons
       Vector2 textOffset = default(Vector2),
       float transitionToPressedSeconds = 0.1f,
       float transitionToIdleSeconds = 0.2f,
-      EFont font = EFont.SFCartoonist18,
-      TouchSensor sensor = null)
+      EFont textFont = EFont.SFCartoonist18,
+      TouchSensor touchSensor = null)
       : this(new ScalingGraphics(fg, maxScale: 0.1f),
         (bg == null) ? null : new ScalingGraphics(bg, maxScale: 0.1f),
         text,
@@ -58,9 +60,30 @@ namespace Chicken.UserControls.FancyButtons
         textOffset,
         transitionToPressedSeconds,
         transitionToIdleSeconds,
-        font,
-        sensor)
+        textFont,
+        touchSensor)
     { }
+
+    /// <summary>
+    /// A button whose graphics shrink by <paramref name="downScale"/> when pressed (grow by 0.1 when none is given).
+    /// </summary>
+    public Button(RenderElement2D fg,
+      RenderElement2D bg,
+      TouchSensor sensor,
+      float? downScale = null)
+      : this(downScale.HasValue ? new ScalingGraphics(fg, downScale.Value) : new ScalingGraphics(fg, maxScale: 0.1f),
+        (bg == null) ? null : (downScale.HasValue ? new ScalingGraphics(bg, downScale.Value) : new ScalingGraphics(bg, maxScale: 0.1f)),
+        (TextBlock)null,
+        sensor: sensor)
+    { }
+
+    public Button(ButtonGraphics fg,
+      Color? textColor,
+      EFont textFont,
+      string text)
+      : this(fg, null, text, textColor, default(Vector2), 0.1f, 0.2f, textFont)
+    {
+    }
 
     public Button(ButtonGraphics fg,
       ButtonGraphics bg,
@@ -69,10 +92,35 @@ namespace Chicken.UserControls.FancyButtons
       Vector2 textOffset = default(Vector2),
       float transitionToPressedSeconds = 0.1f,
       float transitionToIdleSeconds = 0.2f,
-      EFont font = EFont.SFCartoonist18,
-      TouchSensor sensor = null)
-      : this(fg, bg, CreateText(text, font, textColor), textOffset, transitionToPressedSeconds, transitionToIdleSeconds, sensor)
+      EFont textFont = EFont.SFCartoonist18,
+      TouchSensor touchSensor = null)
+      : this(fg, bg, CreateText(text, textFont, textColor), textOffset, transitionToPressedSeconds, transitionToIdleSeconds, touchSensor)
     {
+    }
+
+    /// <param name="hoverMinusStep">seconds the button takes to go down into the pressed state</param>
+    /// <param name="hoverPlusStep">seconds the button takes to come back up to idle</param>
+    public Button(ButtonGraphics fg,
+      ButtonGraphics bg,
+      TextBlock text,
+      float hoverMinusStep,
+      float hoverPlusStep)
+      : this(fg, bg, text, default(Vector2), hoverMinusStep, hoverPlusStep)
+    {
+    }
+
+    /// <param name="scaleChange">the scale change of the graphics while pressed</param>
+    /// <param name="pressMoveY">how far the text moves down while pressed, in text heights</param>
+    public Button(ButtonGraphics fg,
+      ButtonGraphics bg,
+      TextBlock text,
+      float scaleChange,
+      float pressMoveY,
+      Vector2 textOffset = default(Vector2))
+      : this(fg, bg, text, textOffset)
+    {
+      HoverScale = scaleChange;
+      _pressMoveY = pressMoveY;
     }
 
     public Button(ButtonGraphics fg,
@@ -134,6 +182,36 @@ namespace Chicken.UserControls.FancyButtons
     public bool Touching
     {
       get { return _sensor.Touching; }
+    }
+
+    /// <summary>
+    /// The scale change the graphics jump to as soon as a press starts.
+    /// </summary>
+    public float StartScale
+    {
+      get { return _fg is ScalingGraphics sg ? sg.StartScale : 0; }
+      set
+      {
+        if (_fg is ScalingGraphics fg)
+          fg.StartScale = value;
+        if (_bg is ScalingGraphics bg)
+          bg.StartScale = value;
+      }
+    }
+
+    /// <summary>
+    /// The scale change the graphics reach while pressed.
+    /// </summary>
+    public float HoverScale
+    {
+      get { return _fg is ScalingGraphics sg ? sg.HoverScale : 0; }
+      set
+      {
+        if (_fg is ScalingGraphics fg)
+          fg.HoverScale = value;
+        if (_bg is ScalingGraphics bg)
+          bg.HoverScale = value;
+      }
     }
     #endregion Properties
 
@@ -223,6 +301,13 @@ namespace Chicken.UserControls.FancyButtons
         transitionPosition = TransitionPosition(_currentTransitionTime, _transitionOffTime);
       }
 
+      if (_state == ButtonState.TransitioningToPressed)
+        _pressedPosition = Math.Min(1, transitionPosition);
+      else if (_state == ButtonState.TransitioningToIdle)
+        _pressedPosition = Math.Max(0, 1 - transitionPosition);
+      else
+        _pressedPosition = _state == ButtonState.Pressed ? 1 : 0;
+
       _sensor.Update(time);
       if (_bg != null)
         _bg.Update(time, _state, transitionPosition);
@@ -245,7 +330,8 @@ namespace Chicken.UserControls.FancyButtons
     {
       var yOffset = _fg.Size.Y - (_fg.Origin.Y * _fg.Scale.Y) + _fg.Position.Y + _text.Size.Y / 2;
       var xOffset = _fg.Position.X;
-      _text.Position = new Vector2(xOffset, yOffset) + _textOffset * _fg.Scale;
+      _text.Position = new Vector2(xOffset, yOffset) + _textOffset * _fg.Scale
+        + new Vector2(0, _pressMoveY * _text.Size.Y * _pressedPosition);
     }
 
     public override void HandleInput(InputState input)

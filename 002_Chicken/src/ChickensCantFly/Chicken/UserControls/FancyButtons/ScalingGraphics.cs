@@ -9,6 +9,7 @@ namespace Chicken.UserControls.FancyButtons
     #region Fields
 
     private float _maxScale;
+    private float _startScale;
     private Vector2 _initialScale;
 
     #endregion Fields
@@ -29,6 +30,32 @@ namespace Chicken.UserControls.FancyButtons
       renderElement.Origin = (origin ?? renderElement.UnscaledSize / 2);
     }
 
+    /// <summary>
+    /// Graphics that shrink by <paramref name="downScale"/> when pressed.
+    /// </summary>
+    public ScalingGraphics(RenderElement2D renderElement, float downScale, Vector2? origin = null)
+      : this(renderElement, origin, -downScale)
+    {
+    }
+
+    /// <summary>
+    /// The scale change the graphics jump to as soon as a press starts (they grow from it to <see cref="HoverScale"/>).
+    /// </summary>
+    public float StartScale
+    {
+      get { return _startScale; }
+      set { _startScale = value; }
+    }
+
+    /// <summary>
+    /// The scale change the graphics reach while pressed.
+    /// </summary>
+    public float HoverScale
+    {
+      get { return _maxScale; }
+      set { _maxScale = value; }
+    }
+
     protected override void UpdateIdle(GameTime time)
     {
     }
@@ -39,7 +66,7 @@ namespace Chicken.UserControls.FancyButtons
 
     protected override void UpdateTransitionToPressed(GameTime time, float position)
     {
-      var scaleDiff = position * _maxScale;
+      var scaleDiff = _startScale + position * (_maxScale - _startScale);
       _graphics.Scale = _initialScale + new Vector2(scaleDiff);
       var sc = ScaleChanged;
       if (sc != null)

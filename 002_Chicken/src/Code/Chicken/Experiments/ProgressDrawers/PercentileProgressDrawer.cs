@@ -17,7 +17,7 @@ namespace Chicken.Experiments.ProgressDrawers
 			: base()
 		{
 			ProgressBarHeight = 50;
-			_counter = new FosufidSpriteFont(EFont.LishaLarge, Color.White, "0", true, Vector2.Zero, 1f, 1.3f, 1f, 1f, 0.3f, 1f);
+			_counter = new FosufidSpriteFont(EFont.HashuFontLarger, Color.White, "0", true, Vector2.Zero, 1f, 1.3f, 1f, 1f, 0.3f, 1f);
 		}
 
 		public override void DrawProgress(GameTime gameTime, Vector2 origin, Vector2 indicatorSize)

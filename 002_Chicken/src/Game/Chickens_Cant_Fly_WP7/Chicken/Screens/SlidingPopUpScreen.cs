@@ -14,6 +14,8 @@ namespace Chicken.Screens
         protected bool GettingUncovered;
         public float FadeToBlackTarget;
         private readonly Vector3 EndPosition = Vector3.Zero;
+        private readonly bool _needsContentLoaded;
+        private bool _contentLoaded;
 
         public Vector2 ScreenPosition
         {
@@ -23,9 +25,11 @@ namespace Chicken.Screens
             }
         }
 
-        public SlidingPopUpScreen(ScreenGroupBase group, bool updateControlsAlpha = false)
+        /// <param name="needsContentLoaded">true: the screen loads its content when shown if its group has not</param>
+        public SlidingPopUpScreen(ScreenGroupBase group, bool updateControlsAlpha = false, bool needsContentLoaded = false)
             : base(group, updateControlsAlpha)
         {
+            _needsContentLoaded = needsContentLoaded;
             FadeToBlackTarget = 0.5f;
             IsPopup = true;
         }
@@ -42,6 +46,7 @@ namespace Chicken.Screens
         {
             base.LoadContent();
             LoadStaticFields();
+            _contentLoaded = true;
         }
 
         protected void RandomizeStartingPos()
@@ -66,6 +71,11 @@ namespace Chicken.Screens
 
         public override void OnShown()
         {
+            if (_needsContentLoaded && !_contentLoaded)
+            {
+                LoadContent();
+            }
+
             if (RandomDirection)
             {
                 RandomizeStartingPos();

@@ -37,7 +37,7 @@ namespace Chicken.Screens.Base
             }
         }
 
-        public bool IsPopup { get; protected set; }
+        public bool IsPopup { get; protected internal set; }
 
         public bool SupressUndelyingUD { get; set; }
 

@@ -179,6 +179,14 @@ namespace Chicken.Obstacles
             return sprite;
         }
 
+        /// <summary>
+        /// An animated sprite that plays every frame of its cols x rows sheet at 12 frames a second.
+        /// </summary>
+        protected AnimatedSprite SetupAsAnimatedSpriteIlo(int cols, int rows)
+        {
+            return SetupAsAnimatedSpriteIlo(cols, rows, cols * rows, 12);
+        }
+
         protected AnimatedSprite SetupAsAnimatedSpriteIlo(int cols, int rows, int count, int framerate, 
             Vector2 offset = default(Vector2), int padding = 0,
             Func<BodyDef, BodyDef> bodyDefConfigFunc = null, Func<TaggedFixtureDef, TaggedFixtureDef> fDefConfigFunc = null,
