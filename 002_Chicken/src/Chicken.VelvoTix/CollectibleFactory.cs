@@ -201,7 +201,7 @@ namespace Chicken.Collectibles
         {
             get { return Color.White; }
         }
-        public virtual void AffectPlayer(TimeSpan time, InLevelCollectible ilc)
+        public virtual void AffectPlayer(TimeSpan time, InLevelCollectible ilc = null)
         {
         }
         public virtual void OnCollected()

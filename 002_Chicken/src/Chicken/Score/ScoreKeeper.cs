@@ -226,12 +226,13 @@ namespace Chicken.Score
         /// The amount.
         /// </param>
         /// <param name="ignoreMultiplier">Only add without using the multiplier</param>
-        public void GiveBonusScore(int amount, bool ignoreMultiplier = false)
+        /// <param name="displayScore">false: the score is added without showing the "+nP" string</param>
+        public void GiveBonusScore(int amount, bool ignoreMultiplier = false, bool displayScore = true)
         {
-            GiveBonusScore(amount, _components.GameplayScreen.TestSubject.Position.WorldToVisual() - _components.GameplayScreen.Camera.Position.ToVector2(), ignoreMultiplier);
+            GiveBonusScore(amount, _components.GameplayScreen.TestSubject.Position.WorldToVisual() - _components.GameplayScreen.Camera.Position.ToVector2(), ignoreMultiplier, displayScore);
         }
 
-        public void GiveBonusScore(int amount, Vector2 position, bool ignoreMultiplier = false)
+        public void GiveBonusScore(int amount, Vector2 position, bool ignoreMultiplier = false, bool displayScore = true)
         {
             int mult = ignoreMultiplier ? 1 : Multiplier.Value;
             this.Score += amount * mult;
@@ -243,7 +244,10 @@ namespace Chicken.Score
                 message = amount.ToString() + "P";
                 color = Color.LightPink;
             }
-            GameComponents.Instance.GameplayScreen.EventStringsRenderer.AddString(message, position, color);
+            if (displayScore)
+            {
+                GameComponents.Instance.GameplayScreen.EventStringsRenderer.AddString(message, position, color);
+            }
         }
 
         #endregion //Scoring

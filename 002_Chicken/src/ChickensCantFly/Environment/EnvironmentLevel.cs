@@ -191,7 +191,7 @@ namespace Chicken.Environment
             }
         }
 
-        public void CreateInitialChunks(LastSavedCheckpoint? lsc)
+        public void CreateInitialChunks(LastSavedCheckpoint? lsc = null)
         {
             _levelChunks = new List<LevelChunk>();
             _toBeRemoved = new List<LevelChunk>();

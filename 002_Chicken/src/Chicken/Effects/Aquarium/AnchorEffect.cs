@@ -1,6 +1,7 @@
 using System;
 using Box2D.XNA;
 using Chicken.Environment;
+using Chicken.Extensions;
 using Chicken.Experiments;
 using Chicken.Obstacles;
 using Chicken.Obstacles.Data;

@@ -34,6 +34,11 @@ namespace Chicken.Extensions
 		}
 
 
+		public static T GetTombstoned<T>(this object obj, bool remove)
+		{
+			return GetTombstoned<T>(obj, "", remove);
+		}
+
 		public static void StoreForTombstoning(this object obj, string name, object state)
 		{
 			GameComponents components = GameComponents.Instance;
@@ -55,6 +60,11 @@ namespace Chicken.Extensions
 			GameComponents components = GameComponents.Instance;
 
 			components.GameplayState[key] = data;
+		}
+
+		public static void StoreGameplayData<T>(this object obj, T data)
+		{
+			StoreGameplayData(obj, "", data);
 		}
 
 		public static bool HasTombstonedOrGameplayData(this object obj, string name)

@@ -54,7 +54,7 @@ namespace Chicken.Helpers
             _sheet = sheet;
         }
 
-        public void AddNewArtefact(EArtefact ea, Vector2 pos, bool isInverted)
+        public void AddNewArtefact(EArtefact ea, Vector2 pos, bool isInverted = false)
         {
             Artefact art;
             switch (ea)

@@ -72,7 +72,7 @@ namespace Chicken.Obstacles.Ninja
             }
             else
             {
-                _throwDir = Vector2.Transform(+Vector2.UnitX, rotMatr);
+                _throwDir = Vector2.Transform(Vector2.UnitX, rotMatr);
             }
 
             _rumBottle = Factory.SpriteSheet.GetSprite("RumBottle");
