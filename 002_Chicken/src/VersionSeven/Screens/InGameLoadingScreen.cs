@@ -345,14 +345,14 @@ namespace Chicken.Screens
 
         #region Entry
         public static void StartLoading(Action action, Color textColor, string loadingMsgKey = "Loading", string loadingSubtextKey = "Empty",
-            Action<float, InGameLoadingScreen, IControl> transitionAction = null, IControl drawThisForMe = null, float textPosY = 650)
+            Action<float, InGameLoadingScreen, IControl> transitionAction = null, IControl loadingBackground = null, float textPosY = 650)
         {
             GameComponents gc = GameComponents.Instance;
             ScreenManager sm = gc.ScreenManager;
 
             InGameLoadingScreen gls = gc.AlwaysLoadedScreensGroup.GetScreen<InGameLoadingScreen>(EScreen.Loading);
 
-            gls.SetLoadingData(loadingMsgKey, loadingSubtextKey, textColor, action, transitionAction, drawThisForMe, textPosY);
+            gls.SetLoadingData(loadingMsgKey, loadingSubtextKey, textColor, action, transitionAction, loadingBackground, textPosY);
             sm.AddScreen(gls, true);
         }
         #endregion

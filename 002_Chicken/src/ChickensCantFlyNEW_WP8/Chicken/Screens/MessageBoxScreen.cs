@@ -56,6 +56,27 @@ namespace Chicken.Screens
         public event Action Cancelled;
         #endregion
 
+        #region Types
+
+        /// <summary>
+        /// How many buttons a message box shows.
+        /// </summary>
+        public enum EMessageBoxType
+        {
+            MBTYPE_1_BUTTON,
+            MBTYPE_2_BUTTONS
+        }
+
+        /// <summary>
+        /// What the title and description given to a message box are.
+        /// </summary>
+        public enum EDocumentTitles
+        {
+            /// <summary>Resource ids of the texts; one that names no resource is shown as it is.</summary>
+            RESOURCE_IDS
+        }
+        #endregion
+
         #region Construction
 
         public static void Show(string title, string description, string icon, 
@@ -81,6 +102,39 @@ namespace Chicken.Screens
 
                 c.ScreenManager.AddScreen(msgBox);
             });
+        }
+
+        public static void Show(string title, string description, string icon,
+                                string btnCancelPath, string btnAcceptedPath,
+                                string cancelText, string acceptedText,
+                                Action accepted, Action cancelled,
+                                float initialFadeValue, float finalFadeValue,
+                                NumberOfButtons maxTitleLineCount, NumberOfButtons maxMsgLineCount)
+        {
+            Show(title, description, icon, btnCancelPath, btnAcceptedPath, cancelText, acceptedText, accepted, cancelled,
+                initialFadeValue, finalFadeValue, (int)maxTitleLineCount, (int)maxMsgLineCount);
+        }
+
+        public static void Show(string title, string description, string icon,
+                                string btnCancelPath, string btnAcceptedPath,
+                                string cancelText, string acceptedText,
+                                Action accepted, Action cancelled,
+                                float initialFadeValue, float finalFadeValue,
+                                EMessageBoxType type, EDocumentTitles titles)
+        {
+            if (type == EMessageBoxType.MBTYPE_1_BUTTON)
+            {
+                btnAcceptedPath = null;
+            }
+
+            if (titles == EDocumentTitles.RESOURCE_IDS)
+            {
+                title = Strings.ResourceManager.GetString(title, Strings.Culture) ?? title;
+                description = Strings.ResourceManager.GetString(description, Strings.Culture) ?? description;
+            }
+
+            Show(title, description, icon, btnCancelPath, btnAcceptedPath, cancelText, acceptedText, accepted, cancelled,
+                initialFadeValue, finalFadeValue);
         }
 
         private MessageBoxScreen(Base.ScreenGroupBase group, string title, string description,

@@ -209,7 +209,7 @@ namespace Chicken.Screens
                 }
                 #endregion
             }, new Color(255, 36, 39), "Loading", "Empty", GameplayOverlayScreen.TransitionToMenuAction,
-            loadingBackground: LoadingBackground(), backgroundWidth: 650f);
+            loadingBackground: LoadingBackground(), textPosY: 650f);
         }
 
         private ELaboratoryName NextLabName(ELaboratoryName name, out bool isLastLab)
