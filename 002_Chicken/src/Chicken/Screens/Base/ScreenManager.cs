@@ -199,8 +199,6 @@ namespace Chicken.Screens.Base
         {
             if (isPopup.HasValue)
                 screen.IsPopup = isPopup.Value;
-            if (isModalScreen && index > 0 && index <= _screens.Count)
-                _screens[index - 1].OnLostFocus();
 
             if (index == _screens.Count)
             {
@@ -212,6 +210,10 @@ namespace Chicken.Screens.Base
                     screen.Reset();
                 screen.ScreenManager = this;
                 screen.IsExiting = false;
+
+                // A modal screen takes the focus from the screen it goes on top of (AddScreen does that for the top one)
+                if (isModalScreen && index > 0)
+                    _screens[index - 1].OnLostFocus();
 
                 bool covered = false;
                 if (!screen.IsPopup)
