@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Chicken.Extensions;
 using Chicken.Screens.Gameplay;
 using Chicken.UserControls;
 using Chicken.UserControls.FancyButtons;

@@ -19,7 +19,7 @@ namespace Chicken.Obstacles.Factories
 			return GetFixtureDefs(res.ObstacleData, res.IsInverse);
 		}
 
-		public List<TaggedFixtureDef> GetFixtureDefs(ObstacleData obst, bool isInverse)
+		public List<TaggedFixtureDef> GetFixtureDefs(ObstacleData obst, bool isInverse = false)
 		{
 			if (_fixturesCollection.ContainsKey(obst.Name + isInverse.ToString(System.Globalization.CultureInfo.InvariantCulture)))
             {
