@@ -56,12 +56,33 @@ namespace Chicken.Screens
         public event Action Cancelled;
         #endregion
 
+        #region Types
+
+        /// <summary>
+        /// How many buttons a message box shows.
+        /// </summary>
+        public enum EMessageBoxType
+        {
+            MBTYPE_1_BUTTON,
+            MBTYPE_2_BUTTONS
+        }
+
+        /// <summary>
+        /// What the title and description given to a message box are.
+        /// </summary>
+        public enum EDocumentTitles
+        {
+            /// <summary>Resource ids of the texts; one that names no resource is shown as it is.</summary>
+            RESOURCE_IDS
+        }
+        #endregion
+
         #region Construction
 
         public static void Show(string title, string description, string icon, 
                                 string btnCancelPath, string btnAcceptedPath,
-                                string cancelText, string acceptedText,
-                                Action accepted, Action cancelled = null,
+                                string cancelText, string acceptedText = null,
+                                Action accepted = null, Action cancelled = null,
                                 float initialFadeValue = 0, float finalFadeValue = 0.4f,
                                 int maxTitleLineCount = 2, int maxMsgLineCount = 2)
         {
@@ -91,7 +112,29 @@ namespace Chicken.Screens
                                 NumberOfButtons maxTitleLineCount, NumberOfButtons maxMsgLineCount)
         {
             Show(title, description, icon, btnCancelPath, btnAcceptedPath, cancelText, acceptedText, accepted, cancelled,
-                 initialFadeValue, finalFadeValue, (int)maxTitleLineCount, (int)maxMsgLineCount);
+                initialFadeValue, finalFadeValue, (int)maxTitleLineCount, (int)maxMsgLineCount);
+        }
+
+        public static void Show(string title, string description, string icon,
+                                string btnCancelPath, string btnAcceptedPath,
+                                string cancelText, string acceptedText,
+                                Action accepted, Action cancelled,
+                                float initialFadeValue, float finalFadeValue,
+                                EMessageBoxType type, EDocumentTitles titles)
+        {
+            if (type == EMessageBoxType.MBTYPE_1_BUTTON)
+            {
+                btnAcceptedPath = null;
+            }
+
+            if (titles == EDocumentTitles.RESOURCE_IDS)
+            {
+                title = Strings.ResourceManager.GetString(title, Strings.Culture) ?? title;
+                description = Strings.ResourceManager.GetString(description, Strings.Culture) ?? description;
+            }
+
+            Show(title, description, icon, btnCancelPath, btnAcceptedPath, cancelText, acceptedText, accepted, cancelled,
+                initialFadeValue, finalFadeValue);
         }
 
         private MessageBoxScreen(Base.ScreenGroupBase group, string title, string description,
@@ -162,9 +205,9 @@ namespace Chicken.Screens
 
         private void CreateTextBlocks(string title, string description)
         {
-            _tbTitle = new TextBlock(title, _components.Fonts[EFont.SFCartoonist36], Color.Black, textMaxHeight: TextYMax);
+            _tbTitle = new TextBlock(title, _components.Fonts[EFont.SFCartoonist36], Color.Black, TextMaxWidth, textMaxHeight: TextYMax);
             _tbTitle.ScaleToFit(MaxTitleLineCount);
-            _tbDescription = new TextBlock(description, _components.Fonts[EFont.SFCartoonist24], new Color(16, 16, 16),
+            _tbDescription = new TextBlock(description, _components.Fonts[EFont.SFCartoonist24], new Color(16, 16, 16), TextMaxWidth,
                                            textMaxHeight: TextYMax);
             _tbDescription.ScaleToFit(MaxMsgLineCount);
 
