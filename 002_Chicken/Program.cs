@@ -6,6 +6,7 @@ namespace Chicken
         {
             using (var game = new FallingGame())
             {
+                Microsoft.Phone.Shell.PhoneApplicationService.Current.Attach(game);
                 game.Run();
             }
         }
