@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using Chicken;
+using Chicken.COTW;
+using Chicken.Environment;
+using Chicken.Experiments;
+using Chicken.Experiments.Constants;
+using Chicken.Modules;
+using Chicken.Storage;
+using Chicken.UserControls;
+using GameServer;
+using GuidRetriever;
+using WeeklyChallenge;
+using WP7ServiceFramework.DataTypes;
+using Xunit;
+
+namespace Tests
+{
+    // The game's strings (Chicken.Strings over the embedded Strings.resx) as the game looks them up.
+    [Collection("Game")]
+    public class StringsTests : IClassFixture<GameSetup>
+    {
+        [Fact]
+        public void KeysComposedFromExperimentAndLaboratoryNamesResolveToTheirTexts()
+        {
+            var campaign = new Campaign();
+            foreach (Laboratory lab in campaign.Laboratories.Concat(new[] { campaign.TrialLaboratory }))
+            {
+                Assert.NotNull(lab.LaboratoryName);
+                Assert.All(lab.ExperimentFactories, f => Assert.NotNull(f.Descriptions.Title));
+                Assert.All(lab.ExperimentFactories, f => Assert.NotNull(f.Descriptions.BronzeRequirement));
+            }
+
+            Assert.Equal("Hatchery", campaign.LabByName(ELaboratoryName.Hatchery).LaboratoryName);
+            ExperimentDescriptions tokens = campaign.FactoryByName(EExperiment.AquariumCollectTokens).Descriptions;
+            Assert.Equal("Aquarium tokens", tokens.Title);
+            Assert.Equal("Collect " + tokens.BronzeScore + " tokens", tokens.BronzeRequirement);
+        }
+
+        [Fact]
+        public void AComposedKeyWithoutTextGivesNull()
+        {
+            // no game helper falls back to the key: the screens print their own "Forgot to add ..." text instead
+            ExperimentDescriptions none = CampaignConstants.GetDescription(EExperiment.None);
+
+            Assert.Null(none.Title);
+            Assert.Null(none.BronzeRequirement);
+        }
+
+        [Fact]
+        public void AMessageBoxGivenTextsAsResourceIdsShowsThemAsTheyAre()
+        {
+            GameComponents gc = GameComponents.Instance;
+            new UserTemplate().ShowEndlessUnlockedMessageBox();
+            System.Windows.Deployment.Current.Dispatcher.Pump();
+
+            var box = gc.ScreenManager.GetScreens().Last();
+            try
+            {
+                Assert.Equal(new[] { Strings.SurvivalModeUnlockedTitle, Strings.SurvivalModeUnlockedDescription },
+                             box.Controls.OfType<TextBlock>().Select(t => t.Text));
+            }
+            finally
+            {
+                gc.ScreenManager.RemoveScreen(box);
+            }
+        }
+    }
+
+    // The challenge of the week the GameServer stand-in sends, read by the game's own reader (CotwScreen).
+    public class ChallengeOfTheWeekConfigTests : IDisposable
+    {
+        private readonly int _port = ServicesTests.FreePort();
+        private readonly ServicesListener _server;
+
+        public ChallengeOfTheWeekConfigTests()
+        {
+            _server = new ServicesListener(_port);
+            _server.Start();
+        }
+
+        public void Dispose()
+        {
+            _server.Stop();
+        }
+
+        [Fact]
+        public void TheSentConfigFillsTheExperimentsSettingsDictionaries()
+        {
+            var retriever = new WeeklyChallengeRetriever(new Uri("http://127.0.0.1:" + _port + "/WeeklyChallenge"), new ChickenGuid { Guid = Guid.NewGuid() });
+            WeeklyChallengeRetrievedEventArgs e = ServicesTests.Wait<WeeklyChallengeRetrievedEventArgs>(h => retriever.WeeklyChallengeRetrieved += h, retriever.GetWeeklyChallengeAsync);
+            Assert.Null(e.Error);
+
+            ExperimentConstants constants = ChallengeOfTheWeekConfig.FromXml(e.WeeklyChallenge.ConfigXml).ExperimentConstants;
+
+            Assert.True(constants.IsInfinite);
+            Assert.Equal(new[] { 12, 15 }, constants.Chunks.Select(c => c.GridYHeight));
+            Assert.Equal(new[] { ECollectible.CornMagnet, ECollectible.SpeedUp, ECollectible.SpeedDown }, constants.CollectiblesSettings.Keys);
+            Assert.All(constants.CollectiblesSettings, p => Assert.Equal(p.Key, p.Value.Name));
+            Assert.Equal(new[] { 100f, 150f, 150f }, constants.CollectiblesSettings.Values.Select(s => s.Probability));
+            Assert.Empty(constants.ModulesSettings);
+            Assert.Equal(new[] { EObstacle.CowMeat, EObstacle.SpinningMeatChopper }, constants.ObstaclesSettings.Keys);
+            Assert.All(constants.ObstaclesSettings, p => Assert.Equal(p.Key, p.Value.Name));
+            Assert.Equal(new[] { 70f, 200f }, constants.ObstaclesSettings.Values.Select(s => s.Probability));
+        }
+    }
+}
