@@ -67,8 +67,9 @@ namespace Tests
         }
     }
 
-    // The challenge of the week the GameServer stand-in sends, read by the game's own reader (CotwScreen).
-    public class ChallengeOfTheWeekConfigTests : IDisposable
+    // The challenge of the week the GameServer stand-in sends, read by the game's own reader the way CotwScreen does.
+    [Collection("Game")]
+    public class ChallengeOfTheWeekConfigTests : IClassFixture<GameSetup>, IDisposable
     {
         private readonly int _port = ServicesTests.FreePort();
         private readonly ServicesListener _server;
@@ -84,14 +85,30 @@ namespace Tests
             _server.Stop();
         }
 
-        [Fact]
-        public void TheSentConfigFillsTheExperimentsSettingsDictionaries()
+        private ChallengeOfTheWeek GetChallengeOfTheWeek()
         {
             var retriever = new WeeklyChallengeRetriever(new Uri("http://127.0.0.1:" + _port + "/WeeklyChallenge"), new ChickenGuid { Guid = Guid.NewGuid() });
             WeeklyChallengeRetrievedEventArgs e = ServicesTests.Wait<WeeklyChallengeRetrievedEventArgs>(h => retriever.WeeklyChallengeRetrieved += h, retriever.GetWeeklyChallengeAsync);
             Assert.Null(e.Error);
 
-            ExperimentConstants constants = ChallengeOfTheWeekConfig.FromXml(e.WeeklyChallenge.ConfigXml).ExperimentConstants;
+            WP7ServiceFramework.DataTypes.WeeklyChallenge sent = e.WeeklyChallenge;
+            return new ChallengeOfTheWeek
+            {
+                Title = sent.Title,
+                ChallengeId = sent.ChallengeId,
+                LaboratoryId = sent.LaboratoryId,
+                Seed = sent.Seed,
+                StartTime = sent.StartTime,
+                RemainingTime = sent.RemainingTime,
+                ChallengeDaysDuration = sent.ChallengeDaysDuration,
+                ChallengeConfig = ChallengeOfTheWeekConfig.FromXml(sent.ConfigXml)
+            };
+        }
+
+        [Fact]
+        public void TheSentConfigFillsTheExperimentsSettingsDictionaries()
+        {
+            ExperimentConstants constants = GetChallengeOfTheWeek().ChallengeConfig.ExperimentConstants;
 
             Assert.True(constants.IsInfinite);
             Assert.Equal(new[] { 12, 15 }, constants.Chunks.Select(c => c.GridYHeight));
@@ -102,6 +119,38 @@ namespace Tests
             Assert.Equal(new[] { EObstacle.CowMeat, EObstacle.SpinningMeatChopper }, constants.ObstaclesSettings.Keys);
             Assert.All(constants.ObstaclesSettings, p => Assert.Equal(p.Key, p.Value.Name));
             Assert.Equal(new[] { 70f, 200f }, constants.ObstaclesSettings.Values.Select(s => s.Probability));
+        }
+
+        [Fact]
+        public void AChallengeInPlaySurvivesTombstoningWithItsSettings()
+        {
+            GameComponents gc = GameComponents.Instance;
+            gc.Campaign = new Campaign();
+            ChallengeOfTheWeek cotw = GetChallengeOfTheWeek();
+
+            // GameplayScreen deactivating: its factory stores the challenge, the game saves its state;
+            // the next start reads it back and the campaign's CotW factory takes it
+            new CotWFactory(cotw).OnDeactivated();
+            gc.OnDeactivated();
+            try
+            {
+                gc.TombstonedState.Clear();
+                gc.LoadStateFromDisk();
+                var factory = (CotWFactory)gc.Campaign.FactoryByName(EExperiment.CotW);
+                factory.OnActivated();
+
+                ExperimentConstants sent = cotw.ChallengeConfig.ExperimentConstants;
+                ExperimentConstants restored = factory.CotW.ChallengeConfig.ExperimentConstants;
+                Assert.Equal(sent.CollectiblesSettings, restored.CollectiblesSettings);
+                Assert.Equal(sent.ObstaclesSettings, restored.ObstaclesSettings);
+                Assert.Empty(restored.ModulesSettings);
+                Assert.Same(gc.Campaign.LabByName(ELaboratoryName.Butchery), factory.Laboratory);
+            }
+            finally
+            {
+                gc.IsPaused = false;
+                gc.DeleteStateFromDisk();
+            }
         }
     }
 }
