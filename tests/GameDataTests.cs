@@ -128,10 +128,11 @@ namespace Tests
             gc.Campaign = new Campaign();
             ChallengeOfTheWeek cotw = GetChallengeOfTheWeek();
 
-            // GameplayScreen deactivating: its factory stores the challenge, the game saves its state;
-            // the next start reads it back and the campaign's CotW factory takes it
+            // GameplayScreen deactivating: its factory stores the challenge, the game's state store saves it (as
+            // GameComponents.OnDeactivated does, without the score queues it also persists); the next start reads
+            // it back and the campaign's CotW factory takes it
             new CotWFactory(cotw).OnDeactivated();
-            gc.OnDeactivated();
+            new StateStore().Save(gc.TombstonedState);
             try
             {
                 gc.TombstonedState.Clear();
@@ -148,7 +149,6 @@ namespace Tests
             }
             finally
             {
-                gc.IsPaused = false;
                 gc.DeleteStateFromDisk();
             }
         }
