@@ -5,11 +5,9 @@ using Chicken.COTW;
 using Chicken.Environment;
 using Chicken.Experiments;
 using Chicken.Experiments.Constants;
-using Chicken.Modules;
 using Chicken.Storage;
 using Chicken.UserControls;
 using GameServer;
-using GuidRetriever;
 using WeeklyChallenge;
 using WP7ServiceFramework.DataTypes;
 using Xunit;
@@ -40,7 +38,8 @@ namespace Tests
         [Fact]
         public void AComposedKeyWithoutTextGivesNull()
         {
-            // no game helper falls back to the key: the screens print their own "Forgot to add ..." text instead
+            // the helpers that compose keys give no fallback: the screens print their own "Forgot to add ..." text;
+            // only a message box given resource ids shows one that names no text as it is (below)
             ExperimentDescriptions none = CampaignConstants.GetDescription(EExperiment.None);
 
             Assert.Null(none.Title);
