@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using System.Xml.Linq;
 using System.Xml.Serialization;
 using Chicken;
+using Chicken.Modules;
 using Chicken.Obstacles.Data;
 using Chicken.Screens;
 using Chicken.Sounds;
@@ -18,6 +18,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Game")]
     public class ContentTests
     {
         private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Content");
@@ -89,9 +90,10 @@ namespace Tests
             using (XmlReader reader = XmlReader.Create(Path.Combine(AppContext.BaseDirectory, "Credits.xml")))
                 Assert.NotEmpty(((ChickenGroups)new XmlSerializer(typeof(ChickenGroups)).Deserialize(reader)).Groups.Last().People);
 
-            // ModulesData's reader (Modules/ModuleData.cs) does not compile yet: check the names against EModule
-            var modules = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Modules/ModulesData.xml")).Descendants("ModuleData");
-            Assert.All(modules, m => Enum.Parse<EModule>(m.Attribute("Name").Value));
+            // the game's reader: each module by its name, with the walls that give its height
+            ModulesData modules = ModulesData.FromXml(Path.Combine(AppContext.BaseDirectory, "Modules/ModulesData.xml"));
+            Assert.NotEmpty(modules.Modules);
+            Assert.All(modules.Modules, m => Assert.True(modules[m.Name].Height > 0, m.Name.ToString()));
         }
     }
 }

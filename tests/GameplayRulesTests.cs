@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO.IsolatedStorage;
+using System.Linq;
+using System.Reflection;
+using Box2D.XNA;
+using Chicken;
+using Chicken.Collectibles;
+using Chicken.Experiments;
+using Chicken.Extensions;
+using Chicken.Obstacles.Data;
+using Chicken.Screens;
+using Chicken.Screens.Base;
+using Chicken.Screens.Gameplay;
+using Chicken.Storage;
+using Jalnonor.Games.Common.Rendering;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Gameplay rules through the game's own classes: the game's components loaded the way FallingGame and the logo
+    /// loading screen load them, then an experiment started the way its start button starts it, run frame by frame.
+    /// </summary>
+    [Collection("Game")]
+    public class GameplayRulesTests
+    {
+        private static readonly TimeSpan Frame = TimeSpan.FromSeconds(1 / 60.0);
+
+        private TimeSpan _time;
+
+        private static Game _game;
+
+        /// <summary>
+        /// The game's components, loaded once (their sound channels are the process's) as FallingGame.LoadContent and
+        /// the logo loading screen load them, without the menus, which the experiment's loading unloads anyway.
+        /// </summary>
+        private static void StartGame()
+        {
+            if (_game != null)
+            {
+                return;
+            }
+            var game = new Game();
+            var graphics = new GraphicsDeviceManager(game) { PreferredBackBufferWidth = 480, PreferredBackBufferHeight = 800 };
+            game.RunOneFrame();
+
+            Renderer.Setup(game.GraphicsDevice);
+            GameComponents gc = GameComponents.Instance;
+            gc.Graphics = graphics;
+            gc.GraphicsDevice = game.GraphicsDevice;
+            gc.ScreenManager = new ScreenManager();
+            gc.Game = game;
+            gc.BuildScreenGroups();
+            gc.TombstonedState.Clear();
+            gc.LoadDependenciesForMessageBox();
+            gc.LoadContent();
+            _game = game;
+        }
+
+        /// <summary>
+        /// Starts an experiment the way ExperimentDetailedScreen's start button does.
+        /// </summary>
+        private static GameplayScreen StartExperiment(EExperiment name)
+        {
+            GameComponents gc = GameComponents.Instance;
+            ExperimentFactory factory = gc.Campaign.FactoryByName(name);
+            // back from the last experiment, as InGameLoadingScreen.LoadMainMenu leaves it
+            gc.ScreenManager.RemoveAllScreens();
+            gc.GameplayScreensGroup.UnloadContent();
+            InGameLoadingScreen.LoadGameplayScreenData(gc.Seeder.RandomSeedForExperiment(name), factory, false);
+            return gc.GameplayScreen;
+        }
+
+        private void RunFrames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                _time += Frame;
+                var gameTime = new GameTime(_time, Frame);
+                GameComponents.Instance.Update(gameTime);
+                GameComponents.Instance.Draw(gameTime);
+            }
+        }
+
+        /// <summary>
+        /// The next read of the settings comes from the isolated store, as on the next start of the game.
+        /// </summary>
+        private static void ForgetSettingsInMemory()
+        {
+            typeof(IsolatedStorageSettings).GetField("_applicationSettings", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        private static void DeleteSaveGame()
+        {
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+            {
+                if (store.FileExists("__ApplicationSettings"))
+                {
+                    store.DeleteFile("__ApplicationSettings");
+                }
+            }
+            ForgetSettingsInMemory();
+        }
+
+        private static IEnumerable<Fixture> Fixtures(Body body)
+        {
+            for (Fixture f = body.GetFixtureList(); f != null; f = f.GetNext())
+            {
+                yield return f;
+            }
+        }
+
+        [Fact]
+        public void TheTrialLevelsObstaclesGetThePolygonsOfTheLevelData()
+        {
+            ObstacleDatas datas = ObstacleDatas.LoadData("Data/LevelData.xml");
+
+            StartGame();
+            {
+                Assert.Equal("default", GameComponents.Instance.DefaultObstaclePolygonType);
+
+                GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
+                // the trial's first level: a chunk of corn, then a chunk of saws, fans and spikes
+                RunFrames(900);
+
+                var obstacles = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Obstacles).ToList();
+                Assert.NotEmpty(obstacles);
+                foreach (var obstacle in obstacles)
+                {
+                    ObstacleData data = datas.ObstaclesData[obstacle.FirstAres.ObstacleData.Name];
+                    var fixtures = obstacle.Bodies.SelectMany(Fixtures).ToList();
+                    Assert.Equal(data.Polygons.Length + data.Circles.Length, fixtures.Count);
+
+                    for (int i = 0; i < data.Polygons.Length; i++)
+                    {
+                        ObstaclePolygon polygon = data.Polygons[i];
+                        Fixture fixture = fixtures[i];
+                        Assert.Equal(polygon.Type, fixture.GetUserData());
+                        var shape = Assert.IsType<PolygonShape>(fixture.GetShape());
+                        Assert.Equal(polygon.Points.Length, shape.GetVertexCount());
+
+                        // each vertex is the data's point from the wall anchor, in world units (mirrored on the right wall)
+                        var expected = polygon.Points.Select(p => p - data.WallAnchor)
+                            .Select(p => obstacle.FirstAres.IsInverse ? new Vector2(-p.X, p.Y) : p)
+                            .Select(p => p.VisualToWorld()).ToList();
+                        var actual = Enumerable.Range(0, shape.GetVertexCount()).Select(v => shape.GetVertex(v)).ToList();
+                        foreach (Vector2 v in expected)
+                        {
+                            Assert.Contains(actual, a => Vector2.Distance(a, v) < 1e-4f);
+                        }
+                    }
+                }
+                Assert.Contains(obstacles, o => Fixtures(o.Bodies[0]).Any(f => (string)f.GetUserData() == GameComponents.Instance.DefaultObstaclePolygonType));
+            }
+        }
+
+        [Fact]
+        public void EveryTrialExperimentBuildsItsLevelFromTheModulesData()
+        {
+            StartGame();
+            {
+                foreach (ExperimentFactory factory in GameComponents.Instance.Campaign.TrialLaboratory.ExperimentFactories)
+                {
+                    GameplayScreen gs = StartExperiment(factory.Name);
+                    RunFrames(2);
+                    Assert.True(gs.EnvironmentLevel.LevelChunks[0].Modules.Count > 0, factory.Name.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void AFinishedExperimentsMedalFollowsItsThresholdsAndTheBestIsKept()
+        {
+            DeleteSaveGame();
+            try
+            {
+                StartGame();
+                {
+                    GameComponents gc = GameComponents.Instance;
+                    // a first start: the template loads from an empty store, as in GameComponents.LoadContent
+                    gc.UserTemplate = new UserTemplate();
+                    gc.UserTemplate.LoadDataFromStorage();
+                    ExperimentDescriptions thresholds = gc.Campaign.FactoryByName(EExperiment.TrialTutorial1).Descriptions;
+                    Assert.Equal(new[] { 0, 30, 60 }, new[] { thresholds.BronzeScore, thresholds.SilverScore, thresholds.GoldScore });
+                    Assert.Equal(EMedalType.None, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
+
+                    GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
+                    var finishes = new[]
+                    {
+                        (score: thresholds.SilverScore - 1, awarded: EMedalType.Bronze, kept: EMedalType.Bronze),
+                        (score: thresholds.GoldScore, awarded: EMedalType.Gold, kept: EMedalType.Gold),
+                        (score: thresholds.SilverScore, awarded: EMedalType.Silver, kept: EMedalType.Gold),
+                    };
+                    foreach (var finish in finishes)
+                    {
+                        RunFrames(5);
+                        gs.ScoreKeeper.Score = finish.score;
+                        // what the last chunk does when the chicken lands on the pillows
+                        gs.OnLevelFinished();
+
+                        Assert.Equal(finish.awarded, gs.Experiment.AwardedMedal);
+                        Assert.Equal(finish.kept, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
+                        gs.RestartFromRunning();
+                    }
+                }
+
+                // the next start reads the medal back from the isolated store
+                ForgetSettingsInMemory();
+                var template = new UserTemplate();
+                template.LoadDataFromStorage();
+                Assert.Equal(EMedalType.Gold, template.MedalForExperiment(EExperiment.TrialTutorial1));
+            }
+            finally
+            {
+                DeleteSaveGame();
+            }
+        }
+
+        [Fact]
+        public void ACollectibleTouchedByTheChickenIsCollectedOnceAndStartsItsEffect()
+        {
+            StartGame();
+            {
+                GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial3);
+                RunFrames(2);
+
+                InLevelCollectible collectible = null;
+                for (int i = 0; i < 3000 && collectible == null; i++)
+                {
+                    RunFrames(1);
+                    collectible = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Collectibles)
+                        .FirstOrDefault(c => c.Collectible is InstantEffectCollectibleFactory);
+                }
+                Assert.NotNull(collectible);
+                var factory = (InstantEffectCollectibleFactory)collectible.Collectible;
+
+                var collected = new List<CollectibleFactory>();
+                var started = new List<EEffect>();
+                CollectibleFactory.CollectedHandler onCollected = c => collected.Add(c);
+                CollectibleFactory.Collected += onCollected;
+                gs.CollectibleEffectManager.StartEffect += (sender, args) => started.Add(args.Effect.Name);
+                try
+                {
+                    // the chicken falls into the collectible and stays on it
+                    for (int i = 0; i < 10; i++)
+                    {
+                        gs.TestSubject.Position = collectible.Position;
+                        RunFrames(1);
+                    }
+                }
+                finally
+                {
+                    CollectibleFactory.Collected -= onCollected;
+                }
+
+                Assert.Single(collected, c => c == factory);
+                Assert.DoesNotContain(collectible, collectible.BlockModule.Collectibles);
+                Assert.Single(started, e => e == factory.EffectName);
+            }
+        }
+    }
+}
