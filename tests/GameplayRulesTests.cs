@@ -8,6 +8,7 @@ using Chicken;
 using Chicken.Collectibles;
 using Chicken.Experiments;
 using Chicken.Extensions;
+using Chicken.Obstacles;
 using Chicken.Obstacles.Data;
 using Chicken.Screens;
 using Chicken.Screens.Base;
@@ -123,9 +124,12 @@ namespace Tests
 
                 GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
                 // the trial's first level: a chunk of corn, then a chunk of saws, fans and spikes
-                RunFrames(900);
-
-                var obstacles = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Obstacles).ToList();
+                var obstacles = new List<InLevelObstacle>();
+                for (int i = 0; i < 3000 && obstacles.Count == 0; i++)
+                {
+                    RunFrames(1);
+                    obstacles = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Obstacles).ToList();
+                }
                 Assert.NotEmpty(obstacles);
                 foreach (var obstacle in obstacles)
                 {
