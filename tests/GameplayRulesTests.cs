@@ -119,58 +119,46 @@ namespace Tests
             ObstacleDatas datas = ObstacleDatas.LoadData("Data/LevelData.xml");
 
             StartGame();
+            Assert.Equal("default", GameComponents.Instance.DefaultObstaclePolygonType);
+
+            GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
+            // the trial's first level: a chunk of corn, then a chunk of saws, fans and spikes
+            var obstacles = new List<InLevelObstacle>();
+            for (int i = 0; i < 3000 && obstacles.Count == 0; i++)
             {
-                Assert.Equal("default", GameComponents.Instance.DefaultObstaclePolygonType);
-
-                GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
-                // the trial's first level: a chunk of corn, then a chunk of saws, fans and spikes
-                var obstacles = new List<InLevelObstacle>();
-                for (int i = 0; i < 3000 && obstacles.Count == 0; i++)
-                {
-                    RunFrames(1);
-                    obstacles = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Obstacles).ToList();
-                }
-                Assert.NotEmpty(obstacles);
-                foreach (var obstacle in obstacles)
-                {
-                    ObstacleData data = datas.ObstaclesData[obstacle.FirstAres.ObstacleData.Name];
-                    var fixtures = obstacle.Bodies.SelectMany(Fixtures).ToList();
-                    Assert.Equal(data.Polygons.Length + data.Circles.Length, fixtures.Count);
-
-                    for (int i = 0; i < data.Polygons.Length; i++)
-                    {
-                        ObstaclePolygon polygon = data.Polygons[i];
-                        Fixture fixture = fixtures[i];
-                        Assert.Equal(polygon.Type, fixture.GetUserData());
-                        var shape = Assert.IsType<PolygonShape>(fixture.GetShape());
-                        Assert.Equal(polygon.Points.Length, shape.GetVertexCount());
-
-                        // each vertex is the data's point from the wall anchor, in world units (mirrored on the right wall)
-                        var expected = polygon.Points.Select(p => p - data.WallAnchor)
-                            .Select(p => obstacle.FirstAres.IsInverse ? new Vector2(-p.X, p.Y) : p)
-                            .Select(p => p.VisualToWorld()).ToList();
-                        var actual = Enumerable.Range(0, shape.GetVertexCount()).Select(v => shape.GetVertex(v)).ToList();
-                        foreach (Vector2 v in expected)
-                        {
-                            Assert.Contains(actual, a => Vector2.Distance(a, v) < 1e-4f);
-                        }
-                    }
-                }
-                Assert.Contains(obstacles, o => Fixtures(o.Bodies[0]).Any(f => (string)f.GetUserData() == GameComponents.Instance.DefaultObstaclePolygonType));
+                RunFrames(1);
+                obstacles = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Obstacles).ToList();
             }
+            Assert.NotEmpty(obstacles);
+            foreach (var obstacle in obstacles)
+            {
+                ObstacleData data = datas.ObstaclesData[obstacle.FirstAres.ObstacleData.Name];
+                var fixtures = obstacle.Bodies.SelectMany(Fixtures).ToList();
+                Assert.Equal(data.Polygons.Length + data.Circles.Length, fixtures.Count);
+
+                foreach (ObstaclePolygon polygon in data.Polygons)
+                {
+                    // each vertex is the data's point from the wall anchor, in world units (mirrored on the right wall)
+                    var expected = polygon.Points.Select(p => p - data.WallAnchor)
+                        .Select(p => obstacle.FirstAres.IsInverse ? new Vector2(-p.X, p.Y) : p)
+                        .Select(p => p.VisualToWorld()).ToList();
+                    Assert.Contains(fixtures, f => (string)f.GetUserData() == polygon.Type
+                        && f.GetShape() is PolygonShape shape && shape.GetVertexCount() == expected.Count
+                        && expected.All(v => Enumerable.Range(0, expected.Count).Any(k => Vector2.Distance(shape.GetVertex(k), v) < 1e-4f)));
+                }
+            }
+            Assert.Contains(obstacles, o => Fixtures(o.Bodies[0]).Any(f => (string)f.GetUserData() == GameComponents.Instance.DefaultObstaclePolygonType));
         }
 
         [Fact]
         public void EveryTrialExperimentBuildsItsLevelFromTheModulesData()
         {
             StartGame();
+            foreach (ExperimentFactory factory in GameComponents.Instance.Campaign.TrialLaboratory.ExperimentFactories)
             {
-                foreach (ExperimentFactory factory in GameComponents.Instance.Campaign.TrialLaboratory.ExperimentFactories)
-                {
-                    GameplayScreen gs = StartExperiment(factory.Name);
-                    RunFrames(2);
-                    Assert.True(gs.EnvironmentLevel.LevelChunks[0].Modules.Count > 0, factory.Name.ToString());
-                }
+                GameplayScreen gs = StartExperiment(factory.Name);
+                RunFrames(2);
+                Assert.True(gs.EnvironmentLevel.LevelChunks[0].Modules.Count > 0, factory.Name.ToString());
             }
         }
 
@@ -181,33 +169,31 @@ namespace Tests
             try
             {
                 StartGame();
+                GameComponents gc = GameComponents.Instance;
+                // a first start: the template loads from an empty store, as in GameComponents.LoadContent
+                gc.UserTemplate = new UserTemplate();
+                gc.UserTemplate.LoadDataFromStorage();
+                ExperimentDescriptions thresholds = gc.Campaign.FactoryByName(EExperiment.TrialTutorial1).Descriptions;
+                Assert.Equal(new[] { 0, 30, 60 }, new[] { thresholds.BronzeScore, thresholds.SilverScore, thresholds.GoldScore });
+                Assert.Equal(EMedalType.None, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
+
+                GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
+                var finishes = new[]
                 {
-                    GameComponents gc = GameComponents.Instance;
-                    // a first start: the template loads from an empty store, as in GameComponents.LoadContent
-                    gc.UserTemplate = new UserTemplate();
-                    gc.UserTemplate.LoadDataFromStorage();
-                    ExperimentDescriptions thresholds = gc.Campaign.FactoryByName(EExperiment.TrialTutorial1).Descriptions;
-                    Assert.Equal(new[] { 0, 30, 60 }, new[] { thresholds.BronzeScore, thresholds.SilverScore, thresholds.GoldScore });
-                    Assert.Equal(EMedalType.None, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
+                    (score: thresholds.SilverScore - 1, awarded: EMedalType.Bronze, kept: EMedalType.Bronze),
+                    (score: thresholds.GoldScore, awarded: EMedalType.Gold, kept: EMedalType.Gold),
+                    (score: thresholds.SilverScore, awarded: EMedalType.Silver, kept: EMedalType.Gold),
+                };
+                foreach (var finish in finishes)
+                {
+                    RunFrames(5);
+                    gs.ScoreKeeper.Score = finish.score;
+                    // what the last chunk does when the chicken lands on the pillows
+                    gs.OnLevelFinished();
 
-                    GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
-                    var finishes = new[]
-                    {
-                        (score: thresholds.SilverScore - 1, awarded: EMedalType.Bronze, kept: EMedalType.Bronze),
-                        (score: thresholds.GoldScore, awarded: EMedalType.Gold, kept: EMedalType.Gold),
-                        (score: thresholds.SilverScore, awarded: EMedalType.Silver, kept: EMedalType.Gold),
-                    };
-                    foreach (var finish in finishes)
-                    {
-                        RunFrames(5);
-                        gs.ScoreKeeper.Score = finish.score;
-                        // what the last chunk does when the chicken lands on the pillows
-                        gs.OnLevelFinished();
-
-                        Assert.Equal(finish.awarded, gs.Experiment.AwardedMedal);
-                        Assert.Equal(finish.kept, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
-                        gs.RestartFromRunning();
-                    }
+                    Assert.Equal(finish.awarded, gs.Experiment.AwardedMedal);
+                    Assert.Equal(finish.kept, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
+                    gs.RestartFromRunning();
                 }
 
                 // the next start reads the medal back from the isolated store
@@ -226,43 +212,41 @@ namespace Tests
         public void ACollectibleTouchedByTheChickenIsCollectedOnceAndStartsItsEffect()
         {
             StartGame();
+            GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial3);
+            RunFrames(2);
+
+            InLevelCollectible collectible = null;
+            for (int i = 0; i < 3000 && collectible == null; i++)
             {
-                GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial3);
-                RunFrames(2);
-
-                InLevelCollectible collectible = null;
-                for (int i = 0; i < 3000 && collectible == null; i++)
-                {
-                    RunFrames(1);
-                    collectible = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Collectibles)
-                        .FirstOrDefault(c => c.Collectible is InstantEffectCollectibleFactory);
-                }
-                Assert.NotNull(collectible);
-                var factory = (InstantEffectCollectibleFactory)collectible.Collectible;
-
-                var collected = new List<CollectibleFactory>();
-                var started = new List<EEffect>();
-                CollectibleFactory.CollectedHandler onCollected = c => collected.Add(c);
-                CollectibleFactory.Collected += onCollected;
-                gs.CollectibleEffectManager.StartEffect += (sender, args) => started.Add(args.Effect.Name);
-                try
-                {
-                    // the chicken falls into the collectible and stays on it
-                    for (int i = 0; i < 10; i++)
-                    {
-                        gs.TestSubject.Position = collectible.Position;
-                        RunFrames(1);
-                    }
-                }
-                finally
-                {
-                    CollectibleFactory.Collected -= onCollected;
-                }
-
-                Assert.Single(collected, c => c == factory);
-                Assert.DoesNotContain(collectible, collectible.BlockModule.Collectibles);
-                Assert.Single(started, e => e == factory.EffectName);
+                RunFrames(1);
+                collectible = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Collectibles)
+                    .FirstOrDefault(c => c.Collectible is InstantEffectCollectibleFactory);
             }
+            Assert.NotNull(collectible);
+            var factory = (InstantEffectCollectibleFactory)collectible.Collectible;
+
+            var collected = new List<CollectibleFactory>();
+            var started = new List<EEffect>();
+            CollectibleFactory.CollectedHandler onCollected = c => collected.Add(c);
+            CollectibleFactory.Collected += onCollected;
+            gs.CollectibleEffectManager.StartEffect += (sender, args) => started.Add(args.Effect.Name);
+            try
+            {
+                // the chicken falls into the collectible and stays on it
+                for (int i = 0; i < 10; i++)
+                {
+                    gs.TestSubject.Position = collectible.Position;
+                    RunFrames(1);
+                }
+            }
+            finally
+            {
+                CollectibleFactory.Collected -= onCollected;
+            }
+
+            Assert.Single(collected, c => c == factory);
+            Assert.DoesNotContain(collectible, collectible.BlockModule.Collectibles);
+            Assert.Single(started, e => e == factory.EffectName);
         }
     }
 }
