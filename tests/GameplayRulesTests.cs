@@ -25,39 +25,28 @@ namespace Tests
     /// loading screen load them, then an experiment started the way its start button starts it, run frame by frame.
     /// </summary>
     [Collection("Game")]
-    public class GameplayRulesTests
+    public class GameplayRulesTests : IClassFixture<GameSetup>
     {
         private static readonly TimeSpan Frame = TimeSpan.FromSeconds(1 / 60.0);
 
         private TimeSpan _time;
 
-        private static Game _game;
+        private static bool _loaded;
 
         /// <summary>
-        /// The game's components, loaded once (their sound channels are the process's) as FallingGame.LoadContent and
-        /// the logo loading screen load them, without the menus, which the experiment's loading unloads anyway.
+        /// The rest of the game's components, loaded once as the logo loading screen loads them, without the menus,
+        /// which the experiment's loading unloads anyway.
         /// </summary>
         private static void StartGame()
         {
-            if (_game != null)
+            if (_loaded)
             {
                 return;
             }
-            var game = new Game();
-            var graphics = new GraphicsDeviceManager(game) { PreferredBackBufferWidth = 480, PreferredBackBufferHeight = 800 };
-            game.RunOneFrame();
-
-            Renderer.Setup(game.GraphicsDevice);
             GameComponents gc = GameComponents.Instance;
-            gc.Graphics = graphics;
-            gc.GraphicsDevice = game.GraphicsDevice;
-            gc.ScreenManager = new ScreenManager();
-            gc.Game = game;
-            gc.BuildScreenGroups();
             gc.TombstonedState.Clear();
-            gc.LoadDependenciesForMessageBox();
             gc.LoadContent();
-            _game = game;
+            _loaded = true;
         }
 
         /// <summary>
