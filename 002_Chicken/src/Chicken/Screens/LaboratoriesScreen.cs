@@ -177,7 +177,8 @@ namespace Chicken.Screens
 			{
 				if (_components.IsTrial)
 				{
-					if (lab.Id == ELaboratoryName.Trial)
+					// in trial the trial laboratory stands where the Hatchery does (the same overlay positions)
+					if (lab.Id == ELaboratoryName.Hatchery)
 					{
 						CreateLabUnlocked(_components.Campaign.TrialLaboratory);
 					}
