@@ -18,6 +18,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Game")]
     public class ContentTests
     {
         private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Content");

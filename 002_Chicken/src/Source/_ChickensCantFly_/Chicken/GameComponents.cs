@@ -253,10 +253,14 @@ namespace Chicken
 
         /// <summary>
         /// The game is closing: save the screen stack and the gameplay state, so the next start can resume the run.
+        /// Its music ends with it (a song still streaming while the sound system shuts down crashes it).
         /// </summary>
         public void OnClosing()
         {
             SaveState();
+
+            if (Audio != null)
+                Audio.Soundtrack.Stop();
         }
 
         private void SaveState()
