@@ -1,39 +1,45 @@
 using System;
+using System.Diagnostics;
+using System.Linq;
 using Chicken;
-using Chicken.Screens.Base;
-using Jalnonor.Games.Common.Rendering;
-using Microsoft.Xna.Framework;
+using Microsoft.Phone.Shell;
+using Microsoft.Xna.Framework.Media;
 
 namespace Tests
 {
-    // The game's parts the way FallingGame.LoadContent and LogoLoadingScreen.LoadGame set them up, as far as
-    // the message box dependencies (fonts, ui sounds, the always loaded sprite sheet): enough for the screens'
-    // and experiments' constructors. The game does this once in its life (the sound channels register once per
-    // process), so it is done once for the test run, by the first "Game" collection class that takes this fixture.
+    // The real game, started once for the test run the way Program starts it and run frame by frame until its
+    // start is over (the main menu alone on the screen stack). The game loads its parts once in its life (the sound
+    // channels register once per process), so every "Game" collection class that needs them takes this fixture.
     public sealed class GameSetup
     {
-        private static readonly Lazy<Game> TheGame = new Lazy<Game>(SetUp);
+        private static readonly Lazy<FallingGame> TheGame = new Lazy<FallingGame>(Start);
+
+        // what the start ended with, before any test changed it
+        public static string[] ScreensAfterStart { get; private set; }
+        public static string SongAfterStart { get; private set; }
 
         public GameSetup()
         {
             _ = TheGame.Value;
         }
 
-        private static Game SetUp()
+        private static FallingGame Start()
         {
-            var game = new Game();
-            var graphics = new GraphicsDeviceManager(game) { PreferredBackBufferWidth = 480, PreferredBackBufferHeight = 800 };
-            game.RunOneFrame();
+            // a fresh start: no run saved by an earlier exit waits to be resumed
+            GameComponents.Instance.DeleteStateFromDisk();
 
-            Renderer.Setup(game.GraphicsDevice);
+            var game = new FallingGame();
+            PhoneApplicationService.Current.Attach(game);
 
-            var gc = GameComponents.Instance;
-            gc.Graphics = graphics;
-            gc.GraphicsDevice = game.GraphicsDevice;
-            gc.ScreenManager = new ScreenManager();
-            gc.Game = game;
-            gc.BuildScreenGroups();
-            gc.LoadDependenciesForMessageBox();
+            var clock = Stopwatch.StartNew();
+            do
+            {
+                game.RunOneFrame();
+                ScreensAfterStart = GameComponents.Instance.ScreenManager.GetScreens().Select(s => s.GetType().Name).ToArray();
+            }
+            while (!ScreensAfterStart.SequenceEqual(new[] { "MainMenuScreen" }) && clock.Elapsed < TimeSpan.FromSeconds(30));
+
+            SongAfterStart = MediaPlayer.Queue.ActiveSong?.Name;
             return game;
         }
     }

@@ -31,24 +31,6 @@ namespace Tests
 
         private TimeSpan _time;
 
-        private static bool _loaded;
-
-        /// <summary>
-        /// The rest of the game's components, loaded once as the logo loading screen loads them, without the menus,
-        /// which the experiment's loading unloads anyway.
-        /// </summary>
-        private static void StartGame()
-        {
-            if (_loaded)
-            {
-                return;
-            }
-            GameComponents gc = GameComponents.Instance;
-            gc.TombstonedState.Clear();
-            gc.LoadContent();
-            _loaded = true;
-        }
-
         /// <summary>
         /// Starts an experiment the way ExperimentDetailedScreen's start button does.
         /// </summary>
@@ -107,7 +89,6 @@ namespace Tests
         {
             ObstacleDatas datas = ObstacleDatas.LoadData("Data/LevelData.xml");
 
-            StartGame();
             Assert.Equal("default", GameComponents.Instance.DefaultObstaclePolygonType);
 
             GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
@@ -142,7 +123,6 @@ namespace Tests
         [Fact]
         public void EveryTrialExperimentBuildsItsLevelFromTheModulesData()
         {
-            StartGame();
             foreach (ExperimentFactory factory in GameComponents.Instance.Campaign.TrialLaboratory.ExperimentFactories)
             {
                 GameplayScreen gs = StartExperiment(factory.Name);
@@ -157,8 +137,7 @@ namespace Tests
             DeleteSaveGame();
             try
             {
-                StartGame();
-                GameComponents gc = GameComponents.Instance;
+                    GameComponents gc = GameComponents.Instance;
                 // a first start: the template loads from an empty store, as in GameComponents.LoadContent
                 gc.UserTemplate = new UserTemplate();
                 gc.UserTemplate.LoadDataFromStorage();
@@ -200,7 +179,6 @@ namespace Tests
         [Fact]
         public void ACollectibleTouchedByTheChickenIsCollectedOnceAndStartsItsEffect()
         {
-            StartGame();
             GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial3);
             RunFrames(2);
 
