@@ -13,6 +13,7 @@ using Chicken.Obstacles.Data;
 using Chicken.Screens;
 using Chicken.Screens.Base;
 using Chicken.Screens.Gameplay;
+using Chicken.Seeds;
 using Chicken.Storage;
 using Jalnonor.Games.Common.Rendering;
 using Microsoft.Xna.Framework;
@@ -214,6 +215,47 @@ namespace Tests
             Assert.Single(collected, c => c == factory);
             Assert.DoesNotContain(collectible, collectible.BlockModule.Collectibles);
             Assert.Single(started, e => e == factory.EffectName);
+        }
+
+        [Fact]
+        public void ARunLeftMidExperimentIsResumedOnTheNextStart()
+        {
+            GameComponents gc = GameComponents.Instance;
+            GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
+            RunFrames(30);
+            Seed seed = gs.TheSeed;
+            try
+            {
+                // the game closing mid-run saves what GameComponents.OnClosing saves (without the score queues it also
+                // persists): the screen stack, the checkpoint's gameplay state and what the objects stored
+                gc.ScreenManager.OnDeactivated();
+                var state = new Dictionary<string, object>(gc.GameplayState);
+                foreach (var pair in gc.TombstonedState)
+                {
+                    state[pair.Key] = pair.Value;
+                }
+                new StateStore().Save(state);
+
+                // the next start, as LogoLoadingScreen.LoadGame: the state read back offers to resume, and resumed
+                // the screens load from it
+                gc.ScreenManager.RemoveAllScreens();
+                gc.GameplayScreensGroup.UnloadContent();
+                gc.TombstonedState.Clear();
+                gc.LoadStateFromDisk();
+                var logo = new LogoLoadingScreen(gc.AlwaysLoadedScreensGroup);
+                Assert.True((bool)typeof(LogoLoadingScreen).GetMethod("HaveSessionToResume", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(logo, null));
+                gc.ScreenManager.LoadScreens();
+
+                GameplayScreen resumed = Assert.Single(gc.ScreenManager.GetScreens().OfType<GameplayScreen>());
+                Assert.Equal(EExperiment.TrialTutorial1, resumed.Experiment.Name);
+                Assert.Equal(seed, resumed.TheSeed);
+                RunFrames(5);
+            }
+            finally
+            {
+                gc.DeleteStateFromDisk();
+                gc.TombstonedState.Clear();
+            }
         }
     }
 }

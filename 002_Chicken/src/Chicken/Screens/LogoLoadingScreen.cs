@@ -307,7 +307,7 @@ namespace Chicken.Screens
 
 		bool HasGameplayScreenOnSavedStack(GameComponents gcs)
 		{
-			return gcs.ScreenManager.TombstonedScreenIds
+			return gcs.ScreenManager.GetTombstoned<EScreen[]>(false)
 				.Any(id =>
 				{
 					return gcs.GameplayScreensGroup.HasId(id);
