@@ -9,7 +9,10 @@ using Chicken.Collectibles;
 using Chicken.Experiments;
 using Chicken.Extensions;
 using Chicken.Obstacles;
+using Chicken.Obstacles.Common;
 using Chicken.Obstacles.Data;
+using Chicken.Obstacles.Hatchery;
+using Chicken.Player;
 using Chicken.Screens;
 using Chicken.Screens.Base;
 using Chicken.Screens.Gameplay;
@@ -214,6 +217,80 @@ namespace Tests
             Assert.Single(collected, c => c == factory);
             Assert.DoesNotContain(collectible, collectible.BlockModule.Collectibles);
             Assert.Single(started, e => e == factory.EffectName);
+        }
+
+        [Fact]
+        public void ADeadlyObstacleTouchedByTheChickenKillsItUnlessAMurderInterceptorSaysItMustNotDie()
+        {
+            GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial1);
+            TestSubject chicken = gs.TestSubject;
+            // nothing kills the chicken on its way to the obstacle
+            ValueItemId onTheWay = ValueItemId.NewId();
+            chicken.IsIndestructible.Add(onTheWay, true);
+            RunFrames(2);
+
+            // a saw, spike or fan of the trial's first level, just below the chicken; only one that lies within its module's
+            // height (some are placed far below it and leave with it while the chicken is still on them)
+            InLevelObstacle obstacle = null;
+            for (int i = 0; i < 3000 && obstacle == null; i++)
+            {
+                RunFrames(1);
+                float chickenY = chicken.Position.WorldToVisual().Y;
+                obstacle = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules)
+                    .SelectMany(m => m.Obstacles.Where(o => o.FirstAresWorldPosition.WorldToVisual().Y < m.ModuleEnd))
+                    .FirstOrDefault(o => (o is Saw || o is Spike || o is FanInTheAir)
+                        && o.FirstAresWorldPosition.WorldToVisual().Y > chickenY && o.FirstAresWorldPosition.WorldToVisual().Y < chickenY + 300);
+            }
+            Assert.NotNull(obstacle);
+            Body body = obstacle.Bodies[0];
+            Shape shape = body.GetFixtureList().GetShape();
+            Vector2 onIt = body.GetWorldPoint(shape is PolygonShape polygon
+                ? Enumerable.Range(0, polygon.GetVertexCount()).Aggregate(Vector2.Zero, (sum, k) => sum + polygon.GetVertex(k)) / polygon.GetVertexCount()
+                : ((CircleShape)shape)._p);
+            Vector2 awayFromIt = chicken.Position;
+            chicken.IsIndestructible.Remove(onTheWay);
+
+            int lives = chicken.NumberOfLives;
+            var asked = new List<(string Interceptor, object Murderer)>();
+            // asked last (no priority), though added first
+            chicken.AddMurderInterceptor((sender, args) => asked.Add(("last", args.Murderer)));
+            // keeps the chicken alive as the bunker does: asked first, the others are not asked
+            EventHandler<AttemptedChickenMurderEventArgs> bunker = (sender, args) =>
+            {
+                asked.Add(("bunker", args.Murderer));
+                args.ChickenMustNotDie = true;
+                args.StopPropagation = true;
+            };
+            chicken.AddMurderInterceptor(bunker, 0);
+
+            // the chicken falls into the obstacle and stays on it
+            for (int i = 0; i < 10; i++)
+            {
+                chicken.Position = onIt;
+                RunFrames(1);
+            }
+            Assert.False(chicken.IsDead);
+            Assert.Equal(lives, chicken.NumberOfLives);
+            Assert.Contains(("bunker", (object)obstacle), asked);
+            Assert.DoesNotContain(asked, a => a.Interceptor == "last");
+
+            // without the bunker the next touch kills it
+            chicken.RemoveMurderInterceptor(bunker);
+            asked.Clear();
+            for (int i = 0; i < 5; i++)
+            {
+                chicken.Position = awayFromIt;
+                RunFrames(1);
+            }
+            for (int i = 0; i < 10 && !chicken.IsDead; i++)
+            {
+                chicken.Position = onIt;
+                RunFrames(1);
+            }
+            Assert.True(chicken.IsDead);
+            Assert.Equal(obstacle.Name.ToString(), chicken.Murderer);
+            Assert.Equal(lives - 1, chicken.NumberOfLives);
+            Assert.Equal(new[] { ("last", (object)obstacle) }, asked);
         }
     }
 }
