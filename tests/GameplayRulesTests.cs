@@ -104,6 +104,15 @@ namespace Tests
                 obstacles = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Obstacles).ToList();
             }
             Assert.NotEmpty(obstacles);
+            // every obstacle lies within the height of the module that owns it (the module takes it away when it leaves)
+            foreach (var module in gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules))
+            {
+                foreach (var ares in module.Obstacles.SelectMany(o => o.AllocatorResult))
+                {
+                    float y = ares.WorldPosition.WorldToVisual().Y;
+                    Assert.InRange(y, module.ModuleStart, module.ModuleEnd);
+                }
+            }
             foreach (var obstacle in obstacles)
             {
                 ObstacleData data = datas.ObstaclesData[obstacle.FirstAres.ObstacleData.Name];
@@ -271,15 +280,14 @@ namespace Tests
             chicken.IsIndestructible.Add(onTheWay, true);
             RunFrames(2);
 
-            // a saw, spike or fan of the trial's first level, just below the chicken; only one that lies within its module's
-            // height (some are placed far below it and leave with it while the chicken is still on them)
+            // a saw, spike or fan of the trial's first level, just below the chicken
             InLevelObstacle obstacle = null;
             for (int i = 0; i < 3000 && obstacle == null; i++)
             {
                 RunFrames(1);
                 float chickenY = chicken.Position.WorldToVisual().Y;
                 obstacle = gs.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules)
-                    .SelectMany(m => m.Obstacles.Where(o => o.FirstAresWorldPosition.WorldToVisual().Y < m.ModuleEnd))
+                    .SelectMany(m => m.Obstacles)
                     .FirstOrDefault(o => (o is Saw || o is Spike || o is FanInTheAir)
                         && o.FirstAresWorldPosition.WorldToVisual().Y > chickenY && o.FirstAresWorldPosition.WorldToVisual().Y < chickenY + 300);
             }

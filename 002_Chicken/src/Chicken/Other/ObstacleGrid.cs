@@ -190,8 +190,8 @@ namespace Chicken.Environment
         /// </summary>
         private void SetStripsData()
         {
-            var left = _leftWalls.GetEnumerator();
-            var right = _rightWalls.GetEnumerator();
+            IEnumerator<InLevelBlock> left = _leftWalls.GetEnumerator();
+            IEnumerator<InLevelBlock> right = _rightWalls.GetEnumerator();
             
             left.MoveNext();
             right.MoveNext();
