@@ -8,6 +8,6 @@ namespace Chicken
         /// <summary>
         /// The width of the screen the text of the menus is laid out in.
         /// </summary>
-        public const int ScreenWidth = 480;
+        public const int ScreenWidth = GameComponents.SCREEN_WIDTH;
     }
 }

@@ -5,7 +5,7 @@ namespace Chicken
     /// </summary>
     public static class GameConstants
     {
-        public const int VIRTUAL_RESOLUTION_X = 480;
-        public const int VIRTUAL_RESOLUTION_Y = 800;
+        public const int VIRTUAL_RESOLUTION_X = GameComponents.SCREEN_WIDTH;
+        public const int VIRTUAL_RESOLUTION_Y = GameComponents.SCREEN_HEIGHT;
     }
 }
