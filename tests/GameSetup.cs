@@ -1,9 +1,14 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Chicken;
+using GameServer;
 using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework.Media;
+using WP7ServiceFramework.DataTypes;
 
 namespace Tests
 {
@@ -18,6 +23,9 @@ namespace Tests
         public static string[] ScreensAfterStart { get; private set; }
         public static string SongAfterStart { get; private set; }
 
+        // the game services stand-in that the game's settings point at
+        public static int ServicesPort { get; private set; }
+
         public GameSetup()
         {
             _ = TheGame.Value;
@@ -27,6 +35,14 @@ namespace Tests
         {
             // a fresh start: no run saved by an earlier exit waits to be resumed
             GameComponents.Instance.DeleteStateFromDisk();
+
+            // a later start, against the game services stand-in: the settings beside the game point at it, and the
+            // player's id is stored from an earlier start
+            ServicesPort = ServicesTests.FreePort();
+            new ServicesListener(ServicesPort).Start();
+            const string settingsFile = "TitleSpecificSettings.xml";
+            File.WriteAllText(settingsFile, Regex.Replace(File.ReadAllText(settingsFile), @"127\.0\.0\.1:\d+", "127.0.0.1:" + ServicesPort));
+            IsolatedStorageSettings.ApplicationSettings["ChickenUserId"] = new ChickenGuid { Guid = Guid.NewGuid() };
 
             var game = new FallingGame();
             PhoneApplicationService.Current.Attach(game);

@@ -71,7 +71,7 @@ namespace Tests
             Assert.True(SpinWait.SpinUntil(() => !IsPending(player), WaitMilliseconds), "score not sent in time");
         }
 
-        private static bool IsPending(ChickenGuid player)
+        internal static bool IsPending(ChickenGuid player)
         {
             return SerialPendingAsyncTasks<SubmitGlobalScoreTask>.Instance.Select(t => t.State)
                 .Concat(SerialPendingAsyncTasks<SubmitCotWScoreTask>.Instance.Select(t => t.State))

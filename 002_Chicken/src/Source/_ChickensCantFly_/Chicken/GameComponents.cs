@@ -44,6 +44,7 @@ namespace Chicken
         private ContentManager _content;
 
         private DataSynchronizer _dataSynchronizer;
+        private bool _dataSynchronizationsPending;
 
         private GameComponents()
         {
@@ -197,9 +198,9 @@ namespace Chicken
             NotificationControl = new NotificationControl(AlwaysLoadedScreensGroup.SpriteSheet);
             Camera = new ElasticCamera();
 
-            // the player's id and the scores that are still waiting to be submitted
+            // the player's id and the scores that are still waiting to be submitted, from the next frame on
             _dataSynchronizer = new DataSynchronizer(this);
-            _dataSynchronizer.StartDataSynchronizations();
+            _dataSynchronizationsPending = true;
         }
 
         #endregion
@@ -212,6 +213,17 @@ namespace Chicken
             TotalGameTime = gameTime.TotalGameTime;
 
             InputState.Update(gameTime);
+
+            // after the loading frame, when the screens are loaded too: the leaderboards' retrievers, built with them,
+            // wait for the player's id that the synchronizer looks up, and a stored id comes at once
+            if (_dataSynchronizationsPending)
+            {
+                _dataSynchronizationsPending = false;
+                _dataSynchronizer.StartDataSynchronizations();
+            }
+
+            if (ScoresSnapshotRetriever != null)
+                ScoresSnapshotRetriever.Update(gameTime);
 
             ScreenManager.Update(gameTime);
 
