@@ -26,7 +26,7 @@ namespace Chicken.Storage
 
         private IsolatedStorageSettings _settings;
 
-        private const string UserSettingsPath = "UserSettings";
+        internal const string UserSettingsPath = "UserSettings";
         private const string LaboratoriesPath = "Laboratories";
         private const string ExperimentsPath = "Experiments";
         private const string AchievementsPath = "Achievements";

@@ -1,4 +1,5 @@
 using System;
+using System.IO.IsolatedStorage;
 using System.Threading;
 using System.Windows;
 using Microsoft.Devices;
@@ -15,6 +16,7 @@ using System.Globalization;
 using Chicken.Analytics;
 using Chicken.Screens.Base;
 using Chicken.Screens.Groups;
+using Chicken.Storage;
 using Jalnonor.Games.Common.Input;
 using Jalnonor.Games.Common.Rendering;
 
@@ -50,6 +52,8 @@ namespace Chicken
 
             bool rehydratedFromMOW;
             Rehydrate(out rehydratedFromMOW);
+
+            ApplySavedLanguage();
 
             PhoneApplicationService pas = PhoneApplicationService.Current;
 
@@ -94,6 +98,20 @@ namespace Chicken
 
             }
 
+        }
+
+        /// <summary>
+        /// The language chosen in the options applies from the next start on: it becomes the UI culture before
+        /// any string or localized sprite sheet is read.
+        /// </summary>
+        internal static void ApplySavedLanguage()
+        {
+            var settings = IsolatedStorageSettings.ApplicationSettings;
+            var saved = settings.Contains(UserTemplate.UserSettingsPath) ? settings[UserTemplate.UserSettingsPath] as Settings : null;
+            if (saved != null && saved.Language != null)
+            {
+                CultureInfo.CurrentUICulture = new CultureInfo(saved.Language);
+            }
         }
 
         private void TrackException(Exception exception)
