@@ -99,11 +99,6 @@ namespace Chicken.Screens
 			_selectedLab = lab;
 		}
 
-		public bool HasPage(ELaboratoryName lab)
-		{
-			return _pages.ContainsKey(lab);
-		}
-
 		private void CreateListThumbnailsButton()
 		{
 			var thumbsToListSpr = SpriteSheet.GetSprite("ListToThumbnailsButton");

@@ -141,9 +141,6 @@ namespace Chicken.Screens
 		{
 			var campScreen = gcs.MenuScreensGroup[EScreen.Laboratories];
 			var campaignScr = gcs.MenuScreensGroup.GetScreen<CampaignScreen>(EScreen.Campaign);
-			// a locked laboratory has no page (the trial started from the full game's tile): the main menu stays
-			if (!campaignScr.HasPage(desiredStartLab))
-				return;
 			campaignScr.SelectPage(desiredStartLab);
 
 			InsertScreenRightBelowTop(gcs.ScreenManager, campScreen);
