@@ -145,6 +145,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AFreshProfileOpensEveryHatcheryExperiment()
+        {
+            DeleteSaveGame();
+            try
+            {
+                GameComponents gc = GameComponents.Instance;
+                gc.UserTemplate = new UserTemplate();
+                gc.UserTemplate.LoadDataFromStorage();
+                Laboratory hatchery = gc.Campaign.Laboratories.Single(l => l.Id == ELaboratoryName.Hatchery);
+                Assert.All(hatchery.ExperimentFactories, f => Assert.False(f.IsLocked, f.Name.ToString()));
+            }
+            finally
+            {
+                DeleteSaveGame();
+            }
+        }
+
+        [Fact]
         public void AFinishedExperimentsMedalFollowsItsThresholdsAndTheBestIsKept()
         {
             DeleteSaveGame();

@@ -157,7 +157,7 @@ namespace Chicken.Storage
             { 
                 EExperiment.EatLotsOfCorn, 
                 EExperiment.CanChickenSurviveObstacles, 
-                EExperiment.CanChickenSlowDown, 
+                EExperiment.CanChickenBePatient, 
                 EExperiment.InstantPowerups, 
                 EExperiment.UseExtraHelp,
                 EExperiment.MultiplierTutorial,
@@ -796,7 +796,7 @@ namespace Chicken.Storage
             experiments.Add(EExperiment.TrialTutorial1, new ExperimentTemplate { MedalType = EMedalType.None });
             experiments.Add(EExperiment.EatLotsOfCorn, new ExperimentTemplate { MedalType = EMedalType.None });
             experiments.Add(EExperiment.CanChickenSurviveObstacles, new ExperimentTemplate { MedalType = EMedalType.None });
-            experiments.Add(EExperiment.CanChickenSlowDown, new ExperimentTemplate { MedalType = EMedalType.None });
+            experiments.Add(EExperiment.CanChickenBePatient, new ExperimentTemplate { MedalType = EMedalType.None });
             experiments.Add(EExperiment.InstantPowerups, new ExperimentTemplate { MedalType = EMedalType.None });
             experiments.Add(EExperiment.UseExtraHelp, new ExperimentTemplate { MedalType = EMedalType.None });
             experiments.Add(EExperiment.MultiplierTutorial, new ExperimentTemplate { MedalType = EMedalType.None });
