@@ -6,6 +6,7 @@ using System.Reflection;
 using Box2D.XNA;
 using Chicken;
 using Chicken.Collectibles;
+using Chicken.Environment;
 using Chicken.Experiments;
 using Chicken.Extensions;
 using Chicken.Obstacles;
@@ -160,6 +161,38 @@ namespace Tests
             {
                 DeleteSaveGame();
             }
+        }
+
+        [Fact]
+        public void TheHatcheryTutorialsOfferTheItemsTheirGoalsNeed()
+        {
+            Func<GameplayScreen, Func<BlockModule, bool>, bool> runUntil = (gs, found) =>
+            {
+                for (int i = 0; i < 3000; i++)
+                {
+                    RunFrames(1);
+                    if (gs.EnvironmentLevel.LevelChunks?.SelectMany(c => c.Modules).Any(found) == true)
+                        return true;
+                }
+                return false;
+            };
+            // obstacles to survive, and power-ups to store beyond the three the experiment gives
+            Assert.True(runUntil(StartExperiment(EExperiment.CanChickenSurviveObstacles), m => m.Obstacles.Count > 0));
+            Assert.True(runUntil(StartExperiment(EExperiment.UseExtraHelp), m => m.Collectibles.Any(c => c.Collectible is DelayedEffectCollectibleFactory)));
+
+            // a run that takes each power-up it meets collects the five its goal asks for
+            GameplayScreen run = StartExperiment(EExperiment.InstantPowerups);
+            int goal = run.Experiment.Factory.Descriptions.BronzeScore;
+            for (int i = 0; i < 20000 && run.Experiment.ExperimentProgressCounter < goal && run.EnvironmentLevel.LevelChunks != null; i++)
+            {
+                float y = run.TestSubject.Position.WorldToVisual().Y;
+                InLevelCollectible next = run.EnvironmentLevel.LevelChunks.SelectMany(c => c.Modules).SelectMany(m => m.Collectibles)
+                    .Where(c => c.Position.WorldToVisual().Y >= y).OrderBy(c => c.Position.WorldToVisual().Y).FirstOrDefault();
+                if (next != null)
+                    run.TestSubject.Position = next.Position;
+                RunFrames(1);
+            }
+            Assert.Equal(goal, run.Experiment.ExperimentProgressCounter);
         }
 
         [Fact]

@@ -32,9 +32,9 @@ namespace Chicken.Experiments.Constants
             }, false, new EEffect[] { },
                 new List<ObstacleSettings>()
                 {
-                    new ObstacleSettings(EObstacle.Saw,100,100,10),
-                    new ObstacleSettings(EObstacle.FanInTheAir,100,100,10),
-                    new ObstacleSettings(EObstacle.Spike,100,100,10,0)
+                    new ObstacleSettings(EObstacle.Saw,100,100,10,0,true),
+                    new ObstacleSettings(EObstacle.FanInTheAir,100,100,10,0,true),
+                    new ObstacleSettings(EObstacle.Spike,100,100,10,0,true)
                 },
                 new List<CollectibleSettings>(), new Dictionary<EModule, ModuleSettings>());
         }
@@ -69,9 +69,9 @@ namespace Chicken.Experiments.Constants
                 },
                 new List<CollectibleSettings>() 
                 { 
-                    new CollectibleSettings(ECollectible.Lantern,15,100,10), 
-                    new CollectibleSettings(ECollectible.Sausage,15,100,10),
-                    new CollectibleSettings(ECollectible.Indestructoid,15,100,-10)
+                    new CollectibleSettings(ECollectible.Lantern,15,100,10,true), 
+                    new CollectibleSettings(ECollectible.Sausage,15,100,10,true),
+                    new CollectibleSettings(ECollectible.Indestructoid,15,100,-10,true)
                 },
                 new Dictionary<EModule, ModuleSettings>());
         }
@@ -89,9 +89,9 @@ namespace Chicken.Experiments.Constants
                     new ObstacleSettings(EObstacle.Spike,50,100,10,0)
                 },
                 new List<CollectibleSettings>(){ 
-                    new CollectibleSettings(ECollectible.SpeedUp,100,100,-10), 
-                    new CollectibleSettings(ECollectible.CornMagnet,100,100,-10), 
-                    new CollectibleSettings(ECollectible.SpeedDown,100,100,-10)},
+                    new CollectibleSettings(ECollectible.SpeedUp,100,100,-10,true), 
+                    new CollectibleSettings(ECollectible.CornMagnet,100,100,-10,true), 
+                    new CollectibleSettings(ECollectible.SpeedDown,100,100,-10,true)},
                     new Dictionary<EModule, ModuleSettings>());
         }
 
