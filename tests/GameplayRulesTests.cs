@@ -225,6 +225,8 @@ namespace Tests
 
                     Assert.Equal(finish.awarded, gs.Experiment.AwardedMedal);
                     Assert.Equal(finish.kept, gc.UserTemplate.MedalForExperiment(EExperiment.TrialTutorial1));
+                    // "Golden start" comes with the first gold medal
+                    Assert.Equal(finish.kept == EMedalType.Gold, gc.UserTemplate.IsAchievementUnlocked("firstGoldMedal"));
                     gs.RestartFromRunning();
                 }
 

@@ -228,11 +228,12 @@ namespace Chicken.Experiments
 
         public virtual void ValidateHypothesis(EMedalType medalType)
         {
+            AwardedMedal = medalType;
+            _components.UserTemplate.UpdateExperimentStatus(Name, medalType);
+            // after the medal is saved: the check looks for a gold among the saved medals
             if (medalType == EMedalType.Gold)
                 AchievementsTracker.CheckFirstGoldAchievement();
 
-            AwardedMedal = medalType;
-            _components.UserTemplate.UpdateExperimentStatus(Name, medalType);
             _components.Audio.Ui.PlaySound(UiSounds.HappyChicken, false, false);
             _endGameId = EScreen.ExperimentCompleted;
         }
