@@ -176,8 +176,9 @@ namespace Tests
                 }
                 return false;
             };
-            // obstacles to survive, and power-ups to store beyond the three the experiment gives
+            // obstacles to survive, barriers to wait for, and power-ups to store beyond the three the experiment gives
             Assert.True(runUntil(StartExperiment(EExperiment.CanChickenSurviveObstacles), m => m.Obstacles.Count > 0));
+            Assert.True(runUntil(StartExperiment(EExperiment.CanChickenBePatient), m => m.Obstacles.Count > 0));
             Assert.True(runUntil(StartExperiment(EExperiment.UseExtraHelp), m => m.Collectibles.Any(c => c.Collectible is DelayedEffectCollectibleFactory)));
 
             // a run that takes each power-up it meets collects the five its goal asks for

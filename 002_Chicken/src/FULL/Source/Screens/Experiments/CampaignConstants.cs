@@ -46,7 +46,7 @@ namespace Chicken.Experiments.Constants
             }, false, new EEffect[] { },
                 new List<ObstacleSettings>()
                 {
-                    new ObstacleSettings(EObstacle.Barrier,100,100,10,0)
+                    new ObstacleSettings(EObstacle.Barrier,100,100,10,0,true)
                 },
                 new List<CollectibleSettings>(), 
                 new Dictionary<EModule, ModuleSettings> {
