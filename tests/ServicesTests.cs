@@ -20,7 +20,9 @@ using Xunit;
 namespace Tests
 {
     // The player-id, weekly-challenge and scores clients (parts 006, 007, 009) against the GameServer stand-in.
-    // One class: the score submission queues are process-wide, so these tests must not run in parallel.
+    // One class: the score submission queues are process-wide, so these tests must not run in parallel, neither with
+    // each other nor with the game's (its standings are submitted through them too).
+    [Collection("Game")]
     public class ServicesTests : IDisposable
     {
         private const int WaitMilliseconds = 10000;
