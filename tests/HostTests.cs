@@ -8,11 +8,9 @@ using Chicken.Experiments;
 using Chicken.Screens;
 using Chicken.Screens.Base;
 using Chicken.Screens.Gameplay;
-using Jalnonor.Games.Common.Input;
 using Microsoft.Phone.Tasks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 namespace Tests
@@ -23,38 +21,7 @@ namespace Tests
     [Collection("Game")]
     public class HostTests : IClassFixture<GameSetup>
     {
-        private static readonly TimeSpan Frame = TimeSpan.FromSeconds(1 / 60.0);
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        private TimeSpan _time;
-        private int _touchId = 200;
-
-        private void RunFrames(int count, params TouchLocation[] touches)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                _time += Frame;
-                var gameTime = new GameTime(_time, Frame);
-                TouchPanelHelper.Update(new TouchCollection(touches));
-                GameComponents.Instance.Update(gameTime);
-                GameComponents.Instance.Draw(gameTime);
-            }
-        }
-
-        private void Tap(float x, float y)
-        {
-            _touchId++;
-            foreach (var state in new[] { TouchLocationState.Pressed, TouchLocationState.Moved, TouchLocationState.Released })
-            {
-                RunFrames(1, new TouchLocation(_touchId, state, new Vector2(x, y)));
-            }
-            RunFrames(30);
-        }
-
-        private static GameScreen Top
-        {
-            get { return GameComponents.Instance.ScreenManager.GetScreens().Last(); }
-        }
 
         [Fact]
         public void APaidInstallOfARingtoneHandsItsFileToTheChooserAndDeletesIt()
@@ -63,14 +30,13 @@ namespace Tests
             Guide.IsTrialMode = false;
             try
             {
-                InGameLoadingScreen.LoadMainMenu();
-                RunFrames(60);
+                Frames.ShowMainMenu();
                 gc.ScreenManager.AddScreen(gc.MenuScreensGroup[EScreen.Ringtones]);
-                RunFrames(60);
-                var ringtones = Assert.IsType<RingtoneScreen>(Top);
+                Frames.Run(60);
+                var ringtones = Assert.IsType<RingtoneScreen>(Frames.Top);
 
                 // the first ringtone's install button, right of its name
-                Tap(445, 215);
+                Frames.Tap(445, 215);
 
                 object player = typeof(RingtoneScreen).GetField("_player", Private).GetValue(ringtones);
                 var chooser = (SaveRingtoneTask)player.GetType().GetField("_saveRingtoneChooser", Private).GetValue(player);
@@ -97,20 +63,20 @@ namespace Tests
             gc.GameplayScreensGroup.UnloadContent();
             InGameLoadingScreen.LoadGameplayScreenData(gc.Seeder.RandomSeedForExperiment(EExperiment.TrialTutorial1), factory, false);
             GameplayScreen run = gc.GameplayScreen;
-            RunFrames(30);
+            Frames.Run(30);
             try
             {
                 // the game's window loses the focus, as MonoGame reports it
                 typeof(Game).GetMethod("OnDeactivated", Private).Invoke(game, new object[] { game, EventArgs.Empty });
                 TimeSpan playTime = run.PlayTime;
-                RunFrames(30);
+                Frames.Run(30);
                 Assert.True(gc.IsPaused);
                 Assert.Equal(playTime, run.PlayTime);
 
                 typeof(Game).GetMethod("OnActivated", Private).Invoke(game, new object[] { game, EventArgs.Empty });
-                RunFrames(30);
+                Frames.Run(30);
                 Assert.False(gc.IsPaused);
-                Assert.IsType<ExperimentPausedScreen>(Top);
+                Assert.IsType<ExperimentPausedScreen>(Frames.Top);
                 Assert.Same(run, gc.ScreenManager.GetScreens().OfType<GameplayScreen>().Single());
             }
             finally

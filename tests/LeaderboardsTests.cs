@@ -8,7 +8,6 @@ using Chicken.Screens;
 using Chicken.Screens.Base;
 using Chicken.UserControls;
 using GlobalScores.ScoreSubmission;
-using Microsoft.Xna.Framework;
 using WP7ServiceFramework.DataTypes;
 using Xunit;
 
@@ -21,16 +20,11 @@ namespace Tests
     [Collection("Game")]
     public class LeaderboardsTests : IClassFixture<GameSetup>
     {
-        private static readonly TimeSpan Frame = TimeSpan.FromSeconds(1 / 60.0);
-
-        private TimeSpan _time;
-
-        private bool RunFramesUntil(Func<bool> done)
+        private static bool RunFramesUntil(Func<bool> done)
         {
             for (int i = 0; i < 600 && !done(); i++)
             {
-                _time += Frame;
-                GameComponents.Instance.Update(new GameTime(_time, Frame));
+                Frames.Run(1);
                 Thread.Sleep(5);
             }
             return done();

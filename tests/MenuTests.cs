@@ -11,44 +11,40 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The menus driven as a player drives them: each frame's touches go into TouchPanelHelper, where FallingGame's
+    /// The game's frames with a player's touches: each frame's touches go into TouchPanelHelper, where FallingGame's
     /// Update reads the touch screen, then the game's components update (InputState first, then the screens).
+    /// The "Game" collection's tests run one at a time, so one clock serves them all.
     /// </summary>
-    [Collection("Game")]
-    public class MenuTests : IClassFixture<GameSetup>
+    internal static class Frames
     {
         private static readonly TimeSpan Frame = TimeSpan.FromSeconds(1 / 60.0);
 
-        private TimeSpan _time;
-        private int _touchId = 100;
+        private static TimeSpan _time;
+        private static int _touchId = 100;
 
-        private void RunFrame(params TouchLocation[] touches)
-        {
-            _time += Frame;
-            var gameTime = new GameTime(_time, Frame);
-            TouchPanelHelper.Update(new TouchCollection(touches));
-            GameComponents.Instance.Update(gameTime);
-            GameComponents.Instance.Draw(gameTime);
-        }
-
-        private void RunFrames(int count)
+        public static void Run(int count, params TouchLocation[] touches)
         {
             for (int i = 0; i < count; i++)
             {
-                RunFrame();
+                _time += Frame;
+                var gameTime = new GameTime(_time, Frame);
+                TouchPanelHelper.Update(new TouchCollection(touches));
+                GameComponents.Instance.Update(gameTime);
+                GameComponents.Instance.Draw(gameTime);
             }
         }
 
-        private void Tap(float x, float y)
+        public static void Tap(float x, float y)
         {
             _touchId++;
-            RunFrame(new TouchLocation(_touchId, TouchLocationState.Pressed, new Vector2(x, y)));
-            RunFrame(new TouchLocation(_touchId, TouchLocationState.Moved, new Vector2(x, y)));
-            RunFrame(new TouchLocation(_touchId, TouchLocationState.Released, new Vector2(x, y)));
-            RunFrames(60);
+            foreach (var state in new[] { TouchLocationState.Pressed, TouchLocationState.Moved, TouchLocationState.Released })
+            {
+                Run(1, new TouchLocation(_touchId, state, new Vector2(x, y)));
+            }
+            Run(90);
         }
 
-        private static GameScreen Top
+        public static GameScreen Top
         {
             get { return GameComponents.Instance.ScreenManager.GetScreens().Last(); }
         }
@@ -56,25 +52,45 @@ namespace Tests
         /// <summary>
         /// Back to the main menu the way a run's end takes the player there.
         /// </summary>
-        private void ShowMainMenu()
+        public static void ShowMainMenu()
         {
             InGameLoadingScreen.LoadMainMenu();
-            RunFrames(60);
+            Run(60);
             Assert.IsType<MainMenuScreen>(Top);
         }
+    }
 
+    /// <summary>
+    /// The menus driven as a player drives them.
+    /// </summary>
+    [Collection("Game")]
+    public class MenuTests : IClassFixture<GameSetup>
+    {
         [Fact]
         public void TheMainMenusStartAndOptionsButtonsOpenTheirScreensOnATap()
         {
-            ShowMainMenu();
+            Frames.ShowMainMenu();
             // the glass Start button, bottom right
-            Tap(400, 700);
-            Assert.IsType<LaboratoriesScreen>(Top);
+            Frames.Tap(400, 700);
+            Assert.IsType<LaboratoriesScreen>(Frames.Top);
 
-            ShowMainMenu();
+            Frames.ShowMainMenu();
             // the Options button, bottom left
-            Tap(120, 720);
-            Assert.IsType<HelpAndOptionsScreen>(Top);
+            Frames.Tap(120, 720);
+            Assert.IsType<HelpAndOptionsScreen>(Frames.Top);
+        }
+
+        [Fact]
+        public void TheLaboratoriesArrowScrollsToTheMultiplayerTitle()
+        {
+            Frames.ShowMainMenu();
+            Frames.Tap(400, 700);
+
+            // the down arrow, left of the laboratories' titles (its placeholder's size), takes the list to its end,
+            // whose height the background's placeholder gives: "Multiplayer" lies on screen
+            Frames.Tap(65, 714);
+            Frames.Tap(270, 720);
+            Assert.Contains(GameComponents.Instance.ScreenManager.GetScreens(), s => s is CotwScreen);
         }
     }
 }
