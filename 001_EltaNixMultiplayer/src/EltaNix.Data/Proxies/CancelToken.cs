@@ -37,6 +37,10 @@ namespace EltaNix.Multiplayer.Proxies {
 
         public void RegisterCallback(Action<object> callback, object state, int requestId) {
             lock (_registeredCallbacksLock) {
+                if (CancellationRequested) {
+                    callback(state);
+                    return;
+                }
                 _registeredCallbacks.Add(new CallbackRegistrationState {
                     Callback = callback,
                     CallbackState = state,
