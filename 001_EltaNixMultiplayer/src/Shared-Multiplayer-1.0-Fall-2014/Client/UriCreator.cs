@@ -319,7 +319,7 @@ namespace EltaNix.Multiplayer.Client
             bool firstIteration = true;
             foreach (var item in pairs)
             {
-                result.AppendFormat("{0}{1}={2}", firstIteration ? String.Empty : "&", item.Key, item.Value);
+                result.AppendFormat("{0}{1}={2}", firstIteration ? String.Empty : "&", item.Key, Uri.EscapeDataString(item.Value ?? String.Empty));
                 firstIteration = false;
             }
 
