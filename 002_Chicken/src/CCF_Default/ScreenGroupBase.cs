@@ -156,9 +156,12 @@ namespace Chicken.Screens.Base
             {
                 foreach (var id in _ids)
                 {
-                    GameScreen screen = _screens[id];
+                    GameScreen screen;
 
-                    screen.UnloadContent();
+                    if (_screens.TryGetValue(id, out screen))
+                    {
+                        screen.UnloadContent();
+                    }
                 }
             }
 
