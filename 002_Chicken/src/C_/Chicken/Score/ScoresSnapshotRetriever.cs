@@ -114,8 +114,8 @@ namespace Chicken.Score
 
         public void GetSurvivalScoresSnapshot(ExperimentFactory expFactory, bool forced = false)
         {
-            GetFriendsScoresSnapshot(expFactory);
-            GetGlobalScoresSnapshot(expFactory);
+            GetFriendsScoresSnapshot(expFactory, forced);
+            GetGlobalScoresSnapshot(expFactory, forced);
         }
 
         public void GetFriendsScoresSnapshot(ExperimentFactory expFactory, bool forced = false)
