@@ -193,7 +193,7 @@ namespace Chicken.Obstacles.Aquarium
 			{
 				_speedTransition.Update(time);
 
-				UpdatePos(new Vector2(_speedTransition.Value, .5f));
+				UpdatePos((float)time.ElapsedGameTime.TotalSeconds * new Vector2(_speedTransition.Value, .5f));
 
 				if (_speedTransition.IsFinished)
 				{
