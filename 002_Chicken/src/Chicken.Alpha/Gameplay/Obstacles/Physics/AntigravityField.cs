@@ -76,7 +76,8 @@ namespace Chicken.Obstacles.Physics
             Body chickenBody = _components.GameplayScreen.TestSubject.Snowman.Body;
             Vector2 velocity = chickenBody.GetLinearVelocity();
             float speedMagnitude = velocity.Length();
-            velocity.Normalize();
+            if (speedMagnitude > 0)
+                velocity.Normalize();
 
             float speedOutWithTheOld = Math.Max(speedMagnitude, MinSpeed) * SpeedDownFactor;
             speedMagnitude = Math.Max(0, speedMagnitude - speedOutWithTheOld);
