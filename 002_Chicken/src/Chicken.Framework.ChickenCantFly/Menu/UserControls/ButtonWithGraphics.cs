@@ -186,7 +186,7 @@ namespace Chicken.UserControls
             {
                 _position = value;
                 _idleGraphics.Position = _position;
-                _touchedGraphics.Position = _position;
+                if (_touchedGraphics != null) _touchedGraphics.Position = _position;
                 _sensor.Position = _position;
             }
         }
@@ -201,7 +201,7 @@ namespace Chicken.UserControls
             {
                 base.Alpha = value;
                 _idleGraphics.Color = Color.White * value;
-                _touchedGraphics.Color = Color.White * value;
+                if (_touchedGraphics != null) _touchedGraphics.Color = Color.White * value;
             }
         }
 
@@ -211,7 +211,7 @@ namespace Chicken.UserControls
         internal void SetScale(Vector2 vector2)
         {
             _idleGraphics.Scale = vector2;
-            _touchedGraphics.Scale = vector2;
+            if (_touchedGraphics != null) _touchedGraphics.Scale = vector2;
         }
 		#endregion
     }
