@@ -102,7 +102,7 @@ namespace Chicken.Experiments.Aquarium
             GameComponents components = GameComponents.Instance;
             var screen = components.GameplayScreen;
 
-            if(ExperimentProgressCounter>Factory.Descriptions.BronzeScore)
+            if(ExperimentProgressCounter>=Factory.Descriptions.BronzeScore)
             {
                 ValidateHypothesis(MedalFromScore(screen.ScoreKeeper.Score));
             }
