@@ -77,7 +77,7 @@ namespace Chicken.Player
         public void CreateCircleFixtures()
         {
             _bodyFixture = Body.CreateFixture(CircleFixture(_bodyDefaultRadius * Scale, Vector2.Zero));
-            _legsFixture = Body.CreateFixture(CircleFixture(_legsDefaultRadius * Scale, new Vector2(0, _legsDefaultRadius)));
+            _legsFixture = Body.CreateFixture(CircleFixture(_legsDefaultRadius * Scale, new Vector2(0, _legsDefaultRadius * Scale)));
         }
 
         //nahraje vše potřebné
@@ -291,7 +291,7 @@ namespace Chicken.Player
             }
 
             CreateCircleFixtures();
-            NotifyFixturesChanged(responsibleForChange, BodyDefaultRadius, Scale);
+            NotifyFixturesChanged(responsibleForChange);
 
             Body.SetFixedRotation(true);
             Body.Rotation = 0;
