@@ -90,6 +90,10 @@ namespace Chicken.Screens
 				{
 					return;
 				}
+				catch (KeyNotFoundException)
+				{
+					return;
+				}
 			}
 			
 		}
