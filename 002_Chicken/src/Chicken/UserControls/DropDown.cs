@@ -34,7 +34,7 @@ namespace Chicken.UserControls
             }
 
             ForceSelection(data[0].Value, false, false);
-            _button = new Button(new ScalingGraphics(_sprites.Values.First()), null, new TextBlock(text, EFont.SFCartoonist18, Color.Black), scaleChange: .1f, pressMoveY: .2f);
+            _button = new Button(new ScalingGraphics(_sprites.Values.First()), null, text != null ? new TextBlock(text, EFont.SFCartoonist18, Color.Black) : null, scaleChange: .1f, pressMoveY: .2f);
             _button.Click += Button_Click;
             AddControl(_button);
         }
