@@ -89,7 +89,7 @@ namespace Chicken.UserControls
                 Renderer.DrawGraphics(_mask, Position + _backgroundOffset, _mask.Color * Alpha);
 
             if (_indicator != null)
-                Renderer.DrawGraphics(_indicator, Position + _step.Scale * _direction + Size / 2 * _directionInversed, _indicator.Color * Alpha);
+                Renderer.DrawGraphics(_indicator, Position + _step.Size * _direction + Size / 2 * _directionInversed, _indicator.Color * Alpha);
         }
 
         public StaticSprite Mask
