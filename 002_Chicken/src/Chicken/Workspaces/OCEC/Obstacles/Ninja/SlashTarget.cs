@@ -95,7 +95,7 @@ namespace Chicken.Obstacles.Ninja
             {
                 for (ContactEdge edge = _sensor.GetContactList(); edge != null; edge = edge.Next)
                 {
-                    if (edge.Contact.InvolvesBody(GameComponents.Instance.GameplayScreen.TestSubject.Snowman.Body))
+                    if (edge.Contact.IsTouching() && edge.Contact.InvolvesBody(GameComponents.Instance.GameplayScreen.TestSubject.Snowman.Body))
                     {
                         _parent.KillChicken();
                     }

@@ -136,7 +136,7 @@ namespace Chicken.Obstacles.Ninja
 
             for (var edge = _sensor.GetContactList(); edge != null; edge = edge.Next)
             {
-                if (edge.Contact.IsChickenContact(components))
+                if (edge.Contact.IsTouching() && edge.Contact.IsChickenContact(components))
                 {
                     _coll.AffectPlayer(default(TimeSpan));
                     _coll.OnCollected();
