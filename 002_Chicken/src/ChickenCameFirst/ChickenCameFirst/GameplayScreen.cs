@@ -158,7 +158,13 @@ namespace Chicken.Screens.Gameplay
                         _radialBlur.Center = TestSubject.Position.WorldToVisual() - Camera.Position.ToVector2();
 
                         Texture2D scene = DrawScene(gameTime);
-                        Renderer.Postprocessing.ApplyEffect(_radialBlur, scene);
+                        Texture2D withRadialBlur = Renderer.Postprocessing.ApplyEffect(_radialBlur, scene);
+
+                        _components.GraphicsDevice.Clear(Color.Black);
+
+                        Renderer.DefaultSpriteBatch.Begin();
+                        Renderer.DefaultSpriteBatch.Draw(withRadialBlur, new Rectangle(0, 0, 480, 800), Color.White);
+                        Renderer.DefaultSpriteBatch.End();
                         break;
                     }
                 case EPostProcessingEffect.Pixelated:
