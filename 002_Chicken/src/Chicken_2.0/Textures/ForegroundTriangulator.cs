@@ -73,8 +73,8 @@ namespace Chicken.Textures
 		
 		public void InitData()
 		{
-			_vertices = new VertexPositionTexture[2 + 2 * (MaxVerticesPerSide + 1)];
-			_indices = new short[MaxVerticesPerSide * 3 * 2];
+			_vertices = new VertexPositionTexture[2 * (MaxVerticesPerSide + 3)];
+			_indices = new short[(MaxVerticesPerSide + 1) * 3 * 2];
 			_reachedEnd = false;
 		}
 		
@@ -168,7 +168,7 @@ namespace Chicken.Textures
 				// For each point, add two indices so each
 				// triangle forms.
 				
-				for(int i = (int) vIndex + 1; i < _vertCount; ++i)
+				for(int i = (int) vIndex + 1; i < _vertCount - 1; ++i)
 				{
 					_indices[_indexCount] = vIndex;
 					
