@@ -248,7 +248,7 @@ namespace Chicken.Storage
 
         public bool IsAchievementUnlocked(string key)
         {
-            return LocalAchievements != null && LocalAchievements[key].IsEarned;
+            return LocalAchievements != null && LocalAchievements.ContainsKey(key) && LocalAchievements[key].IsEarned;
         }
 
         public EMedalType MedalForExperiment(EExperiment exp)
@@ -619,6 +619,10 @@ namespace Chicken.Storage
 
         public void AwardAchievement(string key)
         {
+            if (!LocalAchievements.ContainsKey(key))
+            {
+                LocalAchievements[key] = GetLocalAchievement(key);
+            }
             var localAch = LocalAchievements[key];
             if (localAch.IsEarned) return;
 
