@@ -202,7 +202,7 @@ namespace Chicken.Obstacles
 
 
             var dif = DesiredWorldDistance - follower.DesiredWorldDistance;
-            if (dif < 0.1f)
+            if (Math.Abs(dif) < 0.1f)
             {
                 follower.DesiredWorldDistance = DesiredWorldDistance;
                 return;
