@@ -18,6 +18,7 @@ namespace Chicken.UserControls
 
         private Vector2 _sensorSlack; // X is used for both left and right. Y is used for both up and down
         private int _lastTouchId;
+        private float _min;
 
         private ProgressBar _progressBar;
         public ProgressBar ProgressBar
@@ -49,6 +50,7 @@ namespace Chicken.UserControls
                 Math.Max(minSize, _progressBarSize.Y) + 2 * sensorSlackY),
                 ChickenGestureType.Flick, ChickenGestureType.Tap, ChickenGestureType.Drag);
             _sensorSlack = new Vector2(sensorSlackX, sensorSlackY);
+            _min = min;
             MinSize = minSize;
             AddControl(_progressBar);
             AddControl(_touchSensor);
@@ -86,7 +88,7 @@ namespace Chicken.UserControls
         {
             var gf = GameComponents.Instance;
             var pos = (position - _touchSensor.Position - _sensorSlack);
-            var val =  _progressBar.MinMaxDelta * pos.X / Size.X;
+            var val = _min + _progressBar.MinMaxDelta * pos.X / Size.X;
 
             // fire event
             var temp = ValueChanged;
