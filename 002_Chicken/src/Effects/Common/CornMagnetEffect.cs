@@ -246,6 +246,11 @@ namespace Chicken.Effects.Common
 
         private void ClearCorns()
         {
+            foreach (var corn in _corns)
+            {
+                corn.GotHit -= _cornGotHitHandler;
+                corn.IsBeingRemoved -= _cornBeingRemovedHandler;
+            }
             _corns.Clear();
         }
         #endregion
