@@ -40,7 +40,8 @@ namespace Chicken.SpecialEffects
             foreach (VertexPositionColor vertex in _vertices)
             {
                 diff = _center - vertex.Position;
-                diff.Normalize();
+                if (diff != Vector3.Zero)
+                    diff.Normalize();
                 newVertices[index] = new VertexPositionColor(vertex.Position + diff * value, vertex.Color);
                 index++;
             }
