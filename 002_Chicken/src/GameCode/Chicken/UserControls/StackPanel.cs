@@ -60,6 +60,16 @@ namespace Chicken.UserControls
 
             _controls.Insert(index, control);
 
+            if (index == 0)
+            {
+                control.Position = _position;
+            }
+            else
+            {
+                var prev = _controls[index - 1];
+                control.Position = prev.Position + prev.Size * _sign + _sign * _spacing;
+            }
+
             var indent = control.Size * _sign + _spacing * _sign;
 
             for (int i = index + 1; i < _controls.Count; i++)
@@ -68,7 +78,9 @@ namespace Chicken.UserControls
             }
 
             var oldSize = _size;
-            _size += control.Size;
+            _size += indent;
+            var crossSign = new Vector2(_sign.Y, _sign.X);
+            _size = _size * _sign + Vector2.Max(_size * crossSign, control.Size * crossSign);
             OnSizeChanged(oldSize);
         }
 
@@ -147,7 +159,7 @@ namespace Chicken.UserControls
             }
 
             var oldSize = _size;
-            _size -= _sign * control.Size;
+            _size -= _sign * control.Size + _sign * _spacing;
             OnSizeChanged(oldSize);
         }
 
