@@ -59,8 +59,13 @@ namespace Chicken.Experiments.ProgressDrawers
             _seconds = seconds;
             int integer = (int)Math.Floor(_seconds);
             int fractional = (int)Math.Round(_fractionalMultiplier * (_seconds - integer));
+            if (fractional >= (int)_fractionalMultiplier)
+            {
+                integer++;
+                fractional -= (int)_fractionalMultiplier;
+            }
             _integer = integer.ToString();
-            _fractional = fractional.ToString();
+            _fractional = fractional.ToString().PadLeft(((int)_fractionalMultiplier).ToString().Length - 1, '0');
             Vector2 sizeInteger = _font.MeasureString(_integer);
             Vector2 sizeFractional = _font.MeasureString(_fractional);
             _integerPos = new Vector2(
