@@ -84,6 +84,7 @@ namespace Chicken
 
             if (e.Canceled)
             {
+                Status = GuidStatus.Idle;
                 if (null != GetGuidCompleted)
                     GetGuidCompleted(null, null);
                 return;
