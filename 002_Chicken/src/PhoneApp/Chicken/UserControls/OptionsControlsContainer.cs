@@ -33,7 +33,7 @@ namespace Chicken.UserControls
         Dictionary<string, string> _cultureNames;
 
         PushedButton _btnMute, _btnVibrate;
-        Button _btnPlayTutorial, _btnResetSettings;
+        Button _btnPlayTutorial, _btnResetSettings, _btnLanguageSelect;
         StaticSprite _btnPlayBackground, _btnResetBackground, _btnLanguageBackground;
         ISpriteSheet _sheet;
         SpriteFont _font;
@@ -54,9 +54,12 @@ namespace Chicken.UserControls
                 _camera = value;
                 _accSlider.Slider.TouchSensor.Camera = value;
                 _fxSoundSlider.Slider.TouchSensor.Camera = value;
+                _ambientSoundsSlider.Slider.TouchSensor.Camera = value;
                 _btnMute.Camera = value;
                 _btnVibrate.Camera = value;
                 _btnPlayTutorial.Camera = value;
+                _btnResetSettings.Camera = value;
+                _btnLanguageSelect.Camera = value;
             }
         }
         public Settings UserSettings { 
@@ -197,7 +200,7 @@ namespace Chicken.UserControls
             _languageBtnText.Color = TextColor;
             var sensor = new TouchSensor(btnSprite.Size);
             sensor.Origin = btnSprite.Size / 2;
-            var _btnLanguageSelect = new Button(_languageBtnText, btnSprite, sensor: sensor);//center button       
+            _btnLanguageSelect = new Button(_languageBtnText, btnSprite, sensor: sensor);//center button       
             _btnLanguageSelect.Position = btnPosition;
             _btnLanguageSelect.Click += languageBtn_Click;
             AddControl(_btnLanguageSelect);
