@@ -109,7 +109,7 @@ namespace Chicken.Effects
             }
 
             var gameplayData = this.GetTombstoned<DelayedEffectManagerModel>(true);
-            var yOffset = FirstTriggerYOffset;
+            var yOffset = OffsetOfIndex(_triggers.Count);
             for (int i = 0; i < gameplayData.Effects.Count; i++)
             {
                 var eff = gameplayData.Effects[i];
@@ -117,7 +117,7 @@ namespace Chicken.Effects
                 var trigger = new DelayedEffectTrigger(this, gps.EffectsContainer[eff], yOffset, count);
                 _triggers.Add(trigger);
                 AddControl(trigger);
-                yOffset += TriggerSize;
+                yOffset -= TriggerSize;
             }
         }
 
