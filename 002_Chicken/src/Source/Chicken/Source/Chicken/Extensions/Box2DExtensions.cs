@@ -110,8 +110,8 @@ namespace Chicken.Extensions {
 				Shape s = f.GetShape();
 				if (s.ShapeType == ShapeType.Circle) {
 					var c = (CircleShape) s;
-					Vector2 circle = (c._p - center).Unit();
-					float radDistance = (c._p - center + circle * c._radius).LengthSquared();
+					float circle = (c._p - center).Length() + c._radius;
+					float radDistance = circle * circle;
 					maxDistance = Math.Max(maxDistance, radDistance);
 				} else if (s.ShapeType == ShapeType.Polygon) {
 					var ps = (PolygonShape) s;
