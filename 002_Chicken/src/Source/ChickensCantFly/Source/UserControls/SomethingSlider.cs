@@ -39,6 +39,7 @@ namespace Chicken.UserControls
         private Vector2 _basePosition; // Base position, BasePosition
         private Vector2 _offset; // Offset from base position, Offset
         private Vector2 _velocity = Vector2.Zero;
+        private float _velocityLoss = VelocityLoss; // Current deceleration, units/s^2
         private Orientation _orientation; // Orientation, read-only, used internally
         private float _min; // Minimum value, Min
         private float _max; // Maximum value, Max
@@ -88,6 +89,7 @@ namespace Chicken.UserControls
             // Distance = +.5 * V0 * T
             // V0 = 2 * DistanceToTarget / T
             _velocity = 2 * (targetPosition - TargetPosition) / (float)travelTime.TotalSeconds;
+            _velocityLoss = _velocity.Length() / (float)travelTime.TotalSeconds;
             _userDragging = false; // Dragging software must set _userDragging to true if actually user dragging
         }
 
@@ -191,9 +193,10 @@ namespace Chicken.UserControls
             }
             var velCrop = Vector2.Dot(flick.Velocity, _direction) * FLICK_AMPLIFY;
             var vel = velCrop * _direction;
-            _velocity += vel;
             if (_targetType == TargetType.Camera)
-                _velocity *= -1;
+                vel *= -1;
+            _velocity += vel;
+            _velocityLoss = VelocityLoss;
             _userDragging = false;
         }
 
@@ -269,9 +272,12 @@ namespace Chicken.UserControls
                 Vector2 delta = _velocity * td;
                 ApplyVelocityDelta(delta);
                 // Update velocity (substract loss / s)
-                _velocity -= (new Vector2(_velocity.X, _velocity.Y).Unit() * VelocityLoss * td);
+                _velocity -= (new Vector2(_velocity.X, _velocity.Y).Unit() * _velocityLoss * td);
                 if (_velocity.Length() < VELOCITY_EPSILON)
+                {
                     _velocity = Vector2.Zero;
+                    _velocityLoss = VelocityLoss;
+                }
             }
         }
         #endregion
