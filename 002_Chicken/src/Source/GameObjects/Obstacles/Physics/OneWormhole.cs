@@ -67,6 +67,7 @@ namespace Chicken.Obstacles.Physics
 			_rand = rand;
             _collectibleSprite = new StaticSprite();
             _collectibleSprite.Position = position;
+            _position = position;
             _isCollectibleTaken = false;
 
 		    GameplayScreen gameplayScreen = GameComponents.Instance.GameplayScreen;
