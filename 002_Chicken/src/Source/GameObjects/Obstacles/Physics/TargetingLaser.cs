@@ -127,7 +127,7 @@ namespace Chicken.Obstacles.Physics
         {
             var chicken = _components.GameplayScreen.TestSubject;
             Vector2 chickenPos = chicken.Position;
-            Vector2 unitDir = new Vector2(1, (float)Math.Tan(FirstAresRotation * (FirstAresIsInverse ? -1 : 1))); //unit vector in the laser direction
+            Vector2 unitDir = Vector2.Normalize(new Vector2(1, (float)Math.Tan(FirstAresRotation * (FirstAresIsInverse ? -1 : 1)))); //unit vector in the laser direction
             Vector2 normal = unitDir.PerpendicularClockwise();                                       //unit vector perpendicular to the laser
             Vector2 difference = FirstAresWorldPosition - chickenPos;                                //vector between chicken and laser
             float dotProduct = Vector2.Dot(difference, normal);                                      //if dotProduct is less than chicken radius, then the chicken is being lased
