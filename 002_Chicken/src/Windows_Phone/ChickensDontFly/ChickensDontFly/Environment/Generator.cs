@@ -77,7 +77,7 @@ namespace Chicken.Environment
 
 				Func<ModuleData, float> deltaDensityMultiplier = (moduleData) => {
 					float absoluteDelta = AbsoluteDeltaToDesiredDensity(moduleData, chunkStatus, desiredDensity);
-					return (maxDelta - absoluteDelta) / maxDelta + 0.1f;
+					return maxDelta == 0 ? 0.1f : (maxDelta - absoluteDelta) / maxDelta + 0.1f;
 				};
 
 				// shuffle the module data such that their order is random with guarantee that lower delta density => more likely to be on front.
