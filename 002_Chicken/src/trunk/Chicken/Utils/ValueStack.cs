@@ -177,7 +177,7 @@ namespace Chicken
 
         public int Count
         {
-            get { return _list.Count + 1; }
+            get { return _list.Count; }
         }
 
         public void OnActivated(string name)
