@@ -434,6 +434,8 @@ namespace Jalnonor.Games.Motions.DataTypes
             result.Position = Vector2.Lerp(key1.Position, key2.Position, amount);
             result.Scale = Vector2.Lerp(key1.Scale, key2.Scale, amount);
             result.Rotation = MathHelper.Lerp(key1.Rotation, key2.Rotation, amount);
+            result.Origin = Vector2.Lerp(key1.Origin, key2.Origin, amount);
+            result.Opacity = MathHelper.Lerp(key1.Opacity, key2.Opacity, amount);
         }
 
         public Vector2 TransformPoint(Vector2 point)
