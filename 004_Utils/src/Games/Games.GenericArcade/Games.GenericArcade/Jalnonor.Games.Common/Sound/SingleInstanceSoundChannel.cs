@@ -208,6 +208,12 @@ namespace Jalnonor.Games.Common.Sound
 
         public void Clear()
         {
+            foreach (var activeInstance in instances.Values)
+            {
+                activeInstance.Instance.Stop();
+                activeInstance.Instance.Dispose();
+                activeInstance.released = true;
+            }
             currentInstance = null;
             instances.Clear();
             isPause = false;

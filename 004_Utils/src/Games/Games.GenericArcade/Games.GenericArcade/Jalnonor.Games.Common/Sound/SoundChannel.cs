@@ -57,6 +57,7 @@ namespace Jalnonor.Games.Common.Sound
 
             internal void Release()
             {
+                released = true;
                 Instance = null;
             }
 
@@ -241,6 +242,10 @@ namespace Jalnonor.Games.Common.Sound
             if (pool.IsInstanceAvailable)
             {
                 result = pool.GetFreeInstance();
+                if (result.IsLooped != loop)
+                {
+                    result.IsLooped = loop;
+                }
             }
             else
             {
@@ -299,6 +304,13 @@ namespace Jalnonor.Games.Common.Sound
 
         public void Clear()
         {
+            for (int i = 0; i < activeInstances.ActiveCount; ++i)
+            {
+                var activeInstance = activeInstances[i];
+                activeInstance.Instance.Stop();
+                activeInstance.Instance.Dispose();
+                activeInstance.Release();
+            }
             activeInstances.ReleaseAll();
             soundEffects.Clear();
             instancesPools.Clear();
