@@ -34,6 +34,8 @@ namespace Jalnonor.Games.Common.Graphics.Postprocessing
 
         public override Texture2D Apply(Texture2D input, float elapsedSeconds, Matrix viewMatrix)
         {
+            spriteBatch.GraphicsDevice.SetRenderTarget(buffer);
+
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             float scale = this.Distance / 2f;
@@ -52,6 +54,8 @@ namespace Jalnonor.Games.Common.Graphics.Postprocessing
             }
 
             spriteBatch.End();
+
+            spriteBatch.GraphicsDevice.SetRenderTarget(null);
 
             Result = buffer;
 
