@@ -79,14 +79,14 @@ namespace Jalnonor.Games.Common.Graphics.Postprocessing
             }
             else
             {
-                spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, velocityMatrix);
+                spriteBatch.Begin(SpriteSortMode.Deferred, blendState, null, null, null, null, velocityMatrix);
 
                 spriteBatch.Draw(buffers[1 - currentTargetBuffer], new Rectangle(0, 0, width, height), AttenuationColor);
 
                 spriteBatch.End();
             }
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, blendState);
 
             spriteBatch.Draw(input, new Rectangle(0, 0, width, height), Tint * .5f);
 
