@@ -90,7 +90,7 @@ namespace Jalnonor.Games.Common.Rendering.Animations
         {
             if (seconds != 0)
             {
-                float targetFrameRate = Animation.BaseFramerate / seconds;
+                float targetFrameRate = Animation.FramesCount / seconds;
                 this.actualFrameLength = 1 / targetFrameRate;
                 this.IsFrozen = false;
             }
