@@ -17,7 +17,7 @@ namespace Jalnonor.Games.Common.Sound
         #endregion
 
         #region properties
-        private static float _unmutedVolume = 0;
+        private static float _unmutedVolume = SoundEffect.MasterVolume;
         private static bool _isMute = false;
         public static bool IsMute
         {
