@@ -114,7 +114,7 @@ namespace Jalnonor.Games.Common.Utils
             {
                 var nextIndex = Math.Min(_curve.Keys.Count - 1, _currentIndex + 1);
                 var nextKey = _curve.Keys[nextIndex];
-                if (nextKey.Position < _currentSeconds)
+                if (nextKey.Position < _currentSeconds && nextIndex < _curve.Keys.Count - 1)
                     _currentIndex++;
             }
             else
