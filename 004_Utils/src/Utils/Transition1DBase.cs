@@ -117,6 +117,7 @@ namespace Jalnonor.Games.Common.Utils
 
 		public void Reinitialize()
 		{
+            if (_direction == TransitionDirection.Backward) power = 1 / power;
             _direction = TransitionDirection.Forward;
 			currentTime = TimeSpan.FromSeconds(0);
 			isFinished = false;
@@ -216,6 +217,7 @@ namespace Jalnonor.Games.Common.Utils
 
                 this.TotalTime = new TimeSpan(value.TotalTimeTicks);
                 this.currentTime = new TimeSpan(value.CurrentTimeTicks);
+                this.isFinished = false;
 
                 this.Update(0);
             }
