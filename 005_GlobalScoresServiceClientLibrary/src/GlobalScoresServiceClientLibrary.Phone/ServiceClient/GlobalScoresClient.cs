@@ -142,10 +142,10 @@ namespace GlobalScoresServiceClient.ServiceClient
                     stream.Write(blob, 0, blob.Length);
                 }
 
-                request.BeginGetResponse(ResponseReceivedCallback,
+                currentRequest.BeginGetResponse(ResponseReceivedCallback,
                                          new WebRequestCustomResponseEvent
                                              {
-                                                 Request = request,
+                                                 Request = currentRequest,
                                                  CustomCompletedEvent = ev
                                              });
             }
