@@ -22,7 +22,7 @@ namespace WP7ServiceFramework.ClientBase.ServiceClientBase {
 		public bool IsBusy {
 			get {
 				if (this.request != null) {
-					return this.request.HaveResponse;
+					return !this.request.HaveResponse;
 				}
 				return false;
 			}
