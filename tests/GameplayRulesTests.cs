@@ -244,6 +244,45 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAquariumCountGoalIsMetOnReachingItsCountAndAnAchievementMissingFromAnOlderSaveIsStillAwarded()
+        {
+            DeleteSaveGame();
+            try
+            {
+                GameComponents gc = GameComponents.Instance;
+                // a save from before "Golden start" was added to the achievements
+                gc.UserTemplate = new UserTemplate();
+                gc.UserTemplate.LoadDataFromStorage();
+                gc.UserTemplate.LocalAchievements.Remove("firstGoldMedal");
+                IsolatedStorageSettings.ApplicationSettings.Save();
+                ForgetSettingsInMemory();
+                gc.UserTemplate = new UserTemplate();
+                gc.UserTemplate.LoadDataFromStorage();
+
+                // collecting exactly the corn bubbles or destroying exactly the obstacles the goal asks for meets it
+                foreach (EExperiment name in new[] { EExperiment.CornBubblesCollector, EExperiment.TapToDestroy })
+                {
+                    GameplayScreen gs = StartExperiment(name);
+                    RunFrames(5);
+                    gs.Experiment.ExperimentProgressCounter = gs.Experiment.Factory.Descriptions.BronzeScore;
+                    gs.ScoreKeeper.Score = 0;
+                    gs.OnLevelFinished();
+                    Assert.Equal(EMedalType.Bronze, gs.Experiment.AwardedMedal);
+                }
+
+                GameplayScreen run = StartExperiment(EExperiment.TrialTutorial1);
+                RunFrames(5);
+                run.ScoreKeeper.Score = run.Experiment.Factory.Descriptions.GoldScore;
+                run.OnLevelFinished();
+                Assert.True(gc.UserTemplate.IsAchievementUnlocked("firstGoldMedal"));
+            }
+            finally
+            {
+                DeleteSaveGame();
+            }
+        }
+
+        [Fact]
         public void ACollectibleTouchedByTheChickenIsCollectedOnceAndStartsItsEffect()
         {
             GameplayScreen gs = StartExperiment(EExperiment.TrialTutorial3);
@@ -316,6 +355,45 @@ namespace Tests
                 Assert.Equal(EExperiment.TrialTutorial1, resumed.Experiment.Name);
                 Assert.Equal(seed, resumed.TheSeed);
                 RunFrames(5);
+            }
+            finally
+            {
+                gc.DeleteStateFromDisk();
+                gc.TombstonedState.Clear();
+            }
+        }
+
+        [Fact]
+        public void StoredPowerUpsComeBackInTheirPlacesWhenARunIsResumed()
+        {
+            GameComponents gc = GameComponents.Instance;
+            // the experiment hands the chicken three stored power-ups at its start
+            GameplayScreen gs = StartExperiment(EExperiment.UseExtraHelp);
+            RunFrames(30);
+            try
+            {
+                // closed mid-run and started again, as in the test above
+                gc.ScreenManager.OnDeactivated();
+                var state = new Dictionary<string, object>(gc.GameplayState);
+                foreach (var pair in gc.TombstonedState)
+                {
+                    state[pair.Key] = pair.Value;
+                }
+                new StateStore().Save(state);
+                gc.ScreenManager.RemoveAllScreens();
+                gc.GameplayScreensGroup.UnloadContent();
+                gc.TombstonedState.Clear();
+                gc.LoadStateFromDisk();
+                gc.ScreenManager.LoadScreens();
+
+                GameplayScreen resumed = Assert.Single(gc.ScreenManager.GetScreens().OfType<GameplayScreen>());
+                var triggers = resumed.DelayedEffectManager.Triggers;
+                Assert.Equal(3, triggers.Count);
+                for (int i = 0; i < triggers.Count; i++)
+                {
+                    // where a tap on it is looked for
+                    Assert.Equal(resumed.DelayedEffectManager.OffsetOfIndex(i), triggers[i].YOffset);
+                }
             }
             finally
             {

@@ -88,6 +88,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AStartWithArgumentsButNoStartPageStaysOnTheMainMenu()
+        {
+            GameComponents gc = GameComponents.Instance;
+            Frames.ShowMainMenu();
+            Program.HandLaunchParameters(gc.Game, new[] { "SessionID=1" });
+            try
+            {
+                // what the logo screen does once it has put the main menu in
+                var logo = new LogoLoadingScreen(gc.AlwaysLoadedScreensGroup);
+                typeof(LogoLoadingScreen).GetMethod("InspectLaunchParams", Private).Invoke(logo, new object[] { gc.Game.LaunchParameters });
+                Frames.Run(30);
+                Assert.IsType<MainMenuScreen>(Frames.Top);
+            }
+            finally
+            {
+                gc.Game.LaunchParameters.Remove("SessionID");
+            }
+        }
+
+        [Fact]
         public void TheLanguageChosenInTheOptionsIsTheUICultureOfTheNextStart()
         {
             GameComponents gc = GameComponents.Instance;

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Chicken;
 using Chicken.Screens;
 using Chicken.Screens.Base;
+using Chicken.UserControls;
 using Jalnonor.Games.Common.Input;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -78,6 +80,29 @@ namespace Tests
             // the Options button, bottom left
             Frames.Tap(120, 720);
             Assert.IsType<HelpAndOptionsScreen>(Frames.Top);
+        }
+
+        [Fact]
+        public void TheOptionsSoundSliderTakesTheVolumeUnderTheFinger()
+        {
+            GameComponents gc = GameComponents.Instance;
+            float volume = gc.UserTemplate.Settings.EffectsVolume;
+            Frames.ShowMainMenu();
+            Frames.Tap(120, 720);
+            var options = Assert.IsType<HelpAndOptionsScreen>(Frames.Top);
+            var container = (OptionsControlsContainer)typeof(HelpAndOptionsScreen).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(options);
+            try
+            {
+                // a tap on the middle of the bar
+                TouchSensor sensor = container.SoundSlider.Slider.TouchSensor;
+                Frames.Tap(sensor.Position.X + sensor.Size.X / 2, sensor.Position.Y + sensor.Size.Y / 2);
+                Assert.Equal(0.5f, gc.UserTemplate.Settings.EffectsVolume, 3);
+            }
+            finally
+            {
+                gc.UserTemplate.Settings.EffectsVolume = volume;
+                gc.UserTemplate.UpdateUserSettings(gc.UserTemplate.Settings);
+            }
         }
 
         [Fact]
