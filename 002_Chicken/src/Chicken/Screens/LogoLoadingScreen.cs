@@ -136,8 +136,7 @@ namespace Chicken.Screens
 
 		ELaboratoryName GetDesiredStartLab(Microsoft.Xna.Framework.LaunchParameters launchParams)
 		{
-			var aaa = launchParams["Start"];
-			var desiredStartLab = (ELaboratoryName)Enum.Parse(typeof(ELaboratoryName), aaa, true);
+			var desiredStartLab = (ELaboratoryName)Enum.Parse(typeof(ELaboratoryName), launchParams["Start"], true);
 			return desiredStartLab;
 		}
 
