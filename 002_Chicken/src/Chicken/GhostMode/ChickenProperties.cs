@@ -114,13 +114,13 @@ namespace Chicken.GhostMode
         public void PopulateFromStream(BinaryReader reader)
         {
             Ticks = reader.ReadInt64();
-            Scale = (float)reader.ReadSingle();
+            Scale = reader.ReadSingle();
         }
 
         public void WriteToStream(BinaryWriter writer)
         {
             writer.Write(Ticks);
-            writer.Write((float)Scale);
+            writer.Write(Scale);
         }
 
         public void Restore(IFallieLikeThing target)
@@ -202,7 +202,7 @@ namespace Chicken.GhostMode
         public void PopulateFromStream(BinaryReader reader)
         {
             Ticks = reader.ReadInt64();
-            Rotation = (float)reader.ReadSingle();
+            Rotation = reader.ReadSingle();
         }
 
         public void WriteToStream(BinaryWriter writer)

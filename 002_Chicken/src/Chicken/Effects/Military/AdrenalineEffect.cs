@@ -41,7 +41,7 @@ namespace Chicken.Effects.Military
         {
             _slowDownTransition.Update(time);
             var gameplayScreen = GameComponents.Instance.GameplayScreen;
-            gameplayScreen.SlowDownFactor = (float) _slowDownTransition.Value;
+            gameplayScreen.SlowDownFactor = _slowDownTransition.Value;
             if (RemainingTime < OneSecond && _slowDownTransition.EndValue != 1)
             {
                 _slowDownTransition.Reverse();

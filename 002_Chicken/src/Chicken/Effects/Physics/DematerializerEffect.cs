@@ -47,8 +47,8 @@ namespace Chicken.Effects.Physics
                 new[]
                 {
                     new Microsoft.Xna.Framework.CurveKey(0f, 1f),
-                    new Microsoft.Xna.Framework.CurveKey(0.3f, (float)MinAlpha),
-                    new Microsoft.Xna.Framework.CurveKey(1.3f, (float)MinAlpha),
+                    new Microsoft.Xna.Framework.CurveKey(0.3f, MinAlpha),
+                    new Microsoft.Xna.Framework.CurveKey(1.3f, MinAlpha),
                     new Microsoft.Xna.Framework.CurveKey(1.6f, 1f),
                     new Microsoft.Xna.Framework.CurveKey(2.6f, 1f)
                 },

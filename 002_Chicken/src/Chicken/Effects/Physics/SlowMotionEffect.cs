@@ -51,7 +51,7 @@ namespace Chicken.Effects.Physics
             base.Update(time);
 
             this._slowDownTransition.Update(time);
-            _components.GameplayScreen.SlowDownFactor = (float)this._slowDownTransition.Value;
+            _components.GameplayScreen.SlowDownFactor = this._slowDownTransition.Value;
 
             if (RemainingTime < _transitionTime && this._slowDownTransition.EndValue != 1f)
             {

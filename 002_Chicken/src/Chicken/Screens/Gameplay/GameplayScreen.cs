@@ -428,7 +428,7 @@ namespace Chicken.Screens.Gameplay
             if (_isChunkSlowMotion)
             {
                 _slowMotionTransition.Update(gameTime);
-                SlowDownFactor = (float)_slowMotionTransition.Value;
+                SlowDownFactor = _slowMotionTransition.Value;
 
                 if (_slowMotionTransition.IsFinished)
                 {

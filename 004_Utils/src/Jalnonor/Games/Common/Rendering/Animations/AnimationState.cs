@@ -151,7 +151,7 @@ namespace Jalnonor.Games.Common.Rendering.Animations
             }
 
 
-            int row = currentFrame / (int)Animation.ColumnsCount;
+            int row = currentFrame / Animation.ColumnsCount;
             int column = currentFrame % Animation.ColumnsCount;
             Vector2 frameSize = Animation.FrameSize;
             Rectangle sourceRect;
