@@ -10,10 +10,10 @@ namespace Chicken.Experiments
         private Func<Experiment> _func;
 
         public FuncExperimentFactory(Laboratory lab, LaboratoryRuntimeData labRuntime, 
-            EExperiment name, Func<Experiment> doItdoItNowBuildItYesYesAAAAh, bool unlockByDefault = false, bool areTheyAHintSde = false) : 
+            EExperiment name, Func<Experiment> createExperiment, bool unlockByDefault = false, bool areTheyAHintSde = false) : 
             base(lab, labRuntime, name, unlockByDefault, areTheyAHintSde)
         {
-            _func = doItdoItNowBuildItYesYesAAAAh;
+            _func = createExperiment;
         }
 
         public override Experiment CreateExperiment()
