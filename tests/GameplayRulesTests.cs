@@ -81,6 +81,28 @@ namespace Tests
             ForgetSettingsInMemory();
         }
 
+        /// <summary>
+        /// The game closing mid-run saves what GameComponents.OnClosing saves (without the score queues it also
+        /// persists): the screen stack, the checkpoint's gameplay state and what the objects stored. The next start
+        /// reads it back, as LogoLoadingScreen.LoadGame does.
+        /// </summary>
+        private static void CloseMidRunAndReadTheStateBack()
+        {
+            GameComponents gc = GameComponents.Instance;
+            gc.ScreenManager.OnDeactivated();
+            var state = new Dictionary<string, object>(gc.GameplayState);
+            foreach (var pair in gc.TombstonedState)
+            {
+                state[pair.Key] = pair.Value;
+            }
+            new StateStore().Save(state);
+
+            gc.ScreenManager.RemoveAllScreens();
+            gc.GameplayScreensGroup.UnloadContent();
+            gc.TombstonedState.Clear();
+            gc.LoadStateFromDisk();
+        }
+
         private static IEnumerable<Fixture> Fixtures(Body body)
         {
             for (Fixture f = body.GetFixtureList(); f != null; f = f.GetNext())
@@ -331,22 +353,8 @@ namespace Tests
             Seed seed = gs.TheSeed;
             try
             {
-                // the game closing mid-run saves what GameComponents.OnClosing saves (without the score queues it also
-                // persists): the screen stack, the checkpoint's gameplay state and what the objects stored
-                gc.ScreenManager.OnDeactivated();
-                var state = new Dictionary<string, object>(gc.GameplayState);
-                foreach (var pair in gc.TombstonedState)
-                {
-                    state[pair.Key] = pair.Value;
-                }
-                new StateStore().Save(state);
-
-                // the next start, as LogoLoadingScreen.LoadGame: the state read back offers to resume, and resumed
-                // the screens load from it
-                gc.ScreenManager.RemoveAllScreens();
-                gc.GameplayScreensGroup.UnloadContent();
-                gc.TombstonedState.Clear();
-                gc.LoadStateFromDisk();
+                CloseMidRunAndReadTheStateBack();
+                // the state read back offers to resume, and resumed the screens load from it
                 var logo = new LogoLoadingScreen(gc.AlwaysLoadedScreensGroup);
                 Assert.True((bool)typeof(LogoLoadingScreen).GetMethod("HaveSessionToResume", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(logo, null));
                 gc.ScreenManager.LoadScreens();
@@ -368,22 +376,11 @@ namespace Tests
         {
             GameComponents gc = GameComponents.Instance;
             // the experiment hands the chicken three stored power-ups at its start
-            GameplayScreen gs = StartExperiment(EExperiment.UseExtraHelp);
+            StartExperiment(EExperiment.UseExtraHelp);
             RunFrames(30);
             try
             {
-                // closed mid-run and started again, as in the test above
-                gc.ScreenManager.OnDeactivated();
-                var state = new Dictionary<string, object>(gc.GameplayState);
-                foreach (var pair in gc.TombstonedState)
-                {
-                    state[pair.Key] = pair.Value;
-                }
-                new StateStore().Save(state);
-                gc.ScreenManager.RemoveAllScreens();
-                gc.GameplayScreensGroup.UnloadContent();
-                gc.TombstonedState.Clear();
-                gc.LoadStateFromDisk();
+                CloseMidRunAndReadTheStateBack();
                 gc.ScreenManager.LoadScreens();
 
                 GameplayScreen resumed = Assert.Single(gc.ScreenManager.GetScreens().OfType<GameplayScreen>());
