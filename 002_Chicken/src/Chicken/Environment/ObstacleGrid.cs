@@ -136,8 +136,13 @@ namespace Chicken.Environment
                 SimpleObstacleLocation loc = locations[i];
                 EInLevelBlockSide sid = sides[i];
                 LocationResult plResult = TryGetObstacleLocation(loc, sid);
+                if (plResult != null)
+                    plResult.Occupy();
                 lrs.Add(plResult);
             }
+            foreach (LocationResult lr in lrs)
+                if (lr != null)
+                    lr.Free();
             return lrs.ToArray();
         }
 

@@ -16,13 +16,16 @@ namespace Chicken.Obstacles.Allocators
             {
                 var loc = grid.GetObstacleLocation(obs.Type, obs.PreferredSide);
                 if (loc == null)
-                    return null;
+                    break;
 
+                loc.Occupy();
                 locs.Add(loc);
                 ares.Add(AllocatorBase.ToAllocatorResult(loc, obs, rand));
             }
 
-            return new ObstaclePlacement(ares.ToArray(), locs.ToArray());
+            var placement = new ObstaclePlacement(ares.ToArray(), locs.ToArray());
+            placement.Deallocate();
+            return locs.Count < obsData.Count ? null : placement;
         }
 
         public static ObstaclePlacement GrabSpace(ObstacleData obsData, ObstacleGrid grid, Random rand)
