@@ -148,6 +148,8 @@ namespace Chicken.UserControls
         {
             base.HandleInput(input);
 
+            _camera = camera;
+
             GatherTouches(input);
 
             GatherTouchPairs(input);
