@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using Chicken;
 using Chicken.Modules;
+using Chicken.Motions;
 using Chicken.Obstacles.Data;
 using Chicken.Screens;
 using Chicken.Sounds;
@@ -71,6 +73,20 @@ namespace Tests
                 Assert.True(fonts[EFont.CartonSix36].MeasureString("Español ¾ \u0100").X > 0);
                 Assert.True(fonts["Catenary"].MeasureString("%+*<>:/()-\"").X > 0);
             }
+        }
+
+        [Fact]
+        public void ALayerStoredInvertedPlaysItsKeysBackwardsWhenItsClipLoads()
+        {
+            var layer = new SpriteLayer { inTime = 2, outTime = 0, Motion = new Motion() };
+            foreach (var (position, value) in new[] { (0f, 0f), (0.5f, 0.25f), (2f, 1f) })
+                layer.Motion.Opacity.Keys.Add(new CurveKey(position, value));
+
+            ClipRenderer.RevertInvertedLayers(new AnimationClip { Layers = new List<Layer> { layer } });
+
+            Assert.Equal((0f, 2f), (layer.inTime, layer.outTime));
+            Assert.Equal(new[] { 0f, 0.5f, 2f }, layer.Motion.Opacity.Keys.Select(k => k.Position));
+            Assert.Equal(new[] { 1f, 0.25f, 0f }, layer.Motion.Opacity.Keys.Select(k => k.Value));
         }
 
         [Fact]

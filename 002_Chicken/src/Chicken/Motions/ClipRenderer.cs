@@ -227,9 +227,9 @@ namespace Chicken.Motions
             int count = curve.Keys.Count;
             for( int i = 0; i < count / 2; i++ )
             {
-                var start = curve.Keys[ i ];
-                curve.Keys[ i ] = curve.Keys[ count - 1 - i ];
-                curve.Keys[ count - 1 - i ] = start;
+                var start = curve.Keys[ i ].Value;
+                curve.Keys[ i ].Value = curve.Keys[ count - 1 - i ].Value;
+                curve.Keys[ count - 1 - i ].Value = start;
             }
         }
 
