@@ -138,8 +138,6 @@ namespace Chicken.UserControls
         public override void HandleInput(InputState input)
         {
             HandleInput(input, _camera);
-
-            _handleInputWasCalledThisFrame = true;
         }
 
 
@@ -160,6 +158,8 @@ namespace Chicken.UserControls
             GatherValidGestures(input);
 
             TriggerGestureEvents();
+
+            _handleInputWasCalledThisFrame = true;
         }
 
         private void GatherTouchPairs(InputState input)
