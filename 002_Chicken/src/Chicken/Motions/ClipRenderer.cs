@@ -302,11 +302,16 @@ namespace Chicken.Motions
         /// </summary>
         public void DrawBefore( string layerName )
         {
+            if( Reverse )
+            {
+                realTimer = Timer;
+                Timer = Clip.Duration - realTimer;
+            }
             for( int i = Clip.Layers.Count - 1; i >= 0; --i )
             {
                 var layer = Clip.Layers[ i ];
                 if( layer.name == layerName )
-                    return;
+                    break;
 
                 if( layer is SpriteLayer )
                 {
@@ -318,6 +323,11 @@ namespace Chicken.Motions
                     DrawTextLayer( tlayer );
                 }
             }
+
+            if( Reverse )
+            {
+                Timer = realTimer;
+            }
         }
 
         /// <summary>
@@ -325,6 +335,11 @@ namespace Chicken.Motions
         /// </summary>
         public void DrawAfter( string layerName )
         {
+            if( Reverse )
+            {
+                realTimer = Timer;
+                Timer = Clip.Duration - realTimer;
+            }
             bool started = false;
             for( int i = Clip.Layers.Count - 1; i >= 0; --i )
             {
@@ -343,6 +358,11 @@ namespace Chicken.Motions
                         DrawTextLayer( tlayer );
                     }
                 }
+            }
+
+            if( Reverse )
+            {
+                Timer = realTimer;
             }
         }
 
