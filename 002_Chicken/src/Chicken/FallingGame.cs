@@ -110,7 +110,7 @@ namespace Chicken
             var saved = settings.Contains(UserTemplate.UserSettingsPath) ? settings[UserTemplate.UserSettingsPath] as Settings : null;
             if (saved != null && saved.Language != null)
             {
-                CultureInfo.CurrentUICulture = new CultureInfo(saved.Language);
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(saved.Language);
             }
         }
 
